@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.Networking;
+public class NetEggRequest : MessageBase {
+	public int tamerId;
+
+	public override void Serialize(NetworkWriter writer)
+	{
+		writer.WritePackedUInt32 ((uint)tamerId);
+	}
+
+	public override void Deserialize(NetworkReader reader)
+	{
+		tamerId = (int)reader.ReadPackedUInt32 ();
+	}
+}

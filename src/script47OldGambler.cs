@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityStandardAssets.Vehicles.Car;
+using Rewired;
+using TMPro;
+
+public class script47OldGambler : classCutscene
+{
+    /// <summary>
+    /// Placeholder scene; the dialogue field is never used.
+    /// </summary>
+    string[] dialogue;
+	
+	void Update ()
+    {
+    }
+}

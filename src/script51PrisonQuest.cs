@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityStandardAssets.Vehicles.Car;
+using Rewired;
+using TMPro;
+
+public class script51PrisonQuest : classCutscene
+{
+    /// <summary>
+    /// Placeholder scene; the dialogue field is never used.
+    /// </summary>
+    string[] dialogue;
+	
+	void Update ()
+    {
+        //empty
+    }
+}
