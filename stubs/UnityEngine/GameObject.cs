@@ -1,0 +1,215 @@
+// Stand-in for the engine's GameObject, Component, Behaviour and MonoBehaviour: components,
+// activation (reaching children), active-only finds by name and tag, messages run by Engine.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool selfActive = true;
+        internal bool keepOnLoad;
+        internal bool prefab;
+        Transform trans;
+
+        public string tag = "Untagged";
+        public int layer;
+        public bool isStatic;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] comps) : this(name, false)
+        {
+            foreach (Type t in comps) AddComponent(t);
+        }
+        internal GameObject(string name, bool detached)
+        {
+            this.name = name;
+            trans = new Transform();
+            trans.gameObject = this;
+            components.Add(trans);
+            if (!detached) Engine.Register(this);
+        }
+
+        public Transform transform { get { return trans; } }
+        public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get { return selfActive; } }
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = trans; t != null; t = t.parent)
+                    if (!t.gameObject.selfActive || t.gameObject.prefab) return false;
+                return !destroyed;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (destroyed) return;
+            bool was = activeInHierarchy;
+            selfActive = value;
+            bool now = activeInHierarchy;
+            if (!was && now) Engine.Awaken(this);
+            else if (was && !now) Engine.Disabled(this);
+        }
+
+        internal void Activate(bool value)
+        {
+            selfActive = false;
+            SetActive(value);
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type t)
+        {
+            Component c = (Component)Activator.CreateInstance(t);
+            c.gameObject = this;
+            Engine.SerializedDefaults(c);
+            components.Add(c);
+            if (activeInHierarchy) Engine.Awaken(this);
+            return c;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type t)
+        {
+            foreach (Component c in components) if (t.IsInstanceOfType(c) && !c.destroyed) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
+            return null;
+        }
+        public T[] GetComponents<T>()
+        {
+            List<T> r = new List<T>();
+            foreach (Component c in components) if (c is T && !c.destroyed) r.Add((T)(object)c);
+            return r.ToArray();
+        }
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            T[] all = GetComponentsInChildren<T>(includeInactive);
+            return all.Length > 0 ? all[0] : default(T);
+        }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> r = new List<T>();
+            Collect(this, includeInactive, r);
+            return r.ToArray();
+        }
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> r)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return;
+            r.AddRange(go.GetComponents<T>());
+            foreach (Transform c in go.transform.children) Collect(c.gameObject, includeInactive, r);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = trans; t != null; t = t.parent)
+            {
+                T c = t.gameObject.GetComponent<T>();
+                if (c != null && (Object)(object)c != null) return c;
+            }
+            return default(T);
+        }
+
+        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string method, object value, SendMessageOptions options)
+        {
+            foreach (Component c in components.ToArray())
+                if (c is MonoBehaviour) Engine.Call(c, method, value);
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains("/"))
+            {
+                string[] parts = name.Trim('/').Split('/');
+                GameObject root = Find(parts[0]);
+                if (root == null) return null;
+                Transform t = root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+                return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+            }
+            foreach (GameObject go in Engine.AllObjects())
+                if (go.name == name && go.activeInHierarchy) return go;
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in Engine.AllObjects())
+                if (go.tag == tag && go.activeInHierarchy) return go;
+            return null;
+        }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> r = new List<GameObject>();
+            foreach (GameObject go in Engine.AllObjects())
+                if (go.tag == tag && go.activeInHierarchy) r.Add(go);
+            return r.ToArray();
+        }
+    }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+
+    public class Component : Object
+    {
+        [NonSerialized] internal GameObject owner;
+
+        public GameObject gameObject { get { return owner; } internal set { owner = value; } }
+        public Transform transform { get { return owner.transform; } }
+        public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
+        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        public bool CompareTag(string t) { return owner.tag == t; }
+
+        public T GetComponent<T>() { return owner.GetComponent<T>(); }
+        public Component GetComponent(Type t) { return owner.GetComponent(t); }
+        public Component GetComponent(string t) { return owner.GetComponent(t); }
+        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+        public void SendMessage(string method) { owner.SendMessage(method); }
+        public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
+        public void SendMessage(string method, object value, SendMessageOptions o) { owner.SendMessage(method, value, o); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledField = true;
+
+        public bool enabled
+        {
+            get { return enabledField; }
+            set
+            {
+                if (enabledField == value) return;
+                enabledField = value;
+                if (owner != null && owner.activeInHierarchy)
+                {
+                    if (value) Engine.Enabled(this);
+                    else Engine.Call(this, "OnDisable", null);
+                }
+            }
+        }
+        public bool isActiveAndEnabled { get { return enabledField && owner != null && owner.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public bool useGUILayout = true;
+        public static void print(object message) { Debug.Log(message); }
+    }
+}

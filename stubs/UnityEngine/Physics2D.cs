@@ -1,0 +1,156 @@
+// Stand-in for the engine's 2D physics: box and circle colliders (offset, size, radius, isTrigger),
+// overlap tests for the trigger messages Engine sends, and Physics2D.Raycast (nearest hit).
+using System;
+
+namespace UnityEngine
+{
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
+
+        internal Vector2 Center
+        {
+            get { Vector3 s = transform.lossyScale; return (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y); }
+        }
+        internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
+        internal virtual float Radius { get { return -1f; } }
+
+        public Bounds bounds { get { Vector2 h = HalfSize; if (Radius >= 0) h = new Vector2(Radius, Radius); return new Bounds(Center, new Vector3(h.x * 2, h.y * 2, 0)); } }
+        public bool OverlapPoint(Vector2 p) { return Contains(p); }
+
+        internal bool Contains(Vector2 p)
+        {
+            Vector2 c = Center;
+            if (Radius >= 0) return (p - c).sqrMagnitude <= Radius * Radius;
+            Vector2 h = HalfSize;
+            return Math.Abs(p.x - c.x) <= h.x && Math.Abs(p.y - c.y) <= h.y;
+        }
+
+        internal bool Overlaps(Collider2D o)
+        {
+            Vector2 a = Center, b = o.Center;
+            if (Radius >= 0 && o.Radius >= 0) return (a - b).magnitude < Radius + o.Radius;
+            if (Radius >= 0) return o.BoxCircle(a, Radius);
+            if (o.Radius >= 0) return BoxCircle(b, o.Radius);
+            Vector2 ha = HalfSize, hb = o.HalfSize;
+            return Math.Abs(a.x - b.x) < ha.x + hb.x && Math.Abs(a.y - b.y) < ha.y + hb.y;
+        }
+
+        bool BoxCircle(Vector2 c, float r)
+        {
+            Vector2 bc = Center, h = HalfSize;
+            float dx = Math.Max(Math.Abs(c.x - bc.x) - h.x, 0), dy = Math.Max(Math.Abs(c.y - bc.y) - h.y, 0);
+            return dx * dx + dy * dy < r * r;
+        }
+
+        // Distance along a unit direction to this collider's edge, or -1.
+        internal float RayDistance(Vector2 o, Vector2 d)
+        {
+            if (Contains(o)) return 0f;
+            Vector2 c = Center;
+            if (Radius >= 0)
+            {
+                Vector2 m = o - c;
+                float b = m.x * d.x + m.y * d.y, cc = m.sqrMagnitude - Radius * Radius, disc = b * b - cc;
+                if (disc < 0) return -1f;
+                float t = -b - (float)Math.Sqrt(disc);
+                return t >= 0 ? t : -1f;
+            }
+            Vector2 h = HalfSize;
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+            for (int i = 0; i < 2; i++)
+            {
+                float oi = i == 0 ? o.x : o.y, di = i == 0 ? d.x : d.y, lo = (i == 0 ? c.x : c.y) - (i == 0 ? h.x : h.y), hi = lo + 2 * (i == 0 ? h.x : h.y);
+                if (Math.Abs(di) < 1e-9f) { if (oi < lo || oi > hi) return -1f; continue; }
+                float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
+                tmin = Math.Max(tmin, Math.Min(t1, t2));
+                tmax = Math.Min(tmax, Math.Max(t1, t2));
+            }
+            return tmax >= tmin && tmin >= 0 ? tmin : -1f;
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override Vector2 HalfSize { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override float Radius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
+    }
+
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float gravityScale = 1f;
+        public bool isKinematic;
+        public RigidbodyType2D bodyType;
+        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
+        public void MovePosition(Vector2 p) { transform.position = p; }
+        public void AddForce(Vector2 f) { velocity += f; }
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider;
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider;
+        public Vector2 point;
+        public float distance;
+        public float fraction;
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        public const int DefaultRaycastLayers = -5;
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            RaycastHit2D best = new RaycastHit2D();
+            Vector2 d = direction.normalized;
+            float bestDist = float.PositiveInfinity;
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (Component c in go.components)
+                {
+                    Collider2D col = c as Collider2D;
+                    if (col == null || !col.enabled) continue;
+                    float t = col.RayDistance(origin, d);
+                    if (t < 0 || t > distance || t >= bestDist) continue;
+                    bestDist = t;
+                    best.collider = col;
+                    best.distance = t;
+                    best.point = origin + d * t;
+                    best.fraction = float.IsInfinity(distance) ? 0 : t / distance;
+                }
+            }
+            return best;
+        }
+        public static Collider2D OverlapPoint(Vector2 p)
+        {
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components)
+                    if (c is Collider2D && ((Collider2D)c).enabled && ((Collider2D)c).Contains(p)) return (Collider2D)c;
+            }
+            return null;
+        }
+    }
+}
