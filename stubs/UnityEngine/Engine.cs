@@ -35,6 +35,20 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>Removes every object, prefabs and kept objects too: a fresh start for the host.</summary>
+        public static void Clear()
+        {
+            foreach (GameObject go in objects.ToArray())
+                if (go.transform.parent == null && !go.destroyed) DestroyNow(go);
+            objects.Clear();
+            destroyQueue.Clear();
+            contacts.Clear();
+            awoken.Clear();
+            started.Clear();
+            sceneRequested = false;
+            QuitRequested = false;
+        }
+
         public static void LoadScene()
         {
             sceneRequested = true;
