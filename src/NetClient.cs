@@ -169,7 +169,7 @@ public class NetClient : MonoBehaviour
     global = this.gameObject;
   }
 
-  public void Toggle(bool t, bool keepCons)
+  public void Toggle(bool t, bool keepCons = false)
   {
     toggled = t;
     menuMode = 0;
@@ -943,7 +943,7 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 	  {
 			int[] k = global.GetComponent<scriptMonsters>().GetPartyMonsters();
 		  ret = this.gameObject.GetComponent<scriptMonsters>().GetMonsterExtract(k[ind]);
-		  this.gameObject.GetComponent<scriptMonsters>().RemoveFromParty(k[ind]);
+		  this.gameObject.GetComponent<scriptMonsters>().RemoveFromPartyByInstance(k[ind]);
 		  this.gameObject.GetComponent<scriptMonsters>().RemoveFromList(k[ind]);
 	  }
 	  if (ret.Length > 0)
@@ -1210,7 +1210,7 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 		}
 		if (tradingMonId != -1)
 		{
-			global.GetComponent<scriptMonsters>().RemoveFromParty(tradingMonId);
+			global.GetComponent<scriptMonsters>().RemoveFromPartyByInstance(tradingMonId);
 			global.GetComponent<scriptMonsters>().RemoveFromList(tradingMonId);
 			tradingMonId = -1;
 			tradeAccept = false;

@@ -32,7 +32,7 @@ public class scriptBreedingArena : MonoBehaviour
         count2 = 0;
     }
 
-    public void Setup(bool hiTemp) {
+    public void Setup(bool hiTemp = false) {
         global = GameObject.FindGameObjectWithTag("Global");
         // lst[0] and lst[1] are the two parents; with netEgg only the second is drawn from the
         // list.

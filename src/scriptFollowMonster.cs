@@ -829,7 +829,7 @@ public class scriptFollowMonster : MonoBehaviour {
 			bool liow = false;
 			personalityTimer = 180;
 			// Under half of maximum HP picks the low-health line set.
-			if (((global.GetComponent<scriptMonsters>().InstanceToCurrentHP (id) / global.GetComponent<scriptMonsters>().InstanceToHP (id)) < 0.5f)) {
+			if ((((float)global.GetComponent<scriptMonsters>().InstanceToCurrentHP (id) / global.GetComponent<scriptMonsters>().InstanceToHP (id)) < 0.5f)) {
 				liow = true;
 			}
 			switch (global.GetComponent<scriptMonsters> ().InstanceToAttr (id)) {

@@ -14,7 +14,7 @@ public partial class scriptUIHandler : MonoBehaviour
     /// shine position), indexed by menuSquareBuffer. With addToBuffer the box is stacked on top of
     /// the previous ones; without it the stack restarts at slot 0.
     /// </summary>
-    void ToggleMenuSquare(string type, bool addToBuffer)
+    void ToggleMenuSquare(string type, bool addToBuffer = false)
     {
         Debug.Log(type);
         if (addToBuffer)
@@ -229,9 +229,10 @@ public partial class scriptUIHandler : MonoBehaviour
     }
     /// <summary>
     /// Hides every multi-choice button set before showing a plain message, so choices from an
-    /// earlier question don't stay on screen. The player is always halted.
+    /// earlier question don't stay on screen. The player is always halted, and stays halted after
+    /// the message unless freePlayer is given as true.
     /// </summary>
-    public void ShowMessage(string m, bool freePlayer, string speaker, bool aScroll)
+    public void ShowMessage(string m, bool freePlayer = false, string speaker = "", bool aScroll = false)
     {
         for (int i = 0; i < textBox3Choice.Length; i++)
         {
@@ -423,7 +424,7 @@ public partial class scriptUIHandler : MonoBehaviour
     /// <summary>
     /// Joins the parts with no separator, so every break has to come from "#" or the length rules.
     /// </summary>
-    public void ShowMessage(string[] m, bool freePlayer, string speaker, bool aScroll)
+    public void ShowMessage(string[] m, bool freePlayer = false, string speaker = "", bool aScroll = false)
     {
         string str = string.Empty;
         speakerString = speaker;
@@ -439,7 +440,7 @@ public partial class scriptUIHandler : MonoBehaviour
     /// These entries use "%p" for the player's name, while ShowMessageDeep uses "%p" for the
     /// sibling word, and only six codes are replaced. The q array is changed in place.
     /// </summary>
-    public void ShowMessageWithChoices(string[] q, string[] a, float w)
+    public void ShowMessageWithChoices(string[] q, string[] a, float w = 0)
     {
         for (int i = 0; i < q.Length; i++)
         {
@@ -653,6 +654,37 @@ public partial class scriptUIHandler : MonoBehaviour
         return choiceReport;
     }
 
+    /// <summary>
+    /// Opens typed entry under the prompt p in the text box. Update collects the typed characters
+    /// and ends the entry on enter once something is typed; the entry is kept for GetEntry after
+    /// that.
+    /// </summary>
+    public void ToggleTextEntry(string p)
+    {
+        showString = p;
+        entry = string.Empty;
+        entryDone = false;
+        textEntry = true;
+        showMessage = false;
+        messageComplete = false;
+        textBoxBG.SetActive(true);
+        textBox.SetActive(true);
+        textBoxSpeaker.SetActive(false);
+        textBoxSpeakerBG.SetActive(false);
+        textBox.GetComponent<TMPro.TextMeshPro>().pageToDisplay = 1;
+        textBox.GetComponent<TMPro.TextMeshPro>().maxVisibleCharacters = 99999;
+    }
+
+    public string GetEntry()
+    {
+        return entry;
+    }
+
+    public bool EntryDone()
+    {
+        return entryDone;
+    }
+
     public int GetCurrentSelection()
     {
         return tempCount;
@@ -742,6 +774,65 @@ public partial class scriptUIHandler : MonoBehaviour
             }
         }
         this.eggs = eggs;
+    }
+
+    /// <summary>
+    /// Opens the incubator with the eggs read fresh, sliding in from below. OnGUI hands a due egg
+    /// to the egg arena once the delay has run out.
+    /// </summary>
+    public void ToggleEggMenu(bool t)
+    {
+        showEggMenu = t;
+        if (t)
+        {
+            GetEggInfo();
+            showEggClosing = false;
+            showEggTimer = 1;
+            monSubMenu = false;
+            monSubMenu2 = false;
+            menuDelayCount = 0.5f;
+        }
+    }
+
+    /// <summary>
+    /// Opens the field menu with the entries the player has: party, notebook (once
+    /// flagNotebookGot is set), save, items (once flagGotBackpack is set), eggs, cards, net,
+    /// settings, tutorial, close and quit. Each entry's icon is mmIcons[id] and its description
+    /// is entry id of one "|" text entry. The fade starts from 0, so input waits until it passes
+    /// 0.9 and the press that opened the menu cannot close it.
+    /// </summary>
+    public void ToggleOWMenu()
+    {
+        string[] descrip = global.GetComponent<scriptNPCData>().KeyToText("?000558").Split(new string[] { "|" }, System.StringSplitOptions.None);
+        int[] opts = new int[11];
+        int count = 0;
+        for (int i = 0; i < 11; i++)
+        {
+            if (i == 1 && !global.GetComponent<scriptEventBools>().GetValue("flagNotebookGot"))
+            {
+                continue;
+            }
+            if (i == 3 && !global.GetComponent<scriptEventBools>().GetValue("flagGotBackpack"))
+            {
+                continue;
+            }
+            opts[count] = i;
+            count++;
+        }
+        showOWMenuOpts = new int[count];
+        showOWMenuOptsDescrip = new string[count];
+        for (int i = 0; i < count; i++)
+        {
+            showOWMenuOpts[i] = opts[i];
+            showOWMenuOptsDescrip[i] = descrip[opts[i]];
+        }
+        showOWMenu = true;
+        closing = false;
+        fadeHold = 0;
+        menuCount = 0;
+        moveHandPos = Vector2.zero;
+        menuDelayCount = 0.2f;
+        player.GetComponent<scriptOWPlayer>().Halt();
     }
 
     /// <summary>
@@ -954,6 +1045,29 @@ public partial class scriptUIHandler : MonoBehaviour
         menuCount = 0;
         monSubMenu = false;
         Debug.Log("Farm holds:" + temp2.Length.ToString());
+    }
+
+    /// <summary>
+    /// Opens the farm on box 0 with the cursor's tabs and held monster reset; the cursor's
+    /// ResetSetup loads the box through GetFarmInfo.
+    /// </summary>
+    public void ToggleFarmSelect(bool t)
+    {
+        farmMonsterSelectSetup.SetActive(t);
+        if (t)
+        {
+            farmControlPhase = 0;
+            farmPartySlidOut = false;
+            farmBoxSelectorInd = 0;
+            showFarmMonsterCurBox = 0;
+            farmSelectedMonsterSlotId = -1;
+            subMenuCount = 0;
+            farmListPointer.GetComponent<scriptFarmPointer>().ResetSetup();
+        }
+        else
+        {
+            showFarmMonsterSelect = false;
+        }
     }
 
 }

@@ -89,6 +89,116 @@ public partial class scriptUIHandler : MonoBehaviour
     }
 
     /// <summary>
+    /// Opens the info view for the party slot under the cursor; the caller has just filled
+    /// monsterInfo for it. Left and right step through the party from that slot. In return mode
+    /// the slot is not stored, because a waiting caller reads showPartyMonsterSelectValue as the
+    /// pick. The options are one "|" entry: moves, rename, back.
+    /// </summary>
+    public void ToggleMonsterInfo()
+    {
+        if (showPartyMonsterSelectReturn == false)
+        {
+            showPartyMonsterSelectValue = menuCount;
+        }
+        monInfoMenuOpts = global.GetComponent<scriptNPCData>().KeyToText("?001083").Split(new string[] { "|" }, System.StringSplitOptions.None);
+        monInfoMenu = true;
+        monInfoMenuScroll = true;
+        monInfoSubMenu = false;
+        monInfoMenuBD = 0;
+        monInfoAltStats = false;
+        monSubMenu2 = false;
+        menuCount = 0;
+        subMenuCount = 0;
+        menuDelayCount = 0.3f;
+    }
+
+    /// <summary>
+    /// Opens the info view for any monster instance, as the farm does. It does not scroll, and
+    /// closing it goes back to the screen that opened it instead of the party list.
+    /// </summary>
+    public void ToggleMonsterInstInfo(int inst)
+    {
+        GetMonsterInstInfo(inst);
+        monInfoMenuOpts = global.GetComponent<scriptNPCData>().KeyToText("?001083").Split(new string[] { "|" }, System.StringSplitOptions.None);
+        monInfoMenu = true;
+        monInfoMenuScroll = false;
+        monInfoSubMenu = false;
+        monInfoMenuBD = 0;
+        monInfoAltStats = false;
+        monSubMenu2 = false;
+        menuCount = 0;
+        subMenuCount = 0;
+        menuDelayCount = 0.3f;
+    }
+
+    /// <summary>
+    /// Opens the move book for monster instance inst. It lists the attacks in use, then the
+    /// moveset, then every learnset move ("move-level-" pairs) whose level the monster has
+    /// reached, each once. Every move takes six slots of monMoveSetArray: id, name, type, power,
+    /// physical and description. Attacks in use start checked; closing the book writes the
+    /// checked ids back as the attacks. The array has room for at least five moves, since the
+    /// first page always reads five rows.
+    /// </summary>
+    public void ToggleMoveMenu(int inst)
+    {
+        selectedMonster = inst;
+        GetMonsterInstInfo(inst);
+        string attacks = global.GetComponent<scriptMonsters>().InstanceToAttacks(inst);
+        string candidates = attacks + global.GetComponent<scriptMonsters>().InstanceToMoveset(inst);
+        string[] learnset = global.GetComponent<scriptMonsters>().InstanceToLearnset(inst).Split(new string[] { "-" }, System.StringSplitOptions.None);
+        int lvl = global.GetComponent<scriptMonsters>().InstanceToLvl(inst);
+        for (int a = 1; a < learnset.Length; a += 2)
+        {
+            if (int.Parse(learnset[a]) <= lvl)
+            {
+                candidates += learnset[a - 1];
+            }
+        }
+        string ids = string.Empty;
+        for (int a = 0; a + 3 <= candidates.Length; a += 3)
+        {
+            bool known = false;
+            for (int b = 0; b < ids.Length; b += 3)
+            {
+                if (ids.Substring(b, 3) == candidates.Substring(a, 3))
+                {
+                    known = true;
+                }
+            }
+            if (!known)
+            {
+                ids += candidates.Substring(a, 3);
+            }
+        }
+        monMoveLibrary = new string[ids.Length / 3];
+        monMoveSetCheck = new bool[monMoveLibrary.Length];
+        monMoveSetArray = new string[Mathf.Max(monMoveLibrary.Length, 5) * 6];
+        for (int a = 0; a < monMoveLibrary.Length; a++)
+        {
+            string id = ids.Substring(a * 3, 3);
+            monMoveLibrary[a] = id;
+            monMoveSetArray[a * 6] = id;
+            monMoveSetArray[a * 6 + 1] = global.GetComponent<scriptMonsters>().IndexToAttackName(id);
+            monMoveSetArray[a * 6 + 2] = global.GetComponent<scriptMonsters>().IndexToAttackType(id);
+            monMoveSetArray[a * 6 + 3] = global.GetComponent<scriptMonsters>().IndexToAttackPower(id).ToString();
+            monMoveSetArray[a * 6 + 4] = global.GetComponent<scriptMonsters>().IndexToAttackPhysical(id).ToString();
+            monMoveSetArray[a * 6 + 5] = global.GetComponent<scriptNPCData>().KeyToText(global.GetComponent<scriptMonsters>().IndexToAttackDescrip(id));
+            for (int b = 0; b + 3 <= attacks.Length; b += 3)
+            {
+                if (attacks.Substring(b, 3) == id)
+                {
+                    monMoveSetCheck[a] = true;
+                }
+            }
+        }
+        showMonMovesMenu = true;
+        menuCount = 0;
+        monMoveAnimTimer = -1;
+        menuDelayCount = 0.5f;
+        player.GetComponent<scriptOWPlayer>().Halt();
+    }
+
+    /// <summary>
     /// Builds the feedback folder path for the current platform and checks whether fileName exists
     /// inside it. Any platform other than "mac" uses the Resources/Feedback folder under
     /// persistentDataPath.
@@ -141,6 +251,40 @@ public partial class scriptUIHandler : MonoBehaviour
     }
 
     /// <summary>
+    /// Opens the pack with every item listed, sliding in from above. retrn is kept in
+    /// showInventoryReturn; sell and give put it in shop sell mode or give mode. The option
+    /// buttons are use, toss and cancel; in sell and give mode they are sell or give, and cancel.
+    /// Use and cancel are the first and last entries of the item-use text.
+    /// </summary>
+    public void ToggleInventory(bool retrn, bool sell, bool give)
+    {
+        showInventoryReturn = retrn;
+        sellMode = sell;
+        giveMode = give;
+        string[] useOpts = global.GetComponent<scriptNPCData>().KeyToText("?000557").Split(new string[] { "|" }, System.StringSplitOptions.None);
+        itemSubOptions = new string[] { useOpts[0], global.GetComponent<scriptNPCData>().KeyToText("?000553"), useOpts[2] };
+        if (sell)
+        {
+            itemSubOptions = new string[] { global.GetComponent<scriptNPCData>().KeyToText("?000555"), useOpts[2] };
+        }
+        if (give)
+        {
+            itemSubOptions = new string[] { global.GetComponent<scriptNPCData>().KeyToText("?000554"), useOpts[2] };
+        }
+        GetItemInfo(string.Empty);
+        showInventory = true;
+        showInventoryClosing = false;
+        showInventoryTimer = 1;
+        menuCount = 0;
+        subMenuCount = 0;
+        startValue = 0;
+        itemTossAmt = 0;
+        monSubMenu = false;
+        monSubMenu2 = false;
+        menuDelayCount = 0.3f;
+    }
+
+    /// <summary>
     /// Unlike GetItemInfo, this keeps every stored item with no filter, so index i always lines up
     /// with bankItemIds[i]. It also resets itemTossAmt, so a new bank view starts with nothing
     /// queued to toss.
@@ -184,6 +328,127 @@ public partial class scriptUIHandler : MonoBehaviour
             notebookPalList[i] = global.GetComponent<scriptMonsters>().IndexToPalette(i);
         }
         notebookLoreList = global.GetComponent<scriptNotebook>().GetLoreList();
+    }
+
+    /// <summary>
+    /// Opening reads the notebook texts (one "|" entry: the intro page, where "!" starts a
+    /// paragraph, an unused entry and the quest page heading) and the quests reached so far: a
+    /// quest is reached once its notebookQuestFlag is set, and reached quests are listed newest
+    /// first, so every quest after the first carries a check mark. Closing goes back to the field
+    /// menu.
+    /// </summary>
+    public void ToggleNotebook(bool t)
+    {
+        if (t)
+        {
+            GetNotebookInfo();
+            notebookMiscText = global.GetComponent<scriptNPCData>().KeyToText("?001080").Split(new string[] { "|" }, System.StringSplitOptions.None);
+            int reached = 0;
+            for (int i = 0; i < notebookQuestFlag.Length; i++)
+            {
+                if (global.GetComponent<scriptEventBools>().GetValue(notebookQuestFlag[i]))
+                {
+                    reached++;
+                }
+            }
+            notebookQuestText = new string[reached];
+            int place = 0;
+            for (int i = notebookQuestFlag.Length - 1; i >= 0; i--)
+            {
+                if (global.GetComponent<scriptEventBools>().GetValue(notebookQuestFlag[i]))
+                {
+                    notebookQuestText[place] = global.GetComponent<scriptNPCData>().KeyToText(notebookQuestTextID[i]);
+                    place++;
+                }
+            }
+            showNotebook = true;
+            showNotebookClosing = false;
+            showNotebookTimer = 1;
+            menuCount = 0;
+            subMenuCount = 0;
+            subMenuCount2 = 0;
+            menuDelayCount = 0.5f;
+        }
+        else
+        {
+            showNotebook = false;
+            showNotebookClosing = false;
+            ToggleOWMenu();
+        }
+    }
+
+    /// <summary>
+    /// Lists every species with a form in the caught grid (six cells per species: the plain form,
+    /// then the v, b, w, r and u variants). Each row holds the name, the number, the lore as its
+    /// long text (its "|" parts are the pages) and the attribute; the sprite of each seen form and
+    /// the species palette come from a generated level-1 monster. With nothing seen one empty row
+    /// is shown.
+    /// </summary>
+    public void ToggleEncyclopedia(bool t)
+    {
+        showEncyclopedia = t;
+        if (t)
+        {
+            string[] variants = new string[] { "", "v", "b", "w", "r", "u" };
+            int[] grid = global.GetComponent<scriptMonsters>().GetCaughtGrid();
+            int seen = 0;
+            for (int i = 0; i < grid.Length / 6; i++)
+            {
+                for (int f = 0; f < 6; f++)
+                {
+                    if (grid[i * 6 + f] > 0)
+                    {
+                        seen++;
+                        break;
+                    }
+                }
+            }
+            showEncyclopediaInfo = new string[Mathf.Max(seen, 1), 8];
+            showEncyclopediaSprites = new Texture2D[Mathf.Max(seen, 1), 6];
+            showEncyclopediaPal = new Texture2D[Mathf.Max(seen, 1)];
+            int row = 0;
+            for (int i = 0; i < grid.Length / 6; i++)
+            {
+                bool seenSpecies = false;
+                for (int f = 0; f < 6; f++)
+                {
+                    if (grid[i * 6 + f] > 0)
+                    {
+                        seenSpecies = true;
+                    }
+                }
+                if (seenSpecies)
+                {
+                    string[] generated = global.GetComponent<scriptMonsters>().GenerateEnemy(i, 1, string.Empty);
+                    string spriteId = generated[10].Substring(0, 3);
+                    showEncyclopediaInfo[row, 0] = global.GetComponent<scriptMonsters>().IndexToName(i);
+                    showEncyclopediaInfo[row, 1] = "#" + i.ToString("000");
+                    showEncyclopediaInfo[row, 6] = global.GetComponent<scriptMonsters>().IndexToLore(i);
+                    showEncyclopediaInfo[row, 7] = generated[12];
+                    for (int f = 0; f < 6; f++)
+                    {
+                        if (grid[i * 6 + f] > 0)
+                        {
+                            showEncyclopediaSprites[row, f] = global.GetComponent<scriptMonsters>().SpriteIDToSprite(spriteId + variants[f]).texture;
+                        }
+                    }
+                    if (int.Parse(generated[11]) != -1)
+                    {
+                        showEncyclopediaPal[row] = global.GetComponent<scriptMonsters>().IndexToPalette(int.Parse(generated[11]));
+                    }
+                    row++;
+                }
+            }
+            menuCount = 0;
+            subMenuCount = 0;
+            showEncyclopediaPagination = 0;
+            showEncyclopediaLongText = string.Empty;
+            if (showEncyclopediaInfo[0, 6] != null)
+            {
+                showEncyclopediaLongText = showEncyclopediaInfo[0, 6].Split(new string[] { "|" }, System.StringSplitOptions.None)[0];
+            }
+            menuDelayCount = 0.3f;
+        }
     }
 
     /// <summary>
@@ -488,7 +753,7 @@ public partial class scriptUIHandler : MonoBehaviour
                     // 50 becomes 60.
                     float locHpMult = 1 + (0.05f * tempPow);
                     Debug.Log("increasing HP by POW:" + tempPow + " total:" + locHpMult);
-                    float hpPerc = GetComponent<scriptMonsters>().InstanceToCurrentHP(tempID) / GetComponent<scriptMonsters>().InstanceToHP(tempID);
+                    float hpPerc = (float)GetComponent<scriptMonsters>().InstanceToCurrentHP(tempID) / GetComponent<scriptMonsters>().InstanceToHP(tempID);
                     if (hpPerc > 1) {
                         hpPerc = 1;
                     }

@@ -1820,7 +1820,7 @@ public partial class scriptUIHandler : MonoBehaviour
 									{
 										@global.GetComponent<scriptMonsters>().AddToParty(primarySel[0]);
 										primarySel[0] = -1;
-										GetComponent<scriptMonsters>().SetBreedingMonsters(primarySel);
+										GetComponent<scriptMonsters>().SetFusionMonsters(primarySel);
 										message[messageIndex] = "Primary Monster retrieved!";
 									}
 
@@ -1841,7 +1841,7 @@ public partial class scriptUIHandler : MonoBehaviour
 									{
 										@global.GetComponent<scriptMonsters>().AddToParty(secondarySel[1]);
 										secondarySel[1] = -1;
-										GetComponent<scriptMonsters>().SetBreedingMonsters(secondarySel);
+										GetComponent<scriptMonsters>().SetFusionMonsters(secondarySel);
 										message[messageIndex] = "Secondary Monster retrieved!";
 									}
 
@@ -2696,7 +2696,7 @@ public partial class scriptUIHandler : MonoBehaviour
 						if (GetChoiceReport()[0].ToString() == "0" && menuDelayCount < 0)
 						{
 							//remove target
-							@global.GetComponent<scriptMonsters>().RemoveFromParty(showTradeMenuSelectedMon);
+							@global.GetComponent<scriptMonsters>().RemoveFromPartyByInstance(showTradeMenuSelectedMon);
 							@global.GetComponent<scriptMonsters>().RemoveFromList(showTradeMenuSelectedMon);
 
 							//add to target
@@ -3368,7 +3368,7 @@ public partial class scriptUIHandler : MonoBehaviour
 							if(subMenuCount == 1)
                             {
 								//delete monster
-								GetComponent<scriptMonsters>().RemoveFromParty(farmSelectedMonsterId);
+								GetComponent<scriptMonsters>().RemoveFromPartyByInstance(farmSelectedMonsterId);
 								GetComponent<scriptMonsters>().RemoveFromList(farmSelectedMonsterId);
 								GetComponent<scriptUIHandler>().GetFarmInfo(showFarmMonsterCurBox);
 								

@@ -514,6 +514,34 @@ public partial class scriptUIHandler : MonoBehaviour {
         eggHUDIndicator.GetComponent<SpriteRenderer>().enabled = t;
     }
     /// <summary>
+    /// Shows or hides the minimap object. It is found by its "HUDMap" tag only while shown.
+    /// </summary>
+    public void ToggleHUDMap(bool t) {
+        hudMap.SetActive(t);
+    }
+    /// <summary>
+    /// The area banner fades out over four seconds, counted down in OnGUI.
+    /// </summary>
+    public void ToggleAreaIcon(string title, Texture2D icon) {
+        areaTitleName = title;
+        areaTitleIcon = icon;
+        areaTitleCount = 4f;
+        showAreaTitle = true;
+    }
+    /// <summary>
+    /// Shows the "Working..." overlay for time seconds; Update hides it once the timer is below
+    /// 0.2. With hold the player is halted as well.
+    /// </summary>
+    public void ToggleLoading(bool t, bool hold, float time) {
+        loadingState = t;
+        loadHoldPlayer = hold;
+        loadTimer = time;
+        loadingHani.SetActive(t);
+        if (t && hold) {
+            player.GetComponent<scriptOWPlayer>().Halt();
+        }
+    }
+    /// <summary>
     /// Party sprites and palettes are cached when the card opens so drawing does not have to look
     /// them up every frame. The party list comes from the global object, but the sprite and palette
     /// lookups use the scriptMonsters component on this object.
@@ -617,12 +645,256 @@ public partial class scriptUIHandler : MonoBehaviour {
         menuDelayCount = 0.2f;
     }
     /// <summary>
+    /// Each settings label set is one text entry split on "|": the five tab names, then the rows
+    /// of each tab (4 general, 5 display, 2 sound, 5 difficulty, 3 randomiser), the five
+    /// resolutions and the two words of each difficulty option. The menu opens on the tab row of
+    /// the first tab.
+    /// </summary>
+    public void ToggleSettingsMenu() {
+        showSettingsText0 = @global.GetComponent<scriptNPCData>().KeyToText("?001092").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsText1 = @global.GetComponent<scriptNPCData>().KeyToText("?001093").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsText2 = @global.GetComponent<scriptNPCData>().KeyToText("?001094").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsText3 = @global.GetComponent<scriptNPCData>().KeyToText("?001095").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsText4 = @global.GetComponent<scriptNPCData>().KeyToText("?001096").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsText5 = @global.GetComponent<scriptNPCData>().KeyToText("?001097").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsResolutions = @global.GetComponent<scriptNPCData>().KeyToText("?001098").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsAIMode = @global.GetComponent<scriptNPCData>().KeyToText("?001099").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsLossMode = @global.GetComponent<scriptNPCData>().KeyToText("?001104").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsHealingMode = @global.GetComponent<scriptNPCData>().KeyToText("?001105").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsLevelMode = @global.GetComponent<scriptNPCData>().KeyToText("?001106").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettingsFleeMode = @global.GetComponent<scriptNPCData>().KeyToText("?001107").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        showSettings = true;
+        menuCount = 0;
+        subMenuCount = 0;
+        menuDelayCount = 0.2f;
+    }
+    public bool GetShowingSettings() {
+        return showSettings;
+    }
+    /// <summary>
+    /// The card texts are two "|" entries: the two options of an opened card, and the four
+    /// dialogue lines (count label, holo label, open question, no-cards line). The holo count is
+    /// the number of cards with a holo flag.
+    /// </summary>
+    public void ToggleCardCollection() {
+        cardOptions = @global.GetComponent<scriptNPCData>().KeyToText("?001081").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        cardDialogue = @global.GetComponent<scriptNPCData>().KeyToText("?001082").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+        cardHoloCount = 0;
+        for (int i = 0; i < cardHolo.Length; i++) {
+            if (cardHolo[i] > 0) {
+                cardHoloCount++;
+            }
+        }
+        showCardMenu = true;
+        monSubMenu = false;
+        monSubMenu2 = false;
+        menuCount = 0;
+        subMenuCount = 0;
+        menuDelayCount = 0.3f;
+        player.GetComponent<scriptOWPlayer>().Halt();
+    }
+    /// <summary>
+    /// Opens the shop on its first phase (buy, sell, leave) with the items of this shop. Names,
+    /// prices, store descriptions (text keys) and icons are cached by position, so subMenuCount
+    /// indexes all of them. The row buttons are the misc choice boxes; the text box background
+    /// holds them with its own sprite hidden, as the collapse in Update expects.
+    /// </summary>
+    public void ToggleShopMenu(bool t, int[] items) {
+        showShopMenu = t;
+        if (t) {
+            showShopMenuOpt0 = @global.GetComponent<scriptNPCData>().KeyToText("?000550").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            showShopMenuOpt1 = @global.GetComponent<scriptNPCData>().KeyToText("?000552").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            shopItemIndex = items;
+            shopItemName = new string[items.Length];
+            shopItemCost = new int[items.Length];
+            shopItemDescrip = new string[items.Length];
+            shopItemImageBuffer = new Sprite[items.Length];
+            for (int i = 0; i < items.Length; i++) {
+                shopItemName[i] = @global.GetComponent<scriptInventory>().IndexToName(items[i]);
+                shopItemCost[i] = @global.GetComponent<scriptInventory>().IndexToCost(items[i]);
+                shopItemDescrip[i] = @global.GetComponent<scriptNPCData>().KeyToText(@global.GetComponent<scriptInventory>().IndexToStoreDescription(items[i]));
+                shopItemImageBuffer[i] = @global.GetComponent<scriptInventory>().IndexToSprite(items[i]);
+            }
+            shopPhase = 0;
+            menuCount = 0;
+            subMenuCount = 0;
+            reactionId = 0;
+            shopCoinOffset = 1;
+            sellMode = false;
+            giveMode = false;
+            message = new string[1];
+            messageIndex = 0;
+            message[0] = shopItemDescrip[0];
+            shopInventoryAmt = GetComponent<scriptInventory>().GetPackQuantity(items[0]);
+            textBoxBG.SetActive(true);
+            textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
+            // Every choice box is switched on, as the cursor code recolours all of them; boxes past
+            // the labels stay blank.
+            for (int a = 0; a < textBoxMiscChoices.Length; a++) {
+                textBoxMiscChoices[a].SetActive(true);
+                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
+                if (a < showShopMenuOpt0.Length) {
+                    textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(showShopMenuOpt0[a]);
+                }
+                textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
+            }
+            textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
+            menuDelayCount = 0.3f;
+        }
+    }
+    /// <summary>
+    /// Opens the breeding lounge. Its texts are four entries: the greeting, the five row labels
+    /// (farm, breed, code, chromosome, leave), the six labels of the parent sub menu and the three
+    /// labels of the take-back menu, each split on "|". All choice boxes belong to the lounge, as
+    /// the return from the party list shows them all again. The two monster boxes show the
+    /// breeding parents.
+    /// </summary>
+    public void ToggleMerylMenu(bool t) {
+        showMerrylMenu = t;
+        if (t) {
+            showMerrylMenuOpt0 = @global.GetComponent<scriptNPCData>().KeyToText("?000569").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            showMerrylMenuOpt1 = @global.GetComponent<scriptNPCData>().KeyToText("?000572").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            showMerrylMenuOpt2 = @global.GetComponent<scriptNPCData>().KeyToText("?000575").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            message = new string[1];
+            message[0] = @global.GetComponent<scriptNPCData>().KeyToText("?000568");
+            messageIndex = 0;
+            showMerrylMenuNetEggIcon = false;
+            showMerrylMenuHiTemp = false;
+            netEggSeekTimer = 0;
+            int[] parents = @global.GetComponent<scriptMonsters>().GetBreedingMonsters();
+            menuCount = 0;
+            subMenuCount = 0;
+            reactionId = 0;
+            monSubMenu = false;
+            monSubMenu2 = false;
+            monSubMenu3 = false;
+            monSubMenu4 = false;
+            waitForFusion = false;
+            alreadyFused = false;
+            waitOnPartyMonsterSelect = false;
+            canHiTemp = false;
+            selectedChromosome = -1;
+            textBoxBG.SetActive(true);
+            textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
+            for (int a = 0; a < textBoxMiscChoices.Length; a++) {
+                textBoxMiscChoices[a].SetActive(true);
+                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
+                if (a < showMerrylMenuOpt0.Length) {
+                    textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(showMerrylMenuOpt0[a]);
+                }
+                textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
+            }
+            textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
+            miscMonsterBoxes[0].transform.parent.gameObject.SetActive(true);
+            for (int a = 0; a < 2; a++) {
+                miscMonsterBoxes[a].SetActive(true);
+                miscMonsterBoxes[a].GetComponent<scriptFarmButton>().SetMonster(parents[a]);
+            }
+            miscMonsterBoxes[0].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[0];
+            miscMonsterBoxes[1].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[2];
+            menuDelayCount = 0.3f;
+        }
+    }
+    /// <summary>
+    /// Opens the fusion lab. It works like the breeding lounge, with its own greeting and row
+    /// labels (farm, fuse, code, chromosome, leave), and the monster boxes show the fusion slots.
+    /// </summary>
+    public void ToggleFusionMenu(bool t) {
+        showFusionMenu = t;
+        if (t) {
+            showMerrylMenuOpt0 = @global.GetComponent<scriptNPCData>().KeyToText("?000577").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            message = new string[1];
+            message[0] = @global.GetComponent<scriptNPCData>().KeyToText("?000576");
+            messageIndex = 0;
+            int[] parents = @global.GetComponent<scriptMonsters>().GetFusionMonsters();
+            menuCount = 0;
+            subMenuCount = 0;
+            reactionId = 0;
+            monSubMenu = false;
+            monSubMenu2 = false;
+            monSubMenu3 = false;
+            monSubMenu4 = false;
+            waitForFusion = false;
+            alreadyFused = false;
+            waitOnPartyMonsterSelect = false;
+            canHiTemp = false;
+            selectedChromosome = -1;
+            textBoxBG.SetActive(true);
+            textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
+            for (int a = 0; a < textBoxMiscChoices.Length; a++) {
+                textBoxMiscChoices[a].SetActive(true);
+                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
+                if (a < showMerrylMenuOpt0.Length) {
+                    textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(showMerrylMenuOpt0[a]);
+                }
+                textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
+            }
+            textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
+            miscMonsterBoxes[0].transform.parent.gameObject.SetActive(true);
+            for (int a = 0; a < 2; a++) {
+                miscMonsterBoxes[a].SetActive(true);
+                miscMonsterBoxes[a].GetComponent<scriptFarmButton>().SetMonster(parents[a]);
+            }
+            miscMonsterBoxes[0].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[0];
+            miscMonsterBoxes[1].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[2];
+            menuDelayCount = 0.3f;
+        }
+    }
+    /// <summary>
+    /// Opens the island builder on its first option list. The four lists are "|" entries: the
+    /// main options (build, rebuild, load, leave), the builder options (shape, palette, back), the
+    /// three shapes plus a closing entry that is not drawn, and the four palettes.
+    /// </summary>
+    public void ToggleMiniPelago(bool t) {
+        showIslandMenu = t;
+        if (t) {
+            islandOpts0 = @global.GetComponent<scriptNPCData>().KeyToText("?000578").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            islandOpts1 = @global.GetComponent<scriptNPCData>().KeyToText("?000579").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            islandOpts2 = @global.GetComponent<scriptNPCData>().KeyToText("?000580").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            islandOpts3 = @global.GetComponent<scriptNPCData>().KeyToText("?000583").Split(new string[1] { "|" }, System.StringSplitOptions.None);
+            playerHasIsland = worldLoader.GetComponent<scriptWorldLoader>().GetPlayerIsland() != -1;
+            islandSubMenu = 0;
+            islandShapeIndex = 0;
+            islandPalIndex = 0;
+            menuCount = 0;
+            menuDelayCount = 0.3f;
+            player.GetComponent<scriptOWPlayer>().Halt();
+        }
+    }
+    /// <summary>
+    /// Shows the flight map and its cursor, and points the camera at the map. The cursor's
+    /// TurnOn halts the player and shows the unlocked points; raptor lets it reach the southern
+    /// points. Closing puts the camera back on the player and lifts the fade the cursor started.
+    /// </summary>
+    public void ToggleFlight(bool t, bool raptor) {
+        flightMap.SetActive(t);
+        flightMapPointer.SetActive(t);
+        if (t) {
+            GetComponent<scriptScreenEffects>().CameraJump(flightMap.transform.position);
+            flightMapPointer.GetComponent<scriptMapStorkLift>().TurnOn();
+            flightMapPointer.GetComponent<scriptMapStorkLift>().SetRaptor(raptor);
+        } else {
+            GetComponent<scriptScreenEffects>().CameraReset();
+            GetComponent<scriptScreenEffects>().FadeFromBlack();
+        }
+    }
+    /// <summary>
+    /// The notebook's big map is the flight map in pointer mode: it only shows the player's place,
+    /// and cancel closes it along with the notebook.
+    /// </summary>
+    public void ToggleBigMap(bool t) {
+        ToggleFlight(t, false);
+        if (t) {
+            flightMapPointer.GetComponent<scriptMapStorkLift>().SetPointer(true);
+        }
+    }
+    /// <summary>
     /// retrn swaps the sub-menu options for the select-and-return set. When an item id is given
     /// (not -1), the first option is replaced with the item-use label. Because partyUseOptions
     /// refers to the same array as whichever option set it points at, that replacement also changes
     /// the stored option set. The player is halted while the menu is open.
     /// </summary>
-    public void TogglePartySelect(bool retrn, bool mD, int it) {
+    public void TogglePartySelect(bool retrn, bool mD, int it = -1) {
         GetPartyInfo();
         monSubMenu = false;
         monsterDied = mD;
@@ -645,6 +917,35 @@ public partial class scriptUIHandler : MonoBehaviour {
         }
         menuDelayCount = 0.7f;
         player.GetComponent<scriptOWPlayer>().Halt();
+    }
+    /// <summary>
+    /// The party slot picked in return mode: -1 while still choosing, -9 when the player backed
+    /// out. The value stays until the party menu is opened again.
+    /// </summary>
+    public int GetPartySelect() {
+        return showPartyMonsterSelectValue;
+    }
+    /// <summary>
+    /// Closes the party, info, inventory and field menus and clears their cursors. The picked
+    /// party slot is kept for the caller waiting on GetPartySelect, and the lounge, shop and card
+    /// menus stay as they are, so a pick made for them returns to them. The short delay keeps the
+    /// press that closed the party menu from also acting on the menu below.
+    /// </summary>
+    public void Reset() {
+        showPartyMonsterSelect = false;
+        showPartyMonsterSelectReturn = false;
+        showPartyMonsterSelectItem = -1;
+        monsterDied = false;
+        monInfoMenu = false;
+        monInfoSubMenu = false;
+        showInventory = false;
+        showInventoryClosing = false;
+        showOWMenu = false;
+        closing = false;
+        menuCount = 0;
+        subMenuCount = 0;
+        subMenuCount2 = 0;
+        menuDelayCount = 0.3f;
     }
     /// <summary>
     /// The achievement text is prefixed with a localized header, and the display's phase and timer

@@ -18,18 +18,14 @@ namespace UnityEngine
         public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] comps) : this(name, false)
-        {
-            foreach (Type t in comps) AddComponent(t);
-        }
-        internal GameObject(string name, bool detached)
+        public GameObject(string name, params Type[] comps)
         {
             this.name = name;
             trans = new Transform();
             trans.gameObject = this;
             components.Add(trans);
-            if (!detached) Engine.Register(this);
+            Engine.Register(this);
+            foreach (Type t in comps) AddComponent(t);
         }
 
         public Transform transform { get { return trans; } }

@@ -115,7 +115,7 @@ namespace UnityEngine
     {
         internal static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
-            GameObject go = new GameObject(src.name, true);
+            GameObject go = new GameObject(src.name);
             map[src] = go;
             map[src.transform] = go.transform;
             go.tag = src.tag; go.layer = src.layer; go.isStatic = src.isStatic;

@@ -1,0 +1,128 @@
+// The start: builds the start scene in code, runs frames and reads typed commands, doing the
+// engine's part and no more. `--server` starts the same scene as a relay server instance.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Host host = new Host(Array.IndexOf(args, "--server") >= 0);
+        Console.Write(host.Start());
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            Console.Write(host.Run(line));
+        }
+        return 0;
+    }
+}
+
+/// <summary>Runs the game: the scene, the frames and the commands a player types.</summary>
+public class Host
+{
+    readonly bool server;
+    string lastScreen = "";
+
+    public Host(bool server)
+    {
+        this.server = server;
+    }
+
+    /// <summary>Builds the start scene and runs the first frames; returns what the screen shows.</summary>
+    public string Start()
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Engine.Clear();
+        Engine.SceneBuilder = () => StartScene.Build(server);
+        StartScene.Build(server);
+        return Frames(server ? 10 : 60);
+    }
+
+    /// <summary>Carries out one typed command; returns the screen text that changed and the log.</summary>
+    public string Run(string line)
+    {
+        string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+        string cmd = parts[0], rest = parts.Length > 1 ? parts[1].Trim() : "";
+        Rewired.Player player = Rewired.ReInput.players.GetPlayer(0);
+        switch (cmd)
+        {
+            case "":
+                return Frames(1);
+            case "quit":
+                Application.Quit();
+                return "";
+            case "wait":
+                return Frames(Number(rest, 1));
+            case "type":
+                Input.Type(rest);
+                return Frames(1);
+            case "key":
+                KeyCode key;
+                if (!Enum.TryParse(rest, true, out key)) return "unknown key: " + rest + "\n";
+                Input.Press(key);
+                string shown = Frames(1);
+                Input.Release(key);
+                return shown + Frames(1);
+            case "hold":
+                string[] hold = rest.Split(' ');
+                player.Press(hold[0]);
+                string held = Frames(hold.Length > 1 ? Number(hold[1], 1) : 1);
+                player.Release(hold[0]);
+                return held + Frames(1);
+            default:
+                player.Press(cmd);
+                string pressed = Frames(1);
+                player.Release(cmd);
+                return pressed + Frames(1);
+        }
+    }
+
+    static int Number(string s, int fallback)
+    {
+        int n;
+        return int.TryParse(s, out n) ? n : fallback;
+    }
+
+    string Frames(int n)
+    {
+        StringBuilder log = new StringBuilder();
+        for (int i = 0; i < n && !Engine.QuitRequested; i++)
+        {
+            Engine.RunFrame();
+            lock (UnityEngine.Debug.Lines)
+            {
+                foreach (string l in UnityEngine.Debug.Lines) log.Append("log: ").Append(l).Append('\n');
+                UnityEngine.Debug.Lines.Clear();
+            }
+        }
+        string screen = Screen();
+        StringBuilder o = new StringBuilder();
+        if (screen != lastScreen)
+        {
+            o.Append("--- screen ---\n").Append(screen);
+            lastScreen = screen;
+        }
+        return o.Append(log).ToString();
+    }
+
+    /// <summary>The text on screen now: this frame's GUI labels, then visible TextMeshPro text.</summary>
+    public static string Screen()
+    {
+        StringBuilder s = new StringBuilder();
+        List<string> seen = new List<string>();
+        foreach (string t in GUI.FrameText)
+        {
+            if (seen.Contains(t)) continue;
+            seen.Add(t);
+            s.Append(t).Append('\n');
+        }
+        foreach (TMPro.TextMeshPro t in UnityEngine.Object.FindObjectsOfType<TMPro.TextMeshPro>())
+            if (t.VisibleText.Length > 0) s.Append(t.VisibleText).Append('\n');
+        return s.ToString();
+    }
+}
