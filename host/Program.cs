@@ -1,21 +1,38 @@
 // The start: builds the start scene in code, runs frames and reads typed commands, doing the
 // engine's part and no more. `--server` starts the same scene as a relay server instance.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
 {
     public static int Main(string[] args)
     {
-        Host host = new Host(Array.IndexOf(args, "--server") >= 0);
+        bool server = Array.IndexOf(args, "--server") >= 0;
+        Host host = new Host(server);
         Console.Write(host.Start());
         string line;
-        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        if (!server)
         {
-            Console.Write(host.Run(line));
+            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                Console.Write(host.Run(line));
+            }
+            return 0;
+        }
+        // The relay keeps running frames in real time; typed commands are taken between frames.
+        ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
+        Thread reader = new Thread(() => { string l; while ((l = Console.ReadLine()) != null) typed.Enqueue(l); });
+        reader.IsBackground = true;
+        reader.Start();
+        while (!Engine.QuitRequested)
+        {
+            Console.Write(typed.TryDequeue(out line) ? host.Run(line) : host.Run("wait 1"));
+            Thread.Sleep(16);
         }
         return 0;
     }

@@ -4,7 +4,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using TMPro;
 using UnityEngine;
 
@@ -12,6 +14,9 @@ public static class StartScene
 {
     /// <summary>How many placeholders an art array or a list of plain parts gets.</summary>
     const int ArtCount = 64, PartCount = 10;
+
+    /// <summary>The scene's main objects, by the field names the components link them under.</summary>
+    static readonly Dictionary<string, GameObject> linked = new Dictionary<string, GameObject>();
 
     public static void Build(bool serverInstance)
     {
@@ -32,6 +37,20 @@ public static class StartScene
         GameObject eggArena = Obj("eggArena", "Untagged", null);
         GameObject transformArena = Obj("transformArena", "Untagged", null);
         GameObject controllerMapper = Obj("controllerMapper", "Untagged", null);
+        linked.Clear();
+        linked["global"] = global;
+        linked["player"] = player;
+        linked["followMonster"] = follow;
+        linked["fM"] = follow;
+        linked["mainCamera"] = mainCamera;
+        linked["subCamera"] = subCamera;
+        linked["worldLoader"] = worldLoader;
+        linked["spawnController"] = spawnController;
+        linked["hudMap"] = hudMap;
+        linked["startScreen"] = startScreen;
+        linked["controllerMapper"] = controllerMapper;
+        linked["eggArena"] = eggArena;
+        linked["transformArena"] = transformArena;
         controllerMapper.AddComponent<Rewired.UI.ControlMapper.ControlMapper>();
 
         // Global: the components scriptMasterLoader enables start disabled.
@@ -43,58 +62,53 @@ public static class StartScene
         Add<scriptAchievements>(global);
         Add<scriptNotebook>(global);
         scriptUIHandler ui = Add<scriptUIHandler>(global, false);
+        ui.txtSpd = 30;
+        ui.textBox3Choice = Parts("textBox3Choice", 3, global.transform);
+        ui.textBox3ChoiceWide = Parts("textBox3ChoiceWide", 3, global.transform);
+        ui.textBox5Choice = Parts("textBox5Choice", 5, global.transform);
+        ui.textBox5ChoiceWide = Parts("textBox5ChoiceWide", 5, global.transform);
         Add<scriptMonsters>(global, false);
         Add<scriptNPCData>(global, false);
         Add<scriptInputManager>(global, false);
-        Add<scriptInventory>(global, false);
+        scriptInventory inventory = Add<scriptInventory>(global, false);
         scriptEventBools flags = Add<scriptEventBools>(global, false);
         Add<scriptJukebox>(global, false);
-        scriptScreenEffects effects = Add<scriptScreenEffects>(global, false);
+        Add<scriptScreenEffects>(global, false);
         Add<scriptMemory>(global, false);
-        scriptDayNightCycle dayNight = Add<scriptDayNightCycle>(global, false);
+        Add<scriptDayNightCycle>(global, false);
         Add<scriptObjectLayerHandler>(global, false);
-        scriptSaveFileHandler save = Add<scriptSaveFileHandler>(global, false);
+        Add<scriptSaveFileHandler>(global, false);
         Add<NetClient>(global, false);
-        ui.startScreen = startScreen;
-        ui.hudMap = hudMap;
-        ui.controllerMapper = controllerMapper;
-        effects.mainCamera = mainCamera;
-        effects.subCamera = subCamera;
-        effects.player = player;
-        effects.worldLoader = worldLoader;
-        dayNight.mainCamera = mainCamera;
-        dayNight.spawnController = spawnController;
-        save.global = global;
-        save.player = player;
-        save.worldLoader = worldLoader;
-        flags.flagNames = FlagNames();
+        flags.flagNames = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, "Scene", "flags.txt"));
         flags.flags = new bool[flags.flagNames.Length];
+        inventory.xmlItems = new TextAsset(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Scene", "items.xml")));
 
         // The player and the monster that follows it.
         player.AddComponent<SpriteRenderer>();
         player.AddComponent<Rigidbody2D>();
         player.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
         scriptOWPlayer owPlayer = Add<scriptOWPlayer>(player);
-        owPlayer.global = global;
-        owPlayer.worldLoader = worldLoader;
-        owPlayer.mainCamera = mainCamera;
+        owPlayer.playerSpeed = 4;
         owPlayer.playerSprite = Part("playerSprite", player.transform);
         follow.AddComponent<SpriteRenderer>();
         follow.AddComponent<BoxCollider2D>().isTrigger = true;
         scriptFollowMonster followMonster = Add<scriptFollowMonster>(follow);
         followMonster.toFollow = player;
+        followMonster.spriteLow = Part("spriteLow", follow.transform);
+        followMonster.spriteMid = Part("spriteMid", follow.transform);
+        followMonster.spriteHigh = Part("spriteHigh", follow.transform);
+        foreach (GameObject sprite in new[] { followMonster.spriteLow, followMonster.spriteMid, followMonster.spriteHigh })
+            Add<scriptHueShift>(sprite, false);
 
         // Cameras.
         mainCamera.AddComponent<Camera>();
-        Add<scriptCamFollowPlayer>(mainCamera).toFollow = player;
+        Add<scriptCamFollowPlayer>(mainCamera);
         mainCamera.AddComponent<UnityStandardAssets.ImageEffects.Bloom>();
         mainCamera.AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionLookup>();
         subCamera.AddComponent<Camera>();
 
         // The world loader with its slate sizes and slate pools.
         scriptWorldLoader world = Add<scriptWorldLoader>(worldLoader);
-        world.global = global;
-        world.player = player;
         world.slateWidth = 20;
         world.slateHeight = 20;
         world.tileWidth = 1;
@@ -104,23 +118,23 @@ public static class StartScene
         world.slateQueue = Pool("slate", worldLoader.transform, 30, true);
         world.waterQueue = Pool("water", worldLoader.transform, 8, false);
 
-        scriptOWSpawnController spawns = Add<scriptOWSpawnController>(spawnController);
-        spawns.global = global;
-        spawns.worldLoader = worldLoader;
+        Add<scriptOWSpawnController>(spawnController);
         scriptGUIMap map = Add<scriptGUIMap>(hudMap);
-        map.player = player;
-        map.global = global;
+        // The map's world bounds: [minX, minY, maxX, maxY].
+        map.mapBounds = new double[] { 0, 0, 80, 80 };
+        map.hellBounds = new double[] { 0, 0, 80, 80 };
 
         // The title screen and the objects it moves.
         startScreen.AddComponent<SpriteRenderer>();
         script00StartScreen title = Add<script00StartScreen>(startScreen);
-        title.mainCamera = mainCamera;
-        title.controllerMapper = controllerMapper;
-        title.followMonster = follow;
         title.spawnPointController = spawnController;
         title.bethScene = Prefab("bethOpening");
         title.bethScene.AddComponent<SpriteRenderer>();
-        title.dad = Part("npcDad", bin.transform);
+        title.dad = Obj("npcDad", "Untagged", bin.transform);
+        title.dad.transform.position = new Vector3(44.5f, 40.5f, 0);
+        title.dad.AddComponent<SpriteRenderer>();
+        Add<scriptNPC>(title.dad).layer = -1;
+        title.dad.SetActive(true);
         title.fire = Part("fire", bin.transform);
         title.shade = Prefab("shade");
         title.logo = Part("logo", bin.transform);
@@ -135,26 +149,17 @@ public static class StartScene
         scriptMasterLoader master = Add<scriptMasterLoader>(loader);
         master.serverInstance = serverInstance;
         master.globalObj = global;
-        master.worldLoader = worldLoader;
         master.bin = bin;
-        master.eggArena = eggArena;
-        master.transformArena = transformArena;
         master.server = server;
         master.serverCamera = serverCamera;
 
-        foreach (GameObject go in new[] { global, player, follow, mainCamera, subCamera, worldLoader, spawnController, hudMap, bin, server, serverCamera, eggArena, transformArena, controllerMapper })
+        foreach (GameObject go in new[] { global, bin, player, follow, mainCamera, subCamera, worldLoader, spawnController, hudMap, bin, server, serverCamera, eggArena, transformArena, controllerMapper })
             FillAll(go);
         foreach (GameObject go in new[] { player, follow, mainCamera, subCamera, spawnController, hudMap, controllerMapper, loader })
             go.SetActive(true);
         startScreen.SetActive(true);
         loader.SetActive(true);
         FillAll(loader);
-    }
-
-    /// <summary>The flag names of scriptEventBools, as the scene held them.</summary>
-    static string[] FlagNames()
-    {
-        return new[] { "flagCanLeave", "flagPrimigot" };
     }
 
     static GameObject Obj(string name, string tag, Transform parent)
@@ -177,6 +182,13 @@ public static class StartScene
         go.AddComponent<Animator>();
         go.SetActive(true);
         return go;
+    }
+
+    static GameObject[] Parts(string name, int n, Transform parent)
+    {
+        GameObject[] a = new GameObject[n];
+        for (int i = 0; i < n; i++) a[i] = Part(name + i, parent);
+        return a;
     }
 
     static GameObject Prefab(string name)
@@ -230,14 +242,66 @@ public static class StartScene
                     for (int i = 0; i < ArtCount; i++) a.SetValue(Blank(ft.GetElementType(), f.Name + i), i);
                     f.SetValue(c, a);
                 }
+                else if (ft == typeof(GameObject) && (GameObject)v == null && linked.ContainsKey(f.Name)) f.SetValue(c, linked[f.Name]);
+                else if (Written().Contains(f)) continue;
                 else if (ft == typeof(GameObject) && (GameObject)v == null) f.SetValue(c, Part(f.Name, c.transform));
                 else if (ft == typeof(GameObject[]) && (v == null || ((Array)v).Length == 0))
+                    f.SetValue(c, Parts(f.Name, PartCount, c.transform));
+            }
+    }
+
+    static HashSet<FieldInfo> written;
+
+    /// <summary>
+    /// The fields the game's code assigns itself: runtime state, which the scene leaves empty. The
+    /// others are the links an inspector sets.
+    /// </summary>
+    static HashSet<FieldInfo> Written()
+    {
+        if (written != null) return written;
+        written = new HashSet<FieldInfo>();
+        Dictionary<short, OpCode> codes = new Dictionary<short, OpCode>();
+        foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+        {
+            OpCode op = (OpCode)f.GetValue(null);
+            codes[op.Value] = op;
+        }
+        Module module = typeof(scriptUIHandler).Module;
+        foreach (Type t in module.GetTypes())
+            foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                MethodBody body = m.GetMethodBody();
+                if (body == null) continue;
+                byte[] il = body.GetILAsByteArray();
+                for (int i = 0; i < il.Length;)
                 {
-                    GameObject[] a = new GameObject[PartCount];
-                    for (int i = 0; i < PartCount; i++) a[i] = Part(f.Name + i, c.transform);
-                    f.SetValue(c, a);
+                    short value = il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i];
+                    OpCode op = codes[value];
+                    i += op.Size;
+                    if (op == OpCodes.Stfld)
+                    {
+                        try { written.Add(module.ResolveField(BitConverter.ToInt32(il, i))); } catch (ArgumentException) { }
+                    }
+                    i += Operand(op, il, i);
                 }
             }
+        return written;
+    }
+
+    static int Operand(OpCode op, byte[] il, int at)
+    {
+        switch (op.OperandType)
+        {
+            case OperandType.InlineNone: return 0;
+            case OperandType.ShortInlineBrTarget:
+            case OperandType.ShortInlineI:
+            case OperandType.ShortInlineVar: return 1;
+            case OperandType.InlineVar: return 2;
+            case OperandType.InlineI8:
+            case OperandType.InlineR: return 8;
+            case OperandType.InlineSwitch: return 4 + 4 * BitConverter.ToInt32(il, at);
+            default: return 4;
+        }
     }
 
     static object Blank(Type t, string name)

@@ -30,7 +30,7 @@ namespace Rewired
         public bool GetButtonUp(string action) { return up.Contains(action); }
 
         /// <summary>Host feed: an action goes down this frame and stays held until Release.</summary>
-        public void Press(string action) { if (held.Add(action)) down.Add(action); }
+        public void Press(string action) { if (held.Add(action)) { down.Add(action); UnityEngine.Input.actionDown = true; } }
         public void Release(string action) { if (held.Remove(action)) up.Add(action); }
         internal void EndFrame() { down.Clear(); up.Clear(); }
 

@@ -39,7 +39,9 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         public static string inputString { get; private set; } = "";
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool anyKeyDown { get { return down.Count > 0 || inputString.Length > 0; } }
+        // An action the host presses comes from a key too.
+        internal static bool actionDown;
+        public static bool anyKeyDown { get { return down.Count > 0 || inputString.Length > 0 || actionDown; } }
         public static bool anyKey { get { return held.Count > 0 || anyKeyDown; } }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
@@ -55,6 +57,7 @@ namespace UnityEngine
             down.Clear();
             up.Clear();
             inputString = "";
+            actionDown = false;
         }
     }
 

@@ -179,8 +179,11 @@ namespace UnityEngine
             return r;
         }
 
+        // A component gets Start before its first message of the frame loop.
         static void Each(List<MonoBehaviour> list, string message)
         {
+            foreach (MonoBehaviour m in list)
+                if (m.isActiveAndEnabled && started.Add(m)) Call(m, "Start", null);
             foreach (MonoBehaviour m in list)
                 if (m.isActiveAndEnabled && !m.destroyed) Call(m, message, null);
         }
@@ -191,8 +194,6 @@ namespace UnityEngine
             Time.Advance();
             if (BeforeFrame != null) BeforeFrame();
             List<MonoBehaviour> live = Live();
-            foreach (MonoBehaviour m in live)
-                if (m.isActiveAndEnabled && started.Add(m)) Call(m, "Start", null);
             Each(live, "FixedUpdate");
             Each(live, "Update");
             Triggers();
