@@ -10,7 +10,7 @@ using System.Reflection.Emit;
 using TMPro;
 using UnityEngine;
 
-public static class StartScene
+public static partial class StartScene
 {
     /// <summary>How many placeholders an art array or a list of plain parts gets.</summary>
     const int ArtCount = 64, PartCount = 10;
