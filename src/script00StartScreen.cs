@@ -356,8 +356,8 @@ public class script00StartScreen : MonoBehaviour
                         }
 
                         // Only the first line of the cached name and seen count is shown.
-                        tamerName = tamerName.Split(new[] { "\r\n" }, System.StringSplitOptions.None)[0];
-                        tamerSeen = tamerSeen.Split(new[] { "\r\n" }, System.StringSplitOptions.None)[0];
+                        tamerName = tamerName.Split(new[] { "\r\n", "\n" }, System.StringSplitOptions.None)[0];
+                        tamerSeen = tamerSeen.Split(new[] { "\r\n", "\n" }, System.StringSplitOptions.None)[0];
 
                         originalColor = GUI.color;
                         GUI.color = Color.gray;

@@ -327,9 +327,8 @@ public class scriptSaveFileHandler : MonoBehaviour {
 					} catch {
 						string[] internalName = pcFiles [i].Split ("/" [0]);
 						pack [i * 5] = internalName[internalName.Length-1];
-						// The stream has already been read to the end, so ReadLine here returns
-						// null.
-						pack [i * 5 + 1] = r.ReadLine ();
+						// A file that is not a save is listed with a blank name.
+						pack [i * 5 + 1] = string.Empty;
 						pack [i * 5 + 2] = "0";
 						pack [i * 5 + 3] = "0=0";
 						pack [i * 5 + 4] = "0";
@@ -828,7 +827,7 @@ public class scriptSaveFileHandler : MonoBehaviour {
 		int[] holo = global.GetComponent<scriptUIHandler> ().cardHolo;
 		for(int i = 0; i < slots.Length; i++)
 		{
-			packet += slots [i] + "-" + holo [i];
+			packet += slots [i] + "-" + holo [i] + "-";
 		}
 		dict.Add ("CARDCOLLECTION", packet);
 		//2. Exploring Islands
@@ -923,8 +922,8 @@ public class scriptSaveFileHandler : MonoBehaviour {
 		GameObject[] eNodes = GameObject.FindGameObjectsWithTag ("Event");
 		for (int i = 0; i < eNodes.Length; i++) 
 		{
-			if (eNodes [0].GetComponent<classCutscene> () != null) {
-				eNodes [0].GetComponent<classCutscene> ().Refresh ();
+			if (eNodes [i].GetComponent<classCutscene> () != null) {
+				eNodes [i].GetComponent<classCutscene> ().Refresh ();
 			}
 		}
 		if (global.GetComponent<scriptEventBools> ().GetValue ("flagFrobecBeatKris") && !global.GetComponent<scriptEventBools> ().GetValue ("flagFrobecComplete")) {
@@ -964,6 +963,8 @@ public class scriptSaveFileHandler : MonoBehaviour {
 		// Must run before LoadAllMonsters, which appends extracts to the list.
 		global.GetComponent<scriptMonsters> ().ResetMonsters ();
 		//3. Load 
+		// A file that does not read back as a save gives -1, so the title stops trying it.
+		try {
 		Dictionary<string,string> dict = LoadDictionary (curSaveName);
 		// LoadPlayer must come before LoadAllMonsters: it applies the layer change that the
 		// closing steps below read back.
@@ -979,14 +980,18 @@ public class scriptSaveFileHandler : MonoBehaviour {
 		LoadEncounters (dict);
 		// LoadExtra runs last because it reads the party that LoadAllMonsters has just set.
 		LoadExtra (dict);
+		} catch {
+			Debug.Log ("LOAD: Failed");
+			return -1;
+		}
 
 		// These follow-up steps run after all data is applied, because they read the flags and
 		// layer just loaded.
 		GameObject[] eNodes = GameObject.FindGameObjectsWithTag ("Event");
 		for (int i = 0; i < eNodes.Length; i++) 
 		{
-			if (eNodes [0].GetComponent<classCutscene> () != null) {
-				eNodes [0].GetComponent<classCutscene> ().Refresh ();
+			if (eNodes [i].GetComponent<classCutscene> () != null) {
+				eNodes [i].GetComponent<classCutscene> ().Refresh ();
 			}
 		}
 		if (global.GetComponent<scriptEventBools> ().GetValue ("flagFrobecBeatKris") && !global.GetComponent<scriptEventBools> ().GetValue ("flagFrobecComplete")) {
@@ -1100,12 +1105,8 @@ public class scriptSaveFileHandler : MonoBehaviour {
 		player.GetComponent<scriptOWPlayer> ().canEncounter = bool.Parse(strRetrieve);
 
 		dict.TryGetValue("ENCOUNTERDATA", out strRetrieve);
-		// The saved data uses '^' with no '|', so this split yields one part and the monsters list
-		// keeps its current value.
-		string[] encounterCode = strRetrieve.Split("|"[0]);
-		if (encounterCode.Length > 1) {
-			player.GetComponent<scriptOWPlayer> ().monsters = encounterCode [1].Split ("^" [0]);
-		}
+		// Each monster ends with '^', so the empty part after the last one is dropped.
+		player.GetComponent<scriptOWPlayer> ().monsters = strRetrieve.Split (new string[] { "^" }, StringSplitOptions.RemoveEmptyEntries);
 
 		dict.TryGetValue ("ENCOUNTERLVLMIN", out strRetrieve);
 		player.GetComponent<scriptOWPlayer> ().levelMin = int.Parse(strRetrieve);
@@ -1146,10 +1147,9 @@ public class scriptSaveFileHandler : MonoBehaviour {
 		// Needs at least three parts. A shorter or empty string keeps the achievements already in
 		// memory.
 		if (packs.Length > 2) {
-			int[] ach = new int[packs.Length];
+			// The trailing ',' leaves an empty last part, which is not a value.
+			int[] ach = new int[packs.Length - 1];
 			for (int i = 0; i < ach.Length; i++) {
-				// The trailing ',' leaves an empty last part, and int.Parse throws on an empty
-				// string.
 				ach [i] = int.Parse (packs [i]);
 			}
 			global.GetComponent<scriptAchievements> ().SetAchievementExtract (ach);
@@ -1627,6 +1627,8 @@ public class scriptSaveFileHandler : MonoBehaviour {
 			slots [i] = int.Parse (cardList [i * 2]);
 			holos [i] = int.Parse (cardList [i * 2 + 1]);
 		}
+		global.GetComponent<scriptUIHandler> ().cardCollection = slots;
+		global.GetComponent<scriptUIHandler> ().cardHolo = holos;
 		data = string.Empty;
 		dict.TryGetValue ("ISLEDATA", out data);
 		string[] islands = data.Split ("-" [0]);

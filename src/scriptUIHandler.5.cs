@@ -102,7 +102,7 @@ public partial class scriptUIHandler : MonoBehaviour
 			}
 
 			// Screenshot
-			if (Input.GetKeyDown(KeyCode.F3) && menuDelayCount < 0)
+			if (Input.GetKeyDown(KeyCode.F3) && menuDelayCount < 0 && screenShotStep == 0)
 			{
 				screenShotStep = 1;
 				menuDelayCount = 1f;
@@ -943,7 +943,7 @@ public partial class scriptUIHandler : MonoBehaviour
 								case 0:
 
 									//move cursor right
-									if (@global.GetComponent<scriptInputManager>().OnButtonDown("right") && subMenuCount == 0 && menuCount < 2)
+									if (@global.GetComponent<scriptInputManager>().OnButtonDown("right") && subMenuCount == 0 && menuCount < 4)
 									{
 										menuCount++;
 										menuDelayCount = 0.2f;
