@@ -153,6 +153,7 @@ public static partial class StartScene
         master.server = server;
         master.serverCamera = serverCamera;
 
+        BuildOverworld(global, spawnController, follow, bin);
         foreach (GameObject go in new[] { global, bin, player, follow, mainCamera, subCamera, worldLoader, spawnController, hudMap, bin, server, serverCamera, eggArena, transformArena, controllerMapper })
             FillAll(go);
         foreach (GameObject go in new[] { player, follow, mainCamera, subCamera, spawnController, hudMap, controllerMapper, loader })

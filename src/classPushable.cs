@@ -300,7 +300,7 @@ public class classPushable : MonoBehaviour
         // The flag is polled every 5 seconds rather than every frame.
         if(timer < 0)
         {
-            if(flagOnTerminate != string.Empty)
+            if(terminateOnFlag != string.Empty)
             {
                 if (global.GetComponent<scriptEventBools>().GetValue(terminateOnFlag) == true)
                 {

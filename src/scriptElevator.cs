@@ -72,6 +72,7 @@ public class scriptElevator : classInfoObject {
                 player.GetComponent<scriptOWPlayer>().JumpTo(aberRoom);
                 roomCache = -1;
             }
+            player.GetComponent<scriptOWPlayer>().Free();
 
         }
         

@@ -2464,7 +2464,7 @@ public class scriptOWPlayer : MonoBehaviour
 					this.destination = base.transform.position;
 				}
 				this.Free();
-				this.followMonster.GetComponent<scriptFollowMonster>().ReFollow();
+				this.fM.GetComponent<scriptFollowMonster>().ReFollow();
 				this.freeWhenHitDestination = false;
 			}
 			// Movement runs after all input handling, so a step set this frame starts moving at

@@ -29,7 +29,7 @@ public class scriptSwitch : classObject {
         {
             pressed = false;
             GetComponent<SpriteRenderer>().enabled = true;
-            touching = true;
+            touching = false;
         }
     }
 
