@@ -92,6 +92,8 @@ public static partial class StartScene
         owPlayer.playerSprite = Part("playerSprite", player.transform);
         follow.AddComponent<SpriteRenderer>();
         follow.AddComponent<BoxCollider2D>().isTrigger = true;
+        follow.layer = 2; // "Ignore Raycast": the player's step check passes through the follower
+
         scriptFollowMonster followMonster = Add<scriptFollowMonster>(follow);
         followMonster.toFollow = player;
         followMonster.spriteLow = Part("spriteLow", follow.transform);
@@ -154,8 +156,11 @@ public static partial class StartScene
         master.serverCamera = serverCamera;
 
         BuildOverworld(global, spawnController, follow, bin);
+        PartyItems();
+        Breeding();
         foreach (GameObject go in new[] { global, bin, player, follow, mainCamera, subCamera, worldLoader, spawnController, hudMap, bin, server, serverCamera, eggArena, transformArena, controllerMapper })
             FillAll(go);
+        BuildNotebook();
         foreach (GameObject go in new[] { player, follow, mainCamera, subCamera, spawnController, hudMap, controllerMapper, loader })
             go.SetActive(true);
         startScreen.SetActive(true);

@@ -56,11 +56,10 @@ public class scriptAutoDungeon : MonoBehaviour
         entry.SetLive(true);
         far.SetLive(true);
 
-        // Off the world map, as a transition without the world loader leaves the player. Only the
-        // island's own encounters appear here.
+        // Off the world map, unbound by it; the world loader stays on, as the ends' transitions find
+        // it to set up the follow monster. Only the island's own encounters appear here.
         scriptOWPlayer player = GameObject.FindGameObjectWithTag("Player").GetComponent<scriptOWPlayer>();
         player.JumpTo(entry.transform.position + inside);
-        player.worldLoader.SetActive(false);
         player.mapBound = false;
         player.canEncounter = false;
     }

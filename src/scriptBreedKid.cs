@@ -161,7 +161,7 @@ public class scriptBreedKid : MonoBehaviour
         if(breedPhase == 3)
         {
             eggArena.GetComponent<scriptEggArena>().SetLive(true);
-            eggArena.GetComponent<scriptEggArena>().Setup(0);
+            eggArena.GetComponent<scriptEggArena>().Setup(global.GetComponent<scriptMonsters>().GetEggs().Length - 1);
             breedPhase = -1;
         }
     }

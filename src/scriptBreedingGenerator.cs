@@ -246,23 +246,23 @@ public class scriptBreedingGenerator : MonoBehaviour
             {
                 offspring[i] = "1";
             }
-            // Field 10 is rebuilt from the favoured parent's sprite ID plus the first character of
-            // the other parent's field 12, then converted back to a sprite number. For example,
-            // with chromosome[10] = 0 the base comes from the dad and the suffix from the mom.
+            // Field 10 is rebuilt from the favoured parent's sprite number plus the first character
+            // of the other parent's field 12. For example, with chromosome[10] = 0 the base comes
+            // from the dad and the suffix from the mom.
             if (i == 10)//kid has mixed class, front base from
             {
                 string tempString = "";
                 if (chromosome[i] == 0)
                 {
-                    tempString = global.GetComponent<scriptMonsters>().SpriteNumberToSpriteID(int.Parse(dadextract[i]));
+                    tempString = global.GetComponent<scriptMonsters>().SpriteNumberToSpriteID(global.GetComponent<scriptMonsters>().SpriteIDToSpriteNumber(dadextract[i]));
                     tempString += momExtract[12][0];
                 }
                 else
                 {
-                    tempString = global.GetComponent<scriptMonsters>().SpriteNumberToSpriteID(int.Parse(momExtract[i]));
+                    tempString = global.GetComponent<scriptMonsters>().SpriteNumberToSpriteID(global.GetComponent<scriptMonsters>().SpriteIDToSpriteNumber(momExtract[i]));
                     tempString += dadextract[12][0];
                 }
-                offspring[i] = global.GetComponent<scriptMonsters>().SpriteIDToSpriteNumber(tempString).ToString();
+                offspring[i] = tempString;
             }
             if (i == 13)//kid's name is set by player
             {
@@ -383,8 +383,7 @@ public class scriptBreedingGenerator : MonoBehaviour
             selectOpen = true;
         }
 
-        // Each retrieve branch adds the monster back to the party and clears the slot only in the
-        // local copy. That copy is not passed to SetBreedingMonsters here.
+        // Each retrieve branch adds the monster back to the party and clears its slot.
         if (retrieving && selectOpen && global.GetComponent<scriptUIHandler>().MessageComplete())
         {
             string tempReply = global.GetComponent<scriptUIHandler>().GetChoiceReport();
@@ -428,6 +427,7 @@ public class scriptBreedingGenerator : MonoBehaviour
                     Reset();
                 }
             }
+            global.GetComponent<scriptMonsters>().SetBreedingMonsters(tempMons);
             RefreshMonsterIcons();
             // The conversation always ends here and the player regains movement, whether or not
             // the retrieve worked.

@@ -755,11 +755,11 @@ public class scriptFusionGenerator : MonoBehaviour
                     string[] outMoveset = new string[200]; //Maximum move number + 1
                     if (chromosome[i] == 0)
                     {                      
-                        for(int j = 0; j < splitMom.Length / 2; j+=2)
+                        for(int j = 0; j < splitMom.Length - 1; j+=2)
                         {
                             outMoveset[int.Parse(splitMom[j + 1])] = splitMom[j];
                         }
-                        for (int j = 0; j < splitDad.Length / 2; j += 2)
+                        for (int j = 0; j < splitDad.Length - 1; j += 2)
                         {
                             outMoveset[int.Parse(splitDad[j + 1])] = splitDad[j];
                         }
@@ -767,11 +767,11 @@ public class scriptFusionGenerator : MonoBehaviour
                     }
                     else
                     {
-                        for (int j = 0; j < splitDad.Length / 2; j += 2)
+                        for (int j = 0; j < splitDad.Length - 1; j += 2)
                         {
                             outMoveset[int.Parse(splitDad[j + 1])] = splitDad[j];
                         }
-                        for (int j = 0; j < splitMom.Length / 2; j += 2)
+                        for (int j = 0; j < splitMom.Length - 1; j += 2)
                         {
                             outMoveset[int.Parse(splitMom[j + 1])] = splitMom[j];
                         }
@@ -818,7 +818,7 @@ public class scriptFusionGenerator : MonoBehaviour
                 string[] fusions = global.GetComponent<scriptMonsters>().GetAbsoluteFusions();
                 string outmon = string.Empty;
                 string outpalette = string.Empty;
-                for (int i = 0; i < fusions.Length / 4; i++)
+                for (int i = 0; i < fusions.Length; i += 4)
                 {
                     if (fusions[i] == dadDex[0] && fusions[i+1] == momDex[0])
                     {
@@ -829,7 +829,7 @@ public class scriptFusionGenerator : MonoBehaviour
 
                 //Swap if necesarry
 
-                for (int i = 0; i < fusions.Length / 4; i++)
+                for (int i = 0; i < fusions.Length; i += 4)
                 {
                     if (fusions[i + 1] == dadDex[0] && fusions[i] == momDex[0])
                     {
@@ -838,8 +838,7 @@ public class scriptFusionGenerator : MonoBehaviour
                     }
                 }
                 // A matching fixed result replaces the sprite, palette and name. Its stat spread
-                // rescales the six stats, so those stats must already be whole numbers for
-                // int.Parse.
+                // rescales the six stats.
                 if (outmon != string.Empty)
                 {
                     //Set Sprite ID
@@ -847,12 +846,12 @@ public class scriptFusionGenerator : MonoBehaviour
                     dex[11] = outpalette;
                     //Set base stats
                     double[] spread = global.GetComponent<scriptMonsters>().GetTransformationStatSpread(int.Parse(outmon));
-                    dex[2] = Mathf.Abs((float)(int.Parse(dex[2]) * spread[0])).ToString();
-                    dex[3] = Mathf.Abs((float)(int.Parse(dex[3]) * spread[1])).ToString();
-                    dex[4] = Mathf.Abs((float)(int.Parse(dex[4]) * spread[2])).ToString();
-                    dex[5] = Mathf.Abs((float)(int.Parse(dex[5]) * spread[3])).ToString();
-                    dex[6] = Mathf.Abs((float)(int.Parse(dex[6]) * spread[4])).ToString();
-                    dex[7] = Mathf.Abs((float)(int.Parse(dex[7]) * spread[5])).ToString();
+                    dex[2] = Mathf.Abs((float)(float.Parse(dex[2]) * spread[0])).ToString();
+                    dex[3] = Mathf.Abs((float)(float.Parse(dex[3]) * spread[1])).ToString();
+                    dex[4] = Mathf.Abs((float)(float.Parse(dex[4]) * spread[2])).ToString();
+                    dex[5] = Mathf.Abs((float)(float.Parse(dex[5]) * spread[3])).ToString();
+                    dex[6] = Mathf.Abs((float)(float.Parse(dex[6]) * spread[4])).ToString();
+                    dex[7] = Mathf.Abs((float)(float.Parse(dex[7]) * spread[5])).ToString();
                     //Set species name
                     dex[13] = global.GetComponent<scriptMonsters>().IndexToName(int.Parse(outmon));
                 }

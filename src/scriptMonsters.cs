@@ -754,8 +754,8 @@ public class scriptMonsters : MonoBehaviour
 
     /// <summary>
     /// An egg is a monster record joined with "|", with its hatch time as a 26th field: the
-    /// seconds since start-up when it was laid plus eggHatchTime, which the egg menu compares with
-    /// the play time. A record that already has one (a loaded egg) keeps it.
+    /// play time when it was laid plus eggHatchTime, which the egg menu compares with the play
+    /// time. A record that already has one (a loaded egg) keeps it.
     /// </summary>
     public void AddEgg(string[] m)
     {
@@ -770,7 +770,7 @@ public class scriptMonsters : MonoBehaviour
         }
         if (m.Length < 26)
         {
-            egg[25] = (Mathf.FloorToInt(Time.time) + eggHatchTime).ToString();
+            egg[25] = (Mathf.FloorToInt(GetComponent<scriptUIHandler>().GetPlayTime()) + eggHatchTime).ToString();
         }
         eggs = Append(eggs, string.Join("|", egg));
     }

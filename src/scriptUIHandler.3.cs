@@ -762,6 +762,7 @@ public partial class scriptUIHandler : MonoBehaviour
 									int tempHold0 = fusionHold[0];
 									fusionHold[0] = partyHold[tempHold];
 									
+									GetComponent<scriptMonsters>().RemoveFromParty(tempHold);
 									global.GetComponent<scriptMonsters>().AddToParty(tempHold0);
 									
 									message[messageIndex] = global.GetComponent<scriptNPCData>().KeyToText("?000571");
@@ -826,6 +827,7 @@ public partial class scriptUIHandler : MonoBehaviour
 									int tempHold0 = fusionHold[1];
 									fusionHold[1] = partyHold[tempHold];
 									
+									GetComponent<scriptMonsters>().RemoveFromParty(tempHold);
 									global.GetComponent<scriptMonsters>().AddToParty(tempHold0);
 									
 									message[messageIndex] = global.GetComponent<scriptNPCData>().KeyToText("?000574");
@@ -959,6 +961,7 @@ public partial class scriptUIHandler : MonoBehaviour
 										int tempHold0 = breedingHold[0];
 										breedingHold[0] = partyHold[tempHold];
 										
+										GetComponent<scriptMonsters>().RemoveFromParty(tempHold);
 										global.GetComponent<scriptMonsters>().AddToParty(tempHold0);
 										
 										message[messageIndex] = global.GetComponent<scriptNPCData>().KeyToText("?000571");
@@ -1022,6 +1025,7 @@ public partial class scriptUIHandler : MonoBehaviour
 										int tempHold0 = breedingHold[1];
 										breedingHold[1] = partyHold[tempHold];
 										
+										GetComponent<scriptMonsters>().RemoveFromParty(tempHold);
 										global.GetComponent<scriptMonsters>().AddToParty(tempHold0);
 										
 										message[messageIndex] = global.GetComponent<scriptNPCData>().KeyToText("?000574");
@@ -1377,10 +1381,10 @@ public partial class scriptUIHandler : MonoBehaviour
 			tempCount = menuCount;
 			
 			// Shows the 4 entries before the current one plus the current one. The end is capped
-			// near the list length.
+			// at the list length.
 			int listEnd = menuCount + 5;
 			if(listEnd > showEncyclopediaInfo.GetLength(0)){
-				listEnd = showEncyclopediaInfo.GetLength(0) - 1;
+				listEnd = showEncyclopediaInfo.GetLength(0);
 			}
 			
 			chosenStyle.label.alignment = TextAnchor.MiddleCenter;

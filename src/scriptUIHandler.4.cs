@@ -381,7 +381,9 @@ public partial class scriptUIHandler : MonoBehaviour
     /// Lists every species with a form in the caught grid (six cells per species: the plain form,
     /// then the v, b, w, r and u variants). Each row holds the name, the number, the lore as its
     /// long text (its "|" parts are the pages) and the attribute; the sprite of each seen form and
-    /// the species palette come from a generated level-1 monster. With nothing seen one empty row
+    /// the species palette come from a generated level-1 monster. The monsters the notebook has
+    /// registered follow, with their own name, lore, sprite and palette; the sprite id stands as
+    /// their number and attribute (a digit, so no attribute icon). With nothing seen one empty row
     /// is shown.
     /// </summary>
     public void ToggleEncyclopedia(bool t)
@@ -389,6 +391,7 @@ public partial class scriptUIHandler : MonoBehaviour
         showEncyclopedia = t;
         if (t)
         {
+            GetNotebookInfo();
             string[] variants = new string[] { "", "v", "b", "w", "r", "u" };
             int[] grid = global.GetComponent<scriptMonsters>().GetCaughtGrid();
             int seen = 0;
@@ -403,6 +406,7 @@ public partial class scriptUIHandler : MonoBehaviour
                     }
                 }
             }
+            seen += notebookNameList.Length;
             showEncyclopediaInfo = new string[Mathf.Max(seen, 1), 8];
             showEncyclopediaSprites = new Texture2D[Mathf.Max(seen, 1), 6];
             showEncyclopediaPal = new Texture2D[Mathf.Max(seen, 1)];
@@ -438,6 +442,17 @@ public partial class scriptUIHandler : MonoBehaviour
                     }
                     row++;
                 }
+            }
+            string[] notebookIds = global.GetComponent<scriptNotebook>().GetSpriteList();
+            for (int i = 0; i < notebookNameList.Length; i++)
+            {
+                showEncyclopediaInfo[row, 0] = notebookNameList[i];
+                showEncyclopediaInfo[row, 1] = "#" + notebookIds[i];
+                showEncyclopediaInfo[row, 6] = notebookLoreList[i];
+                showEncyclopediaInfo[row, 7] = notebookIds[i];
+                showEncyclopediaSprites[row, 0] = notebookSpriteList[i].texture;
+                showEncyclopediaPal[row] = notebookPalList[i];
+                row++;
             }
             menuCount = 0;
             subMenuCount = 0;

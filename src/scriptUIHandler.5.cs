@@ -2057,9 +2057,9 @@ public partial class scriptUIHandler : MonoBehaviour
 									bool breedStarted = false;
 									if (alreadyFused == false)
 									{
-										// A net egg can stand in for the first parent. The second
-										// parent and the 6-egg limit are still required.
-										if (@global.GetComponent<scriptMonsters>().breeding[0] > -1 || showMerrylMenuNetEggIcon == true)
+										// Both parents and the 6-egg limit are required; a net egg
+										// takes the place of the first parent's genes.
+										if (@global.GetComponent<scriptMonsters>().breeding[0] > -1)
 										{
 											if (@global.GetComponent<scriptMonsters>().breeding[1] > -1 && @global.GetComponent<scriptMonsters>().eggs.Length < 6)
 											{
@@ -2751,8 +2751,7 @@ public partial class scriptUIHandler : MonoBehaviour
 					{
 						if (monSubMenu == false)
 						{
-							// The card index can reach cardCollection.Length, not Length - 1.
-							if (menuCount < cardCollection.Length)
+							if (menuCount < cardCollection.Length - 1)
 							{
 								menuCount++;
 							}
@@ -2967,7 +2966,7 @@ public partial class scriptUIHandler : MonoBehaviour
 							menuCount++;
 							menuDelayCount = 0.3f;
 						}
-						if (islandSubMenu == 1 && menuCount < 3)
+						if (islandSubMenu == 1 && menuCount < 2)
 						{
 
 							menuCount++;
@@ -3047,6 +3046,13 @@ public partial class scriptUIHandler : MonoBehaviour
 								timerToResetAndFree = 1;
                             }
 						}
+						else if (islandSubMenu > 5)
+						{
+							// Overwrite: the island is removed and the builder opens.
+							worldLoader.GetComponent<scriptWorldLoader>().EraseIsland();
+							playerHasIsland = false;
+							islandSubMenu = 1;
+						}
 						menuDelayCount = 0.3f;
 					}
 
@@ -3058,11 +3064,11 @@ public partial class scriptUIHandler : MonoBehaviour
 							GetComponent<scriptScreenEffects>().FadeToBlack();
 							timerToResetAndFree = 1;
 						}
-						// Backing out goes down one level. Palette state 3 goes back to 1, and
-						// from 0 the menu fades and closes.
+						// Backing out goes down one level. Palette state 3 goes back to 1, the
+						// overwrite messages 6 and 7 back to 0, and from 0 the menu fades and closes.
 						if (islandSubMenu > 0 && islandSubMenu != 3)
 						{
-							islandSubMenu--;
+							islandSubMenu = islandSubMenu > 5 ? 0 : islandSubMenu - 1;
 						}
 						if (islandSubMenu == 3)
 						{

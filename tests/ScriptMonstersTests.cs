@@ -16,6 +16,8 @@ public class ScriptMonstersTests
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         GameObject global = new GameObject("Global");
         global.AddComponent<scriptUtility>();
+        // An egg's hatch time is counted in the play time that scriptUIHandler keeps.
+        global.AddComponent<scriptUIHandler>();
         scriptMonsters monsters = global.AddComponent<scriptMonsters>();
         AssetBundle xml = AssetBundle.LoadFromFile(bundles + "xml");
         monsters.abMonsterSprite = AssetBundle.LoadFromFile(bundles + "monster");

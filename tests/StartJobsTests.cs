@@ -15,6 +15,8 @@ public class StartJobsTests
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
         Host host = new Host(false);
         host.Start();
+        // A seeded Random keeps each run the same.
+        UnityEngine.Random.InitState(1);
         host.Run("wait 120");
         return host;
     }

@@ -106,11 +106,10 @@ namespace LANDELIN
                 if (c != far) Instantiate(chest, cells[c], Quaternion.identity, holder.transform);
             }
 
-            // Off the world map, as a transition without the world loader leaves the player
-            // (scriptToArea). Only the dungeon's own encounters appear here.
+            // Off the world map, unbound by it; the world loader stays on, as the card menu's close
+            // finds it to set up the follow monster. Only the dungeon's own encounters appear here.
             scriptOWPlayer player = GameObject.FindGameObjectWithTag("Player").GetComponent<scriptOWPlayer>();
             player.JumpTo(cells[0]);
-            player.worldLoader.SetActive(false);
             player.mapBound = false;
             player.canEncounter = false;
 

@@ -252,12 +252,13 @@ namespace UnityEngine
             }
         }
 
+        // Like every message of the frame loop, a trigger message comes after the component's Start.
         static void Send(Collider2D a, Collider2D b, string message)
         {
             foreach (Component c in a.gameObject.components.ToArray())
-                if (c is MonoBehaviour && ((MonoBehaviour)c).isActiveAndEnabled) Call(c, message, b);
+                if (c is MonoBehaviour && ((MonoBehaviour)c).isActiveAndEnabled) { if (started.Add((MonoBehaviour)c)) Call(c, "Start", null); Call(c, message, b); }
             foreach (Component c in b.gameObject.components.ToArray())
-                if (c is MonoBehaviour && ((MonoBehaviour)c).isActiveAndEnabled) Call(c, message, a);
+                if (c is MonoBehaviour && ((MonoBehaviour)c).isActiveAndEnabled) { if (started.Add((MonoBehaviour)c)) Call(c, "Start", null); Call(c, message, a); }
         }
     }
 }

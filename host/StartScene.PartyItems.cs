@@ -1,0 +1,37 @@
+// The party's side of the start scene: the camp scene that the camp kit (item 9) plays, a scene
+// object the inventory calls Setup on. Its parts (the tamer's head, the shooting star and a place
+// by the fire for each of the party's eight monsters) stay hidden until the scene shows them.
+using UnityEngine;
+
+public static partial class StartScene
+{
+    static void PartyItems()
+    {
+        GameObject camp = Obj("campFireScene", "Untagged", null);
+        scriptCampFireScene scene = Add<scriptCampFireScene>(camp);
+        scene.allParts = Obj("allParts", "Untagged", camp.transform);
+        scene.tamerHead = Part("tamerHead", scene.allParts.transform);
+        scene.shootingStar = Part("shootingStar", scene.allParts.transform);
+        scene.shootingStar.AddComponent<Animation>();
+        scene.monsterDummies = new GameObject[8];
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject dummyObj = Obj("monsterDummy" + i, "Untagged", scene.allParts.transform);
+            dummyObj.AddComponent<SpriteRenderer>();
+            scriptFollowMonsterDummy dummy = Add<scriptFollowMonsterDummy>(dummyObj);
+            dummy.sprLow = Part("sprLow", dummyObj.transform);
+            dummy.sprMid = Part("sprMid", dummyObj.transform);
+            dummy.sprHigh = Part("sprHigh", dummyObj.transform);
+            foreach (GameObject layer in new[] { dummy.sprLow, dummy.sprMid, dummy.sprHigh })
+                Add<scriptHueShift>(layer, false);
+            dummy.shadow = Part("shadow", dummyObj.transform);
+            dummyObj.SetActive(true);
+            scene.monsterDummies[i] = dummyObj;
+        }
+        scriptUIHandler ui = linked["global"].GetComponent<scriptUIHandler>();
+        ui.campScene = camp;
+        ui.campFireScene = camp;
+        FillAll(camp);
+        camp.SetActive(true);
+    }
+}
