@@ -79,6 +79,7 @@ public static partial class StartScene
         Add<scriptObjectLayerHandler>(global, false);
         Add<scriptSaveFileHandler>(global, false);
         Add<NetClient>(global, false);
+        Online(global);
         flags.flagNames = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath, "Scene", "flags.txt"));
         flags.flags = new bool[flags.flagNames.Length];
         inventory.xmlItems = new TextAsset(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Scene", "items.xml")));
@@ -156,6 +157,7 @@ public static partial class StartScene
         master.serverCamera = serverCamera;
 
         BuildOverworld(global, spawnController, follow, bin);
+        BuildBattle(global, player, subCamera);
         PartyItems();
         Breeding();
         foreach (GameObject go in new[] { global, bin, player, follow, mainCamera, subCamera, worldLoader, spawnController, hudMap, bin, server, serverCamera, eggArena, transformArena, controllerMapper })

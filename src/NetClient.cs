@@ -520,6 +520,7 @@ public class NetClient : MonoBehaviour
 					ind++;
 				}
 			}
+			System.Array.Resize(ref clients, ind);
 		}
 		SetupTamerBodies();
 		mode = 1;
@@ -1076,12 +1077,12 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
     {
       if (i == menuPos)
       {
-        miscMenuButtons[i].GetComponentInChildren<SpriteRenderer>().color = Color.white;
+        miscMenuButtons[i].GetComponentInChildren<SpriteRenderer>(true).color = Color.white;
       }
       else
       {
         Color ntrans = new Color(0.7f, 0.7f, 0.7f, 1);
-        miscMenuButtons[i].GetComponentInChildren<SpriteRenderer>().color = ntrans;
+        miscMenuButtons[i].GetComponentInChildren<SpriteRenderer>(true).color = ntrans;
       }
     }
   }
@@ -1461,6 +1462,7 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 			response.statusTimer = battleScreen.GetComponent<scriptBattle>().statusTimer;
 			response.stockPile = battleScreen.GetComponent<scriptBattle>().stockPile;
 			response.monsterHealthHold = battleScreen.GetComponent<scriptBattle>().monsterHealthHold;
+			response.healthDestination = battleScreen.GetComponent<scriptBattle>().healthDestination;
 
 			response.playerSwitch = battleScreen.GetComponent<scriptBattle>().playerSwitch;
 			response.selectedMonster = battleScreen.GetComponent<scriptBattle>().selectedMonster;
@@ -1492,8 +1494,8 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 			response.playerMoveId = battleScreen.GetComponent<scriptBattle>().playerMoveID;
 			response.playerSwitch = battleScreen.GetComponent<scriptBattle>().playerSwitch;
 			response.playerDilla = battleScreen.GetComponent<scriptBattle>().playerDilla;
-			response.playerDilla = battleScreen.GetComponent<scriptBattle>().playerDillaUsed;
-			response.playerDilla = battleScreen.GetComponent<scriptBattle>().playerDillaOn;
+			response.playerDillaUsed = battleScreen.GetComponent<scriptBattle>().playerDillaUsed;
+			response.playerDillaOn = battleScreen.GetComponent<scriptBattle>().playerDillaOn;
 			client.Send(msgBattleSync, response);
 			Debug.Log("NET: Sending Battle Sync");
 			netCount = 0.3f;
@@ -1887,6 +1889,7 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 					}
 					else if (this.GetComponent<scriptInputManager>().OnButtonDown("cancel"))
 					{
+						RespondTamerRequest(false);
 						showBattleStartPrompt = false;
 					}
 				}
@@ -2003,7 +2006,7 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 				if (this.GetComponent<scriptInputManager>().OnButtonDown("enter") && menuDepth == 4)
 				{
 					int res = -1;
-					int.TryParse(this.gameObject.GetComponent<scriptUIHandler>().GetEntry(), out res);
+					if (!int.TryParse(this.gameObject.GetComponent<scriptUIHandler>().GetEntry(), out res)) res = -1;
 					if (res != -1)
 					{
 						UnityEngine.Debug.Log("RET:" + res.ToString());

@@ -1053,9 +1053,9 @@ public partial class scriptBattle : MonoBehaviour
                 }
             }
             turnState = 4;
-            occured = true;
             }
-            if(turnState == 4)
+            // Runs once, so the learned-move message stays up until accept.
+            if(turnState == 4 && !occured)
             {
             Debug.Log("Checking for learned moves");
             showString = string.Empty;
@@ -1088,6 +1088,7 @@ public partial class scriptBattle : MonoBehaviour
             // If nothing was learned, accept is opened up at once.
             if(showString == string.Empty)
             { menuDelayCount = -1; }
+            occured = true;
             }
             if(turnState == 5)
             {

@@ -610,7 +610,7 @@ public partial class scriptBattle : MonoBehaviour {
             }
 
             //first case, enemy on high health, use the attack with the highest healing or defense up
-            if (enemyHealthDestination / enemyHealthHold >= .7)
+            if (enemyHealthDestination >= .7)
             {
                 float highestDefense = -1;
                 int indexDefense = -1;
@@ -622,12 +622,12 @@ public partial class scriptBattle : MonoBehaviour {
                     if (healOrDefense == 0)
                     {
                         
-                        string defenseMulti = @global.GetComponent<scriptMonsters>().IndexToAttackEffect(attacksString[i])[3];
+                        string defenseMulti = @global.GetComponent<scriptMonsters>().IndexToAttackEffect(attacksString[i])[3].Split(new string[] { "|" }, StringSplitOptions.None)[0];
                         if (defenseMulti != string.Empty && 
                             @global.GetComponent<scriptMonsters>().IndexToAttackEffect(attacksString[i])[2] != "hp")
                         {
                             // Only moves whose effect column 3 is set and whose column 2 target is
-                            // not "hp" compete; column 3 is treated as a single number here.
+                            // not "hp" compete; only the first multiplier of column 3's list counts.
                             if (float.Parse(defenseMulti) > highestDefense)
                             {
                                 highestDefense = float.Parse(defenseMulti);
@@ -658,7 +658,7 @@ public partial class scriptBattle : MonoBehaviour {
             }
 
             //second case, enemy not on healthy hp, use attack with highest effectiveness or raw power
-            if (enemyHealthDestination / enemyHealthHold < .7 && enemyHealthDestination / enemyHealthHold > .4)
+            if (enemyHealthDestination < .7 && enemyHealthDestination > .4)
             {
                 float highestEffectiveness = -1;
                 int indexEffect = -1;
@@ -668,7 +668,7 @@ public partial class scriptBattle : MonoBehaviour {
 
                     string[] attack = @global.GetComponent<scriptMonsters>().IndexToAttackEffect(attacksString[i]);
 
-                    string defenseMulti =attack[3];
+                    string defenseMulti =attack[3].Split(new string[] { "|" }, StringSplitOptions.None)[0];
                     
                     if (defenseMulti != string.Empty && attack[2] != "hp")
                     {
@@ -835,7 +835,7 @@ public partial class scriptBattle : MonoBehaviour {
                 float damage = 0;
                 if (@global.GetComponent<scriptMonsters>().IndexToAttackPhysical(playerMoveID))
                 {
-                    float multiplier = @global.GetComponent<scriptMonsters>().InstanceToAtk(partyIndexes[selectedMonster]) * TypeEffectiveness(@global.GetComponent<scriptMonsters>().IndexToAttackType(playerMoveID), enemyMonster[12], 1, @global.GetComponent<scriptMonsters>().IndexToAttackPower(playerMoveID)) * monsterAtkBonus * tempMonsterAtkBonus;
+                    float multiplier = @global.GetComponent<scriptMonsters>().InstanceToAtk(partyIndexes[selectedMonster]) * TypeEffectiveness(@global.GetComponent<scriptMonsters>().IndexToAttackType(playerMoveID), enemyMonster[12], 0, @global.GetComponent<scriptMonsters>().IndexToAttackPower(playerMoveID)) * monsterAtkBonus * tempMonsterAtkBonus;
                     UnityEngine.Debug.Log("Multi:" + multiplier);
                     float defVal = float.Parse(enemyMonster[7]) * enemyDefBonus * tempEnemyDefBonus;
                     UnityEngine.Debug.Log("DVAL:" + defVal);
@@ -927,7 +927,7 @@ public partial class scriptBattle : MonoBehaviour {
                         }
                         else
                         {
-                            float multiplier = float.Parse(enemyMonster[4]) * TypeEffectiveness(@global.GetComponent<scriptMonsters>().IndexToAttackType(enemyMove), @global.GetComponent<scriptMonsters>().InstanceToAttr(partyIndexes[selectedMonster]), 0, @global.GetComponent<scriptMonsters>().IndexToAttackPower(enemyMove)) * enemyMagBonus * tempEnemyMagBonus;
+                            float multiplier = float.Parse(enemyMonster[4]) * TypeEffectiveness(@global.GetComponent<scriptMonsters>().IndexToAttackType(enemyMove), @global.GetComponent<scriptMonsters>().InstanceToAttr(partyIndexes[selectedMonster]), 1, @global.GetComponent<scriptMonsters>().IndexToAttackPower(enemyMove)) * enemyMagBonus * tempEnemyMagBonus;
                             UnityEngine.Debug.Log("Multi:" + multiplier);
                             float defVal = @global.GetComponent<scriptMonsters>().InstanceToRes(partyIndexes[selectedMonster]) * monsterResBonus * tempMonsterResBonus;
                             UnityEngine.Debug.Log("DVAL:" + defVal);
@@ -936,9 +936,8 @@ public partial class scriptBattle : MonoBehaviour {
                             bannerShakePlayerTimer = 0.2f;
                         }
 
-                        // Unlike the player's attack, this subtraction has no positive check, so a
-                        // negative magic result heals the player.
-                        partyHP[selectedMonster] -= damage;
+                        // As for the player's attack, a magic hit under the resistance does nothing.
+                        if (damage > 0) { partyHP[selectedMonster] -= damage; }
                         ApplyEffects(@global.GetComponent<scriptMonsters>().IndexToAttackEffect(enemyMove), "player");
                     }
                 }
@@ -1082,9 +1081,8 @@ public partial class scriptBattle : MonoBehaviour {
 
         if (effects[0] == "wound")
         {
-            // Range(0,1) with ints is always 0, so the status lands whenever its chance in column
-            // 1 is above 0.
-            if (UnityEngine.Random.Range(0,1)<float.Parse(effects[1]))
+            // The status lands when a roll from 0 to 1 falls under its chance in column 1.
+            if (UnityEngine.Random.Range(0f, 1f) < float.Parse(effects[1]))
             {
                 if (target == "player")
                 {
@@ -1093,8 +1091,7 @@ public partial class scriptBattle : MonoBehaviour {
                 }
                 else
                 {
-                    // Enemy statuses are written to slot 0, not selectedEnemy.
-                    enemyStatus[0] = "wound";
+                    enemyStatus[selectedEnemy] = "wound";
                     AddQueuedMessage(enemyMonsterName + " was inflicted with a horrible wound!");
                 }
             }
@@ -1104,7 +1101,7 @@ public partial class scriptBattle : MonoBehaviour {
         if (effects[0] == "infection")
         {
             Debug.Log("attack has infection attribute");
-            if (UnityEngine.Random.Range(0, 1) < float.Parse(effects[1]))
+            if (UnityEngine.Random.Range(0f, 1f) < float.Parse(effects[1]))
             {
                 if (target == "player")
                 {
@@ -1113,7 +1110,7 @@ public partial class scriptBattle : MonoBehaviour {
                 }
                 else
                 {
-                    enemyStatus[0] = "infection";
+                    enemyStatus[selectedEnemy] = "infection";
                     AddQueuedMessage(enemyMonsterName + " was hurt by infection!");
                 }
             }else
@@ -1126,7 +1123,7 @@ public partial class scriptBattle : MonoBehaviour {
         if (effects[0] == "reality")
         {
             Debug.Log("attack has reality break attribute");
-            if (UnityEngine.Random.Range(0, 1) < float.Parse(effects[1]))
+            if (UnityEngine.Random.Range(0f, 1f) < float.Parse(effects[1]))
             {
                 if (target == "player")
                 {
@@ -1138,7 +1135,7 @@ public partial class scriptBattle : MonoBehaviour {
                 }
                 else
                 {
-                    enemyStatus[0] = "reality";
+                    enemyStatus[selectedEnemy] = "reality";
                     AddQueuedMessage(enemyMonsterName + " lost touch with reality!");
                     enemyResBonus = 0.8f;
                 }

@@ -582,7 +582,6 @@ public partial class scriptBattle : MonoBehaviour
                             AddQueuedMessage(this.partyNames[this.selectedMonster] + global.GetComponent<scriptNPCData>().KeyToText("?000566"));
                             this.partyParticipants[this.selectedMonster] = -1;
                             global.GetComponent<scriptMonsters>().RemoveFromPartyByInstance(this.partyIndexes[this.selectedMonster]);
-                            global.GetComponent<scriptMonsters>().RemoveFromList(this.partyIndexes[this.selectedMonster]);
                             RefreshPartyInfo(this.partyIndexes[this.selectedMonster]);
                             this.playerSprite.GetComponent<SpriteRenderer>().sprite = this.graveStone;
                         }

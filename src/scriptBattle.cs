@@ -623,11 +623,10 @@ public partial class scriptBattle : MonoBehaviour
 			}
 		}
 
-		// The array only shrinks, and then it is reset to all zeros, which drops the earlier -1
-		// and 1 marks.
+		// The array only shrinks, keeping the -1 and 1 marks of the slots that remain.
 		if (partyParticipants.Length > partyIndexes.Length)
 		{
-			partyParticipants = new int[partyIndexes.Length];
+			Array.Resize(ref partyParticipants, partyIndexes.Length);
 		}
 	}
 

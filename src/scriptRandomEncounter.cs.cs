@@ -119,8 +119,7 @@ public class scriptRandomEncounter : MonoBehaviour
 					}
 				}
 				// A negative monId on the object turns down the rolled encounter and removes the
-				// object; Destroy takes effect at end of frame, so the rest of Start still runs
-				// with monster unset.
+				// object; Destroy takes effect at end of frame, so Start returns at once.
 				if(monId >= 0){
 					monId = results[0];
 					monLv = results[1];
@@ -155,6 +154,7 @@ public class scriptRandomEncounter : MonoBehaviour
 				}
 				else{
 					Destroy(gameObject);
+					return;
 				}
 			}
 			else{

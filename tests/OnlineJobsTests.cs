@@ -1,0 +1,418 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+/// <summary>
+/// J30-J33 with three processes: the relay (`--server`) and a second game run as child processes
+/// of the test, the test's in-process host being the first game. One relay serves the class.
+/// </summary>
+public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
+{
+    /// <summary>A child process of the built host, fed commands on its standard input.</summary>
+    public class Child : IDisposable
+    {
+        readonly Process process;
+        readonly StringBuilder output = new StringBuilder();
+        int read;
+
+        public Child(string args)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(Environment.ProcessPath.Contains("dotnet") ? Environment.ProcessPath : "dotnet");
+            info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+            if (args != null) info.ArgumentList.Add(args);
+            info.RedirectStandardInput = true;
+            info.RedirectStandardOutput = true;
+            info.UseShellExecute = false;
+            info.Environment["GAME_DATA_DIR"] = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            process = Process.Start(info);
+            process.OutputDataReceived += (s, e) => { lock (output) output.Append(e.Data).Append('\n'); };
+            process.BeginOutputReadLine();
+        }
+
+        public void Send(string command)
+        {
+            process.StandardInput.WriteLine(command);
+            process.StandardInput.Flush();
+        }
+
+        /// <summary>What the child printed since the last call.</summary>
+        public string Read()
+        {
+            lock (output)
+            {
+                string s = output.ToString(read, output.Length - read);
+                read = output.Length;
+                return s;
+            }
+        }
+
+        public string All()
+        {
+            lock (output) return output.ToString();
+        }
+
+        /// <summary>The screen text the child showed last.</summary>
+        public string Screen()
+        {
+            string all = All();
+            int at = all.LastIndexOf("--- screen ---\n");
+            if (at < 0) return "";
+            StringBuilder s = new StringBuilder();
+            foreach (string line in all.Substring(at + 15).Split('\n'))
+            {
+                if (line.StartsWith("log: ") || line.StartsWith("unknown key: ")) break;
+                s.Append(line).Append('\n');
+            }
+            return s.ToString();
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited) process.Kill();
+            process.Dispose();
+        }
+    }
+
+    /// <summary>The relay server instance, listening on the port the games connect to.</summary>
+    public class Relay : IDisposable
+    {
+        public readonly Child server = new Child("--server");
+
+        public Relay()
+        {
+            for (int i = 0; i < 1500 && !server.All().Contains("MasterServer is ready"); i++) Thread.Sleep(20);
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+    }
+
+    readonly Relay relay;
+
+    public OnlineJobsTests(Relay relay)
+    {
+        this.relay = relay;
+    }
+
+    /// <summary>The in-process game leaves the relay, as leaving the net menu does.</summary>
+    public void Dispose()
+    {
+        NetClient net = UnityEngine.Object.FindObjectOfType<NetClient>();
+        if (net != null && net.IsConnected()) net.DisconnectFromServer();
+    }
+
+    /// <summary>What the in-process game printed while running alongside the child.</summary>
+    static readonly StringBuilder hostLog = new StringBuilder();
+
+    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
+
+    /// <summary>The commands of StartJobsTests.NewGame, for a child game.</summary>
+    static void NewGame(Child game, string name)
+    {
+        foreach (string c in new[] { "wait 120", "accept", "wait 200", "down", "accept", "wait 200", "accept", "wait 700", "enter", "type " + name, "enter", "wait 120", "accept" })
+            game.Send(c);
+        for (int i = 0; i < 30; i++)
+        {
+            game.Send("wait 150");
+            game.Send("accept");
+        }
+        game.Send("wait 60");
+    }
+
+    /// <summary>From the overworld: the menu, its Net entry, then the net menu row asked for.</summary>
+    static string[] NetMenu(int row)
+    {
+        return new[] { "enter", "wait 60", "right", "wait 10", "right", "wait 10", "right", "wait 10", "right", "wait 10", "accept", "wait 30",
+            row == 1 ? "down" : "wait 1", "wait 10", "accept", "wait 30" };
+    }
+
+    /// <summary>Runs both games in real time (the child a few frames at a time) until the check holds.</summary>
+    static string Until(Host host, Child game, Func<string, bool> check)
+    {
+        string seen = "";
+        for (int i = 0; i < 1500; i++)
+        {
+            hostLog.Append(host.Run("wait 1"));
+            game.Send("wait 2");
+            Thread.Sleep(10);
+            seen += game.Read();
+            if (check(seen)) return seen;
+        }
+        throw new TimeoutException(seen);
+    }
+
+    /// <summary>Waits until the child has carried out every command sent so far; returns what it printed.</summary>
+    static string Sync(Child game)
+    {
+        string mark = "sync" + Guid.NewGuid().ToString("N");
+        game.Send("key " + mark);
+        string seen = "";
+        for (int i = 0; i < 1000 && !seen.Contains("unknown key: " + mark); i++)
+        {
+            Thread.Sleep(10);
+            seen += game.Read();
+        }
+        return seen;
+    }
+
+    /// <summary>Sends the commands to the child, then lets it run until it shows the text.</summary>
+    static string Expect(Child game, string expect, params string[] commands)
+    {
+        foreach (string c in commands) game.Send(c);
+        string seen = Sync(game);
+        for (int i = 0; i < 100 && !seen.Contains(expect) && !game.Screen().Contains(expect); i++)
+        {
+            game.Send("wait 5");
+            seen += Sync(game);
+        }
+        Assert.Contains(expect, seen + game.Screen());
+        return seen;
+    }
+
+    /// <summary>Presses an action in the in-process game, then runs frames until the screen shows the text.</summary>
+    static void Press(Host host, string action, string expect)
+    {
+        host.Run(action);
+        for (int i = 0; i < 300 && !Host.Screen().Contains(expect); i++) host.Run("wait 1");
+        Assert.Contains(expect, Host.Screen());
+        host.Run("wait 20");
+    }
+
+    /// <summary>Both games after a new game, in the net menu's row (0 battle, 1 trade), connected.</summary>
+    static Host BothInNetMenu(Child game, int row)
+    {
+        NewGame(game, "Misty");
+        Host host = StartJobsTests.NewGame("Ash");
+        Sync(game);
+        foreach (string c in NetMenu(row))
+        {
+            host.Run(c);
+            game.Send(c);
+        }
+        int frames = 0;
+        Until(host, game, x => Global.GetComponent<NetClient>().IsConnected() && ++frames > 10);
+        return host;
+    }
+
+    /// <summary>Runs the in-process game in real time until the condition holds.</summary>
+    static void RunUntil(Host host, Func<bool> condition)
+    {
+        for (int i = 0; i < 1500 && !condition(); i++)
+        {
+            hostLog.Append(host.Run("wait 1"));
+            Thread.Sleep(10);
+        }
+        Assert.True(condition());
+    }
+
+    /// <summary>Both games registered in the battle lobby, each listing the other; returns the child's tamer id.</summary>
+    static int BothInLobby(Host host, Child misty)
+    {
+        Press(host, "accept", "Challenge");
+        Expect(misty, "Challenge", "accept");
+        Until(host, misty, x => Regex.IsMatch(misty.Screen(), "My ID: \\d"));
+        int mistyId = int.Parse(Regex.Match(misty.Screen(), "My ID: (\\d+)").Groups[1].Value);
+        host.Run("down");
+        misty.Send("down");
+        NetClient net = Global.GetComponent<NetClient>();
+        // Refresh list until each lists the other.
+        Until(host, misty, x =>
+        {
+            host.Run("accept");
+            misty.Send("accept");
+            return Array.IndexOf(net.clients, mistyId) >= 0 && x.Contains("# of clients:2");
+        });
+        return mistyId;
+    }
+
+    /// <summary>The child challenges the in-process game from the lobby; returns once the prompt shows.</summary>
+    static void MistyChallenges(Host host, Child misty, int mistyId)
+    {
+        Expect(misty, "Challenge", "up", "wait 10", "accept", "wait 10", "accept", "wait 10");
+        misty.Send("accept");
+        misty.Send("wait 10");
+        misty.Send("accept");
+        Until(host, misty, x => Host.Screen().Contains("Misty-" + mistyId));
+    }
+
+    /// <summary>A new game whose starter, named as asked, is offered once as a net egg; returns the egg that came back.</summary>
+    static string[] OfferOneNetEgg(string player, string starter, out Host host)
+    {
+        host = StartJobsTests.NewGame(player);
+        hostLog.Clear();
+        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        monsters.InstanceSetName(monsters.GetPartyMonsters()[0], starter);
+        NetClient net = Global.GetComponent<NetClient>();
+        net.SetupConnection();
+        Host h = host;
+        RunUntil(h, () => net.IsConnected());
+        // The first call registers as a trader, the second offers the monster.
+        net.SendNetEgg();
+        RunUntil(h, () => hostLog.ToString().Contains("Registered as a Trade"));
+        net.SendNetEgg();
+        RunUntil(h, () => net.curNetEgg.Length > 0);
+        return net.curNetEgg;
+    }
+
+    [Fact]
+    public void RelayRegistersListsAndDropsTamers()
+    {
+        using (Child misty = new Child(null))
+        {
+            Host host = BothInNetMenu(misty, 0);
+            int mistyId = BothInLobby(host, misty);
+            NetClient net = Global.GetComponent<NetClient>();
+            // The list holds the other tamer only: not this one, and no empty slot.
+            Assert.Equal(new[] { mistyId }, net.clients);
+            Expect(misty, "Battle", "cancel", "wait 20");
+            Expect(misty, "Look at your party.", "cancel", "wait 20");
+            Until(host, misty, x =>
+            {
+                host.Run("accept");
+                return net.clients.Length == 0;
+            });
+        }
+    }
+
+    [Fact]
+    public void TradeMovesTheOfferedMonstersBetweenTheGames()
+    {
+        using (Child misty = new Child(null))
+        {
+            Host host = BothInNetMenu(misty, 1);
+            scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+            int mine = monsters.GetPartyMonsters()[0];
+            monsters.InstanceSetName(mine, "Sparky");
+            // Both register as traders; Ash requests a trade by Misty's id, Misty accepts.
+            Press(host, "accept", "ID:");
+            string mistyId = Regex.Match(Expect(misty, "ID:", "accept"), "ID:(\\d+)").Groups[1].Value;
+            // A typed id that is not a number requests nothing.
+            foreach (string c in new[] { "accept", "wait 10", "type x", "enter", "wait 10" }) host.Run(c);
+            host.Run("accept");
+            host.Run("wait 10");
+            host.Run("type " + mistyId);
+            host.Run("enter");
+            Until(host, misty, x => x.Contains("Tamer " + Regex.Match(Host.Screen(), "ID:(\\d+)").Groups[1].Value + " wants to trade"));
+            Expect(misty, "Message Complete", "wait 150", "accept");
+            // Each offers its monster from the party and sees the other's offer; both agree.
+            Expect(misty, "Offer monster", "wait 60");
+            Expect(misty, "Lv6", "accept", "wait 60");
+            Expect(misty, "Select", "accept", "wait 20");
+            Expect(misty, "Agree", "accept");
+            Until(host, misty, x => Host.Screen().Contains("Primigot"));
+            host.Run("wait 40");
+            Press(host, "accept", "Sparky - Lv6");
+            host.Run("wait 60");
+            Press(host, "accept", "Select");
+            Press(host, "accept", "Agree");
+            Until(host, misty, x => misty.Screen().Contains("Sparky"));
+            host.Run("accept");
+            Expect(misty, "AGREEING", "accept");
+            Until(host, misty, x => x.Contains("Trade complete") && x.Contains("SAVE: Complete") && Host.Screen().Contains("Trade complete"));
+            Assert.Contains("SAVE: Complete", hostLog.ToString());
+            Assert.DoesNotContain("Resolved Trade Tamer ID 0 ", relay.server.All());
+            // One monster each way: Ash holds Misty's Primigot in place of Sparky...
+            Assert.Equal("0", monsters.list[mine]);
+            int[] party = monsters.GetPartyMonsters();
+            Assert.Single(party);
+            Assert.Equal("Primigot", monsters.InstanceToName(party[0]));
+            Assert.Equal(2, monsters.list.Length);
+            // ... and Misty's party holds Sparky alone.
+            Expect(misty, "Look at your party.", "wait 150", "accept", "wait 20", "cancel", "wait 20");
+            string mistyParty = Expect(misty, "Lv6", "wait 60", "accept", "wait 60");
+            Assert.Contains("Sparky - Lv6", mistyParty);
+            Assert.DoesNotContain("Primigot", misty.Screen());
+        }
+    }
+
+    [Fact]
+    public void NetEggFromTheLoungeBreedsWithTheEggTheRelayReturns()
+    {
+        Host host;
+        OfferOneNetEgg("Misty", "Sparky", out host);
+        host = StartJobsTests.NewGame("Ash");
+        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), false);
+        monsters.AddMonster(monsters.GenerateEnemy(56, 4, string.Empty), false);
+        monsters.SetBreedingMonsters(new[] { 1, 2, -1 });
+        Global.GetComponent<scriptEventBools>().SetValue("flagLearnBreeding", true);
+        // The breeding lounge one tile below the player, as the scene holds it.
+        GameObject lounge = new GameObject("breedingLounge");
+        lounge.SetActive(false);
+        lounge.tag = "Event";
+        lounge.transform.position = GameObject.FindGameObjectWithTag("Player").transform.position + new Vector3(0, -1, 0);
+        lounge.AddComponent<BoxCollider2D>().isTrigger = true;
+        lounge.AddComponent<scriptEvent>().live = true;
+        lounge.AddComponent<scriptFusionGenerator>().tutorialText = "?001147";
+        Global.GetComponent<scriptUIHandler>().fusionEngine = lounge;
+        lounge.SetActive(true);
+        host.Run("hold down 10");
+        host.Run("wait 20");
+        Press(host, "accept", "breeding lounge");
+
+        // Backspace seeks a net egg: the lounge connects, registers, offers a monster, and the relay answers with an egg.
+        int stored = Regex.Matches(relay.server.All(), "Recieving Net Egg").Count;
+        host.Run("wait 30");
+        host.Run("key Backspace");
+        RunUntil(host, () => Host.Screen().Contains("An egg was found!"));
+        string[] netEgg = Global.GetComponent<NetClient>().curNetEgg;
+        Assert.True(Regex.Matches(relay.server.All(), "Recieving Net Egg").Count > stored);
+
+        // Breeding takes the net egg for the first parent: its species and the first half of its name.
+        Press(host, "down", "Breed");
+        host.Run("accept");
+        host.Run("wait 30");
+        string[] egg = monsters.GetEggs()[0].Split('|');
+        Assert.Equal(netEgg[0], egg[0]);
+        Assert.StartsWith(netEgg[13].Substring(0, netEgg[13].Length / 2), egg[13]);
+    }
+
+    [Fact]
+    public void NetEggComesBackFromTheStoreNeverTheOfferItself()
+    {
+        Host host;
+        OfferOneNetEgg("Misty", "Sparky", out host);
+        Assert.NotEqual("Ashling", OfferOneNetEgg("Ash", "Ashling", out host)[13]);
+        // A request for the net eggs is answered on the requester's trade connection with the store.
+        int id = -1;
+        string[] eggs = null;
+        NetworkClient requester = new NetworkClient();
+        requester.RegisterHandler(1062, m => id = m.ReadMessage<TamerProfile>().tamerId);
+        requester.RegisterHandler(1068, m => eggs = m.ReadMessage<NetEggGenes>().monExtracts);
+        requester.Connect("localhost", 45555);
+        RunUntil(host, () => requester.isConnected);
+        requester.Send(1062, new TamerProfile());
+        RunUntil(host, () => id != -1);
+        NetEggRequest request = new NetEggRequest();
+        request.tamerId = id;
+        requester.Send(1068, request);
+        RunUntil(host, () => eggs != null);
+        requester.Disconnect();
+        Assert.Contains(eggs, e => e.Split('|')[13] == "Sparky");
+        Assert.Contains(eggs, e => e.Split('|')[13] == "Ashling");
+    }
+
+    [Fact]
+    public void DecliningAChallengeAnswersTheChallenger()
+    {
+        using (Child misty = new Child(null))
+        {
+            Host host = BothInNetMenu(misty, 0);
+            int mistyId = BothInLobby(host, misty);
+            MistyChallenges(host, misty, mistyId);
+            string ashId = Regex.Match(Host.Screen(), "My ID: (\\d+)").Groups[1].Value;
+            host.Run("cancel");
+            Until(host, misty, x => x.Contains("Received Battle Request Response"));
+            Assert.Contains(ashId + " challenge " + mistyId + " answer 0", relay.server.All());
+            Assert.DoesNotContain("Misty-" + mistyId, Host.Screen());
+        }
+    }
+}
