@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -10,7 +11,10 @@ using Xunit;
 
 /// <summary>
 /// J30-J33 with three processes: the relay (`--server`) and a second game run as child processes
-/// of the test, the test's in-process host being the first game. One relay serves the class.
+/// of the test, the test's in-process host being the first game; then the rules the jobs rest on.
+/// One relay serves the class. The battle's second game continues a save made past Dad's lesson
+/// (before it every battle is his tutorial); the net egg's other player is an earlier game of the
+/// test process, as a child game cannot reach the lounge, a level object the test places.
 /// </summary>
 public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
 {
@@ -21,7 +25,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
         readonly StringBuilder output = new StringBuilder();
         int read;
 
-        public Child(string args)
+        public Child(string args, string dataDir = null)
         {
             ProcessStartInfo info = new ProcessStartInfo(Environment.ProcessPath.Contains("dotnet") ? Environment.ProcessPath : "dotnet");
             info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
@@ -29,7 +33,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
             info.UseShellExecute = false;
-            info.Environment["GAME_DATA_DIR"] = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            info.Environment["GAME_DATA_DIR"] = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             process = Process.Start(info);
             process.OutputDataReceived += (s, e) => { lock (output) output.Append(e.Data).Append('\n'); };
             process.BeginOutputReadLine();
@@ -262,6 +266,45 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
         return net.curNetEgg;
     }
 
+    static scriptBattle Battle
+    {
+        get
+        {
+            GameObject b = GameObject.FindGameObjectWithTag("BattleScreen");
+            return b != null ? b.GetComponent<scriptBattle>() : null;
+        }
+    }
+
+    /// <summary>A new game past Dad's lesson (flagCanLeave) whose starter has the HP and speed asked.</summary>
+    static Host Fighter(string name, int hp, float speed)
+    {
+        Host host = StartJobsTests.NewGame(name);
+        Global.GetComponent<scriptEventBools>().SetValue("flagCanLeave", true);
+        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        int lead = monsters.GetPartyMonsters()[0];
+        monsters.InstanceSetHP(lead, hp);
+        monsters.InstanceSetCurrentHP(lead, hp);
+        monsters.InstanceSetSpd(lead, speed);
+        return host;
+    }
+
+    /// <summary>A client of the relay registered as a battle tamer, as the lobby registers; returns its tamer id.</summary>
+    int RegisterTamer(Host host, NetworkClient client)
+    {
+        int id = -1;
+        client.RegisterHandler(1053, m => id = m.ReadMessage<RequestForTamerProfile>().tamerId);
+        client.Connect("localhost", 45555);
+        RunUntil(host, () => client.isConnected);
+        client.Send(1050, new InitialConnection());
+        RunUntil(host, () => id != -1);
+        TamerProfile profile = new TamerProfile();
+        profile.tamerId = id;
+        profile.name = "tamer" + id;
+        client.Send(1052, profile);
+        RunUntil(host, () => relay.server.All().Contains("Tamer tamer" + id + " Registered!"));
+        return id;
+    }
+
     [Fact]
     public void RelayRegistersListsAndDropsTamers()
     {
@@ -279,6 +322,87 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
                 host.Run("accept");
                 return net.clients.Length == 0;
             });
+        }
+    }
+
+    [Fact]
+    public void OnlineBattleRunsInStepUntilTheLoserHandsOverThePrize()
+    {
+        // Misty continues a saved game; Ash is slower, so Misty strikes first each turn.
+        Fighter("Misty", 1500, 30);
+        Global.GetComponent<scriptSaveFileHandler>().Save();
+        using (Child misty = new Child(null, Environment.GetEnvironmentVariable("GAME_DATA_DIR")))
+        {
+            foreach (string c in new[] { "wait 120", "accept", "wait 200", "accept", "wait 200", "wait 150" }) misty.Send(c);
+            Host host = Fighter("Ash", 1500, 20);
+            scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+            monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), true);
+            Sync(misty);
+            foreach (string c in NetMenu(0))
+            {
+                host.Run(c);
+                misty.Send(c);
+            }
+            Until(host, misty, x => Global.GetComponent<NetClient>().IsConnected() && x.Contains("Register"));
+            // Ash puts up its Primigon as the prize, then both register and Misty challenges.
+            host.Run("down");
+            host.Run("wait 10");
+            Press(host, "accept", "Primigot - Lv6");
+            host.Run("wait 60");
+            Press(host, "right", "Primigon - Lv5");
+            Press(host, "accept", "Select");
+            Press(host, "accept", "Register");
+            Assert.Equal("0", monsters.list[1]);
+            host.Run("up");
+            host.Run("wait 10");
+            int mistyId = BothInLobby(host, misty);
+            MistyChallenges(host, misty, mistyId);
+            host.Run("accept");
+            Until(host, misty, x => Battle != null && Battle.menuState == 0 && misty.Screen().Contains("<"));
+            host.Run("wait 10");
+            misty.Send("wait 10");
+            host.Run("accept");
+            misty.Send("accept");
+
+            // Each turn both pick Move 12 and wait for the other's sync; Misty's second hit ends it.
+            hostLog.Clear();
+            string seen = "";
+            bool commanded = false;
+            int mistyWaits = 0, turns = 0;
+            for (int i = 0; i < 6000 && !(Battle == null && seen.Contains("SAVE: Complete")); i++)
+            {
+                hostLog.Append(host.Run("wait 4"));
+                misty.Send("wait 4");
+                Thread.Sleep(2);
+                string shown = misty.Read();
+                seen += shown;
+                if (Battle != null && Battle.menuState == 2 && !commanded)
+                {
+                    // The foe is Misty's monster as her pre-battle sync sent it.
+                    Assert.Equal("Primigot|1500|30", Battle.enemies[0, 13] + "|" + Battle.enemies[0, 2] + "|" + Battle.enemies[0, 5]);
+                    foreach (string c in new[] { "wait 70", "left", "wait 2", "accept" }) host.Run(c);
+                    turns++;
+                }
+                commanded = Battle != null && Battle.menuState == 2;
+                if (shown.Contains("What will you do?") && --mistyWaits < 0)
+                {
+                    foreach (string c in new[] { "wait 70", "left", "wait 2", "accept" }) misty.Send(c);
+                    mistyWaits = 100;
+                }
+                mistyWaits--;
+                if (Battle != null && Battle.turnState == 11 && i % 50 == 0) host.Run("accept");
+                if (shown.Contains("You are the winner!")) misty.Send("accept");
+            }
+            Assert.Equal(2, turns);
+            // Ash lost: it told the relay, gave up its prize and saved, healed.
+            Assert.Contains("NET: Sending Battle Loss", hostLog.ToString());
+            Assert.Contains("SAVE: Complete", hostLog.ToString());
+            Assert.Equal(new[] { "7", "0" }, monsters.list);
+            Assert.Equal(1500, monsters.InstanceToCurrentHP(0));
+            // Misty won the prize, once, and saved.
+            Assert.Single(Regex.Matches(seen, "Won PRIZE!: 17=5=").Cast<Match>());
+            Assert.Contains("You are the winner!", seen);
+            Assert.Contains("SAVE: Complete", seen.Substring(seen.IndexOf("Won PRIZE!")));
         }
     }
 
@@ -414,5 +538,49 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
             Assert.Contains(ashId + " challenge " + mistyId + " answer 0", relay.server.All());
             Assert.DoesNotContain("Misty-" + mistyId, Host.Screen());
         }
+    }
+
+    [Fact]
+    public void RelayPassesABattleSyncOnWithEveryFieldInPlace()
+    {
+        Host host = StartJobsTests.Boot();
+        NetworkClient sender = new NetworkClient(), receiver = new NetworkClient();
+        RegisterTamer(host, sender);
+        BattleSync sent = new BattleSync();
+        sent.destinationId = RegisterTamer(host, receiver);
+        sent.playerHP = 1460.5f;
+        sent.playerStatus = "wound";
+        sent.statusTimer = new[] { 0, 3 };
+        sent.selectedMonster = 2;
+        sent.stockPile = 7;
+        sent.monsterHealthHold = 2500f;
+        sent.healthPerc = 0.25f;
+        sent.healthDestination = 0.5842f;
+        sent.swapping = true;
+        sent.party = new[] { "7=6=539=", "17=5=360=" };
+        sent.monsterAtkBonus = 1.1f;
+        sent.monsterDefBonus = 1.2f;
+        sent.monsterResBonus = 1.3f;
+        sent.monsterMagBonus = 1.4f;
+        sent.monsterSpdBonus = 1.5f;
+        sent.tempMonsterAtkBonus = 2.1f;
+        sent.tempMonsterDefBonus = 2.2f;
+        sent.tempMonsterResBonus = 2.3f;
+        sent.tempMonsterMagBonus = 2.4f;
+        sent.tempMonsterSpdBonus = 2.5f;
+        sent.playerMoveId = "013";
+        sent.playerSwitch = -1;
+        sent.itemList = new[] { "1", "4" };
+        sent.playerDilla = false;
+        sent.playerDillaUsed = true;
+        sent.playerDillaOn = true;
+        BattleSync got = null;
+        receiver.RegisterHandler(1058, m => got = m.ReadMessage<BattleSync>());
+        sender.Send(1058, sent);
+        RunUntil(host, () => got != null);
+        sender.Disconnect();
+        receiver.Disconnect();
+        foreach (System.Reflection.FieldInfo f in typeof(BattleSync).GetFields())
+            Assert.Equal(f.GetValue(sent), f.GetValue(got));
     }
 }
