@@ -38,7 +38,7 @@ public class script02CutSceneRockSmash : MonoBehaviour{
     /// Remove this NPC once the player is allowed to leave.
     /// </summary>
     public void Refresh(){
-        if (global.GetComponent<scriptEventBools>().GetValue("flag02CanLeave")){
+        if (global.GetComponent<scriptEventBools>().GetValue("flagCanLeave")){
             Destroy(gameObject);
         }
     }

@@ -162,8 +162,8 @@ public class script09CutSceneGangsters : MonoBehaviour
             player.GetComponent<scriptOWPlayer>().canEncounter = true;
             player.GetComponent<scriptOWPlayer>().Free();
             global.GetComponent<scriptScreenEffects>().CameraMoveToBase();
-            // This sets flagGangsterMeet, while Refresh reads flag04GangsterMeet.
-            global.GetComponent<scriptEventBools>().SetValue("flagGangsterMeet",true);
+            // Refresh reads this flag, so the scene only plays once.
+            global.GetComponent<scriptEventBools>().SetValue("flag04GangsterMeet",true);
             finalGangster.SetActive(true);
             global.GetComponent<scriptJukebox>().Play("Overworld");
             Destroy(this.gameObject);

@@ -28,6 +28,7 @@ public class script21CutSceneDadMemory : classCutscene {
         // nothing may overwrite playPos in between.
         playPos = player.transform.position;
         ctimer = 1f;
+        nextTrigger = "timer";
       break;
       case (1):
         //Set the DreamVisual on the screen

@@ -195,10 +195,11 @@ public class script28BandMeet : classCutscene
                 {
                     follow2.GetComponent<scriptFollowMonster>().free = true;
                     follow2.GetComponent<scriptFollowMonster>().JumpTo(player.transform.position);
+                    // Builds the follow chain: follow monster, then Brent, then the drummer,
+                    // then the guitarist. The three NPC colliders are disabled below, after this
+                    // chain is set.
+                    follow2.GetComponent<scriptFollowMonster>().chainFollow = brent;
                 }
-                // Builds the follow chain: follow monster, then Brent, then the drummer, then the
-                // guitarist. The three NPC colliders are disabled below, after this chain is set.
-                follow2.GetComponent<scriptFollowMonster>().chainFollow = brent;
                 brent.GetComponent<scriptNPCClass>().chainFollow = drummer;
                 drummer.GetComponent<scriptNPCClass>().chainFollow = guitarist;
                 brent.GetComponent<BoxCollider2D>().enabled = false;

@@ -715,7 +715,7 @@ public class script37CutSceneFishMarket : classCutscene
 			{
 				aber.GetComponent<scriptNPCClass>().Move(4, "south");
 				nextTrigger = "timer";
-				timer = 0.8f;
+				ctimer = 0.8f;
 			}	
 		break;
 
@@ -745,7 +745,7 @@ public class script37CutSceneFishMarket : classCutscene
 			{
 				player.GetComponent<scriptOWPlayer>().WalkTo(Vector3.right, 1);
 				nextTrigger = "timer";
-				timer = 1.4f;
+				ctimer = 1.4f;
 			}	
 		break;
 
@@ -1227,7 +1227,7 @@ public class script37CutSceneFishMarket : classCutscene
 				global.GetComponent<scriptScreenEffects>().CameraMove(Vector3.down, 2);
 				aber.GetComponent<scriptNPCClass>().Move(2, "south");
 				nextTrigger = "timer";
-				timer = 2f;
+				ctimer = 2f;
 			}	
 		break;
 

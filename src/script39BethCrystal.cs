@@ -676,9 +676,7 @@ public class script39BethCrystal : classCutscene {
 		case 68:
 			//check flag
 			if (global.GetComponent<scriptEventBools>().GetValue("flagDavidSide")){
-				// This uses scriptNPCClass on the player, unlike the scriptOWPlayer calls
-				// elsewhere.
-				player.GetComponent<scriptNPCClass>().FaceDirection(1);
+				player.GetComponent<scriptOWPlayer>().FaceDirection(1);
 				nextTrigger = "timer";
 				ctimer = 2;
 			}
@@ -687,7 +685,7 @@ public class script39BethCrystal : classCutscene {
 		case 69:
 			//check flag
 			if (global.GetComponent<scriptEventBools>().GetValue("flagDavidSide")){
-				player.GetComponent<scriptNPCClass>().FaceDirection(1);
+				player.GetComponent<scriptOWPlayer>().FaceDirection(1);
 				global.GetComponent<scriptUIHandler>().ShowMessage(global.GetComponent<scriptNPCData>().KeyToText(dialogue[10]), false, string.Empty, false);
 				nextTrigger = "messageComplete";
 			}

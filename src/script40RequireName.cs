@@ -8,11 +8,14 @@ public class script40RequireName : classCutscene
     {
         switch(s)
         {
-            // Only step 0 does anything: it halts the player, then waits two seconds on the timer.
+            // Step 0 halts the player for two seconds on the timer; step 1 frees them.
             case 0:
                 player.GetComponent<scriptOWPlayer>().Halt();
                 nextTrigger = "timer";
                 ctimer = 2;
+                break;
+            case 1:
+                player.GetComponent<scriptOWPlayer>().Free();
                 break;
         }
     }

@@ -8,11 +8,14 @@ public class script41NotOnList : classCutscene
     {
         switch(s)
         {
-            // Only step 0 acts: the player is halted first, then a two-second timer runs.
+            // Step 0 halts the player for a two-second timer; step 1 frees them.
             case 0:
                 player.GetComponent<scriptOWPlayer>().Halt();
                 nextTrigger = "timer";
                 ctimer = 2;
+                break;
+            case 1:
+                player.GetComponent<scriptOWPlayer>().Free();
                 break;
         }
     }

@@ -1488,7 +1488,8 @@ public class script42Finale : classCutscene {
                 bethMonster.GetComponent<scriptNPCClass>().SetAnim("Aux1");
                 // trigger a battle
                 StartBattle(2);
-                step = 67;
+                step = 68;
+                miscTimer = 5;
                 nextTrigger = "";
             }
 

@@ -466,6 +466,9 @@ public class script43Greed : classCutscene {
 		// safety.
 		transition.GetComponent<scriptBattleTransition> ().warpToSafety = false;
 		transition.GetComponent<scriptBattleTransition> ().canFlee = false;
+		// The battle destroys this marker on a win; CustomUpdate reads it.
+		flagHold = new GameObject ();
+		transition.GetComponent<scriptBattleTransition> ().destroyOnDefeat = flagHold;
 		
 		//battle background image
 		transition.GetComponent<scriptBattleTransition> ().backdrop = battleBG;

@@ -449,5 +449,8 @@ public class script44Torture : classCutscene
         t.GetComponent<scriptBattleTransition>().warpToSafety = false;
         t.GetComponent<scriptBattleTransition>().canFlee = false;
         t.GetComponent<scriptBattleTransition>().backdrop = battleBG;
+        // The battle destroys this marker on a win; CustomUpdate reads it.
+        flagHold = new GameObject();
+        t.GetComponent<scriptBattleTransition>().destroyOnDefeat = flagHold;
     }
 }

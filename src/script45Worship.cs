@@ -351,13 +351,13 @@ public class script45Worship : classCutscene
         {
             if (bigChoice == 0)
             {
-                // Both branches set timer, not ctimer, with the same value.
-                timer = 1;
+                // Both branches wait the same second.
+                ctimer = 1;
                 nextTrigger = "timer";
             }
             else
             {
-                timer = 1;
+                ctimer = 1;
                 nextTrigger = "timer";
             }
         }
@@ -380,12 +380,12 @@ public class script45Worship : classCutscene
         {
             if (bigChoice == 0)
             {
-                timer = 1;
+                ctimer = 1;
                 nextTrigger = "timer";
             }
             else
             {
-                timer = 1;
+                ctimer = 1;
                 nextTrigger = "timer";
             }
         }
@@ -394,7 +394,7 @@ public class script45Worship : classCutscene
         {
             if (bigChoice == 0)
             {
-                timer = 1;
+                ctimer = 1;
                 nextTrigger = "timer";
             }
             else
@@ -403,7 +403,7 @@ public class script45Worship : classCutscene
                 // answer at step 59.
                 string[] c1 = { global.GetComponent<scriptNPCData>().KeyToText("?000629") };
                 string[] c2 = { global.GetComponent<scriptNPCData>().KeyToText("?000627") };
-                global.GetComponent<scriptUIHandler>().ShowMessageWithChoices(c1, c2, -1);
+                global.GetComponent<scriptUIHandler>().ShowMessageWithChoices(c1, c2, 0);
 
                 nextTrigger = "";
                 // Parks on step 59 with no trigger so only CustomUpdate can leave it.
@@ -418,13 +418,13 @@ public class script45Worship : classCutscene
                 // Only the good path reaches step 60 with bigChoice 0, after choice 1 switches it
                 // at step 59.
                 Destroy(pkBlood);
-                timer = 5;
+                ctimer = 5;
                 nextTrigger = "timer";
             }
             else
             {
                 player.GetComponent<scriptOWPlayer>().SetAnim("Aux1");
-                timer = 2;
+                ctimer = 2;
                 nextTrigger = "timer";
             }
         }
@@ -440,7 +440,7 @@ public class script45Worship : classCutscene
             {
                 worshipAbsorb.SetActive(true);
                 pk.GetComponent<scriptNPCClass>().Struggle(4);
-                timer = 2;
+                ctimer = 2;
                 nextTrigger = "timer";
             }
         }
@@ -645,7 +645,7 @@ public class script45Worship : classCutscene
         }
         else
         {
-            if (step == 59)
+            if (step == 59 && global.GetComponent<scriptUIHandler>().GetChoiceReport().Length > 0)
             {
                 // GetChoiceReport is polled each frame; until one of the two answers appears the
                 // step stays at 59.
@@ -659,9 +659,9 @@ public class script45Worship : classCutscene
                 }
                 if (global.GetComponent<scriptUIHandler>().GetChoiceReport()[0].ToString() == "1")
                 {
-                    // Answer 1 switches to the good ending and jumps straight to step 60.
+                    // Answer 1 switches to the good ending; the timer then runs step 60.
                     bigChoice = 0;
-                    step = 60;
+                    step = 59;
                     nextTrigger = "timer";
                 }
             }
@@ -730,6 +730,9 @@ public class script45Worship : classCutscene
             t.GetComponent<scriptBattleTransition>().warpToSafety = false;
             t.GetComponent<scriptBattleTransition>().canFlee = false;
             t.GetComponent<scriptBattleTransition>().backdrop = battleBG;
+            // The battle destroys this marker on a win; CustomUpdate reads it.
+            flagHold = new GameObject();
+            t.GetComponent<scriptBattleTransition>().destroyOnDefeat = flagHold;
         }
 
         else
@@ -764,6 +767,9 @@ public class script45Worship : classCutscene
             t.GetComponent<scriptBattleTransition>().warpToSafety = false;
             t.GetComponent<scriptBattleTransition>().canFlee = false;
             t.GetComponent<scriptBattleTransition>().backdrop = battleBG;
+            // The battle destroys this marker on a win; CustomUpdate reads it.
+            flagHold = new GameObject();
+            t.GetComponent<scriptBattleTransition>().destroyOnDefeat = flagHold;
         }
     }
 }

@@ -15,7 +15,7 @@ public class scriptCutSceneJulieSight : classCutscene
         switch (s) {
 
             case 0:
-                global.GetComponent<scriptUIHandler>().ShowMessage(dialogue[0], false, "Julie", false);
+                global.GetComponent<scriptUIHandler>().ShowMessage(dialogue[0], true, "Julie", false);
                 nextTrigger = "messageComplete";
                 // Zero timer so the walk starts as soon as the message is done.
                 ctimer = 0;

@@ -34,6 +34,23 @@ public class scriptEnigmaBeast : classCutscene
         beast.GetComponent<SpriteRenderer>().sprite = enigmaBeastSprites[enigmaID * 5];
     }
 
+    /// <summary>
+    /// Moves step 7 on once the battle is over: a destroyed flagHold is a win and shows the egg;
+    /// otherwise the fog lifts and the scene waits to be entered again.
+    /// </summary>
+    public override void CustomUpdate() {
+        if (step == 7 && GameObject.FindGameObjectWithTag("battleTransition") == null && GameObject.FindGameObjectWithTag("BattleScreen") == null) {
+            if (flagHold == null) {
+                step = 8;
+            } else {
+                global.GetComponent<scriptScreenEffects>().SetFog(false);
+                global.GetComponent<scriptScreenEffects>().CameraReset();
+                step = -1;
+                started = false;
+            }
+        }
+    }
+
     private void StartBattle() {
         //Start Battle
         string[,] monsters = new string[this.monsters.Length, 26];
@@ -58,6 +75,7 @@ public class scriptEnigmaBeast : classCutscene
 
             //Freeze and fog
             case 0:
+                EnigmaSetup();
                 player.GetComponent<scriptOWPlayer>().Halt();
                 global.GetComponent<scriptScreenEffects>().SetFog(true);
                 ctimer = 2;

@@ -9,8 +9,4 @@ public class scriptGangsterLega : classCutscene
     /// Placeholder scene; the dialogue field is never used.
     /// </summary>
     string[] dialogue;
-	
-	void Update ()
-    {
-    }
 }
