@@ -761,38 +761,7 @@ public partial class scriptUIHandler : MonoBehaviour {
             showMerrylMenuNetEggIcon = false;
             showMerrylMenuHiTemp = false;
             netEggSeekTimer = 0;
-            int[] parents = @global.GetComponent<scriptMonsters>().GetBreedingMonsters();
-            menuCount = 0;
-            subMenuCount = 0;
-            reactionId = 0;
-            monSubMenu = false;
-            monSubMenu2 = false;
-            monSubMenu3 = false;
-            monSubMenu4 = false;
-            waitForFusion = false;
-            alreadyFused = false;
-            waitOnPartyMonsterSelect = false;
-            canHiTemp = false;
-            selectedChromosome = -1;
-            textBoxBG.SetActive(true);
-            textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
-            for (int a = 0; a < textBoxMiscChoices.Length; a++) {
-                textBoxMiscChoices[a].SetActive(true);
-                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
-                if (a < showMerrylMenuOpt0.Length) {
-                    textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(showMerrylMenuOpt0[a]);
-                }
-                textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
-            }
-            textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
-            miscMonsterBoxes[0].transform.parent.gameObject.SetActive(true);
-            for (int a = 0; a < 2; a++) {
-                miscMonsterBoxes[a].SetActive(true);
-                miscMonsterBoxes[a].GetComponent<scriptFarmButton>().SetMonster(parents[a]);
-            }
-            miscMonsterBoxes[0].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[0];
-            miscMonsterBoxes[1].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[2];
-            menuDelayCount = 0.3f;
+            OpenLounge(@global.GetComponent<scriptMonsters>().GetBreedingMonsters());
         }
     }
     /// <summary>
@@ -806,39 +775,45 @@ public partial class scriptUIHandler : MonoBehaviour {
             message = new string[1];
             message[0] = @global.GetComponent<scriptNPCData>().KeyToText("?000576");
             messageIndex = 0;
-            int[] parents = @global.GetComponent<scriptMonsters>().GetFusionMonsters();
-            menuCount = 0;
-            subMenuCount = 0;
-            reactionId = 0;
-            monSubMenu = false;
-            monSubMenu2 = false;
-            monSubMenu3 = false;
-            monSubMenu4 = false;
-            waitForFusion = false;
-            alreadyFused = false;
-            waitOnPartyMonsterSelect = false;
-            canHiTemp = false;
-            selectedChromosome = -1;
-            textBoxBG.SetActive(true);
-            textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
-            for (int a = 0; a < textBoxMiscChoices.Length; a++) {
-                textBoxMiscChoices[a].SetActive(true);
-                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
-                if (a < showMerrylMenuOpt0.Length) {
-                    textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(showMerrylMenuOpt0[a]);
-                }
-                textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
-            }
-            textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
-            miscMonsterBoxes[0].transform.parent.gameObject.SetActive(true);
-            for (int a = 0; a < 2; a++) {
-                miscMonsterBoxes[a].SetActive(true);
-                miscMonsterBoxes[a].GetComponent<scriptFarmButton>().SetMonster(parents[a]);
-            }
-            miscMonsterBoxes[0].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[0];
-            miscMonsterBoxes[1].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[2];
-            menuDelayCount = 0.3f;
+            OpenLounge(@global.GetComponent<scriptMonsters>().GetFusionMonsters());
         }
+    }
+    /// <summary>
+    /// What the breeding lounge and the fusion lab share on opening: menu state reset, the row
+    /// labels from showMerrylMenuOpt0 and the two parent boxes.
+    /// </summary>
+    void OpenLounge(int[] parents) {
+        menuCount = 0;
+        subMenuCount = 0;
+        reactionId = 0;
+        monSubMenu = false;
+        monSubMenu2 = false;
+        monSubMenu3 = false;
+        monSubMenu4 = false;
+        waitForFusion = false;
+        alreadyFused = false;
+        waitOnPartyMonsterSelect = false;
+        canHiTemp = false;
+        selectedChromosome = -1;
+        textBoxBG.SetActive(true);
+        textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
+        for (int a = 0; a < textBoxMiscChoices.Length; a++) {
+            textBoxMiscChoices[a].SetActive(true);
+            textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
+            if (a < showMerrylMenuOpt0.Length) {
+                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(showMerrylMenuOpt0[a]);
+            }
+            textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
+        }
+        textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
+        miscMonsterBoxes[0].transform.parent.gameObject.SetActive(true);
+        for (int a = 0; a < 2; a++) {
+            miscMonsterBoxes[a].SetActive(true);
+            miscMonsterBoxes[a].GetComponent<scriptFarmButton>().SetMonster(parents[a]);
+        }
+        miscMonsterBoxes[0].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[0];
+        miscMonsterBoxes[1].GetComponent<SpriteRenderer>().sprite = miscMonsterBoxesSprites[2];
+        menuDelayCount = 0.3f;
     }
     /// <summary>
     /// Opens the island builder on its first option list. The four lists are "|" entries: the
