@@ -75,7 +75,7 @@ public static partial class StartScene
         // The island's door and transitions (the plain parts Fill gave), which RegisterIsland
         // moves for shapes 1 and 2, and the slate its tiles replace.
         scriptWorldLoader world = linked["worldLoader"].GetComponent<scriptWorldLoader>();
-        world.isleSlateList = new[] { "2,1" };
+        world.isleSlateList = new[] { "1,1" };
         foreach (GameObject go in new[] { world.isleHouseTransition, world.isleCaveTransition, world.isleCaveTransition2, world.isleHouseLeaveTransition })
         {
             go.tag = "Transition";

@@ -112,8 +112,8 @@ public static partial class StartScene
 
         // The world loader with its slate sizes and slate pools.
         scriptWorldLoader world = Add<scriptWorldLoader>(worldLoader);
-        world.slateWidth = 20;
-        world.slateHeight = 20;
+        world.slateWidth = 45;
+        world.slateHeight = 45;
         world.tileWidth = 1;
         world.tileHeight = 1;
         world.pixelTileWidth = 20;
@@ -124,8 +124,8 @@ public static partial class StartScene
         Add<scriptOWSpawnController>(spawnController);
         scriptGUIMap map = Add<scriptGUIMap>(hudMap);
         // The map's world bounds: [minX, minY, maxX, maxY].
-        map.mapBounds = new double[] { 0, 0, 80, 80 };
-        map.hellBounds = new double[] { 0, 0, 80, 80 };
+        map.mapBounds = new double[] { 0, 0, 180, 180 };
+        map.hellBounds = new double[] { 0, 0, 180, 180 };
 
         // The title screen and the objects it moves.
         startScreen.AddComponent<SpriteRenderer>();

@@ -100,16 +100,7 @@ public partial class scriptUIHandler : MonoBehaviour
         {
             showPartyMonsterSelectValue = menuCount;
         }
-        monInfoMenuOpts = global.GetComponent<scriptNPCData>().KeyToText("?001083").Split(new string[] { "|" }, System.StringSplitOptions.None);
-        monInfoMenu = true;
-        monInfoMenuScroll = true;
-        monInfoSubMenu = false;
-        monInfoMenuBD = 0;
-        monInfoAltStats = false;
-        monSubMenu2 = false;
-        menuCount = 0;
-        subMenuCount = 0;
-        menuDelayCount = 0.3f;
+        OpenMonsterInfo(true);
     }
 
     /// <summary>
@@ -119,9 +110,14 @@ public partial class scriptUIHandler : MonoBehaviour
     public void ToggleMonsterInstInfo(int inst)
     {
         GetMonsterInstInfo(inst);
+        OpenMonsterInfo(false);
+    }
+
+    void OpenMonsterInfo(bool scroll)
+    {
         monInfoMenuOpts = global.GetComponent<scriptNPCData>().KeyToText("?001083").Split(new string[] { "|" }, System.StringSplitOptions.None);
         monInfoMenu = true;
-        monInfoMenuScroll = false;
+        monInfoMenuScroll = scroll;
         monInfoSubMenu = false;
         monInfoMenuBD = 0;
         monInfoAltStats = false;

@@ -22,8 +22,7 @@ public class BattleJobsTests
     }
 
     /// <summary>
-    /// A new game past Dad's tutorial (flagCanLeave), walked out to slate 0,0: the one place where
-    /// the host's 20-unit map slates and the 45-unit slates wild monsters reckon with agree.
+    /// A new game past Dad's tutorial (flagCanLeave), walked out to the corner of slate 0,0.
     /// </summary>
     static Host Afield()
     {
@@ -224,7 +223,7 @@ public class BattleJobsTests
     }
 
     [Fact]
-    public void J34DebugOverlayAndDebugBattleThatF2Ends()
+    public void J34DebugOverlayGivesItemsF11FreesTheCameraAndF2EndsTheDebugBattle()
     {
         Host host = Afield();
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
@@ -233,6 +232,11 @@ public class BattleJobsTests
         Assert.Contains(Player.transform.position.ToString(), overlay);
         Assert.Contains("Give", overlay);
         Assert.False(Player.GetComponent<scriptOWPlayer>().mapBound);
+        Assert.Equal(-1, Global.GetComponent<scriptInventory>().GetPackQuantity(13));
+        host.Run("click Give 13 2");
+        Assert.Equal(2, Global.GetComponent<scriptInventory>().GetPackQuantity(13));
+        host.Run("key F11");
+        Assert.True(GameObject.FindGameObjectWithTag("MainCamera").GetComponent<scriptCamFollowPlayer>().GetDebugFree());
         UnityEngine.Random.InitState(34);
         ui.DebugBattle("1");
         Until(host, () => Battle != null && Battle.menuState == 2, 2400);

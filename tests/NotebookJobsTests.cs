@@ -290,7 +290,7 @@ public class NotebookJobsTests
         Press(host, "accept");
         Assert.Equal(new[] { 1, 2, 0 }, World.GetPlayerIslandData());
         host.Run("wait 300");
-        Assert.Equal("g2,1-2", Slate("g?0#2,1"));
+        Assert.Equal("g1,1-2", Slate("g?0#1,1"));
         Press(host, "down");
         Press(host, "accept");
         host.Run("wait 90");
@@ -309,7 +309,7 @@ public class NotebookJobsTests
         again.Run("wait 300");
         Assert.Equal("Ash", Global.GetComponent<scriptUIHandler>().playerName);
         Assert.Equal(new[] { 1, 2, 0 }, World.GetPlayerIslandData());
-        Assert.Equal("g2,1-2", Slate("g?0#2,1"));
+        Assert.Equal("g1,1-2", Slate("g?0#1,1"));
     }
 
     [Fact]

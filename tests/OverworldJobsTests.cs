@@ -144,9 +144,19 @@ public class OverworldJobsTests
         Flags.SetValue("flagFlyMill", true);
         Flags.SetValue("flagMonster7Reach", true);
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
-        // The stork lift's trigger opens the flight map.
-        ui.ToggleFlight(true, false);
+        GameObject perch = Level("storkLift", "Event", Player.transform.position + Vector3.down);
+        Box(perch, 1f, true);
+        scriptEvent ev = perch.AddComponent<scriptEvent>();
+        ev.layer = WorldLayer;
+        ev.live = true;
+        perch.AddComponent<scriptStorkLiftTrigger>();
+        perch.SetActive(true);
+        host.Run("wait 20");
+        host.Run("hold down 10");
+        host.Run("wait 20");
+        host.Run("accept");
         host.Run("wait 5");
+        Assert.True(ui.flightMap.activeSelf);
         Assert.True(ui.flightMap.transform.Find("pointMill").gameObject.activeSelf);
         Assert.False(ui.flightMap.transform.Find("pointCrossroads").gameObject.activeSelf);
         host.Run("hold left 15");
@@ -159,8 +169,8 @@ public class OverworldJobsTests
 
         host.Run("wait 320");
         scriptGUIMap map = GameObject.FindGameObjectWithTag("HUDMap").GetComponent<scriptGUIMap>();
-        Assert.Equal(10.5 / 80, (double)Private(map, "percX"), 3);
-        Assert.Equal(70.5 / 80, (double)Private(map, "percY"), 3);
+        Assert.Equal(10.5 / 180, (double)Private(map, "percX"), 3);
+        Assert.Equal(70.5 / 180, (double)Private(map, "percY"), 3);
     }
 
     [Fact]

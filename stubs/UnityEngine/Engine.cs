@@ -200,6 +200,7 @@ namespace UnityEngine
             Each(live, "LateUpdate");
             GUI.BeginFrame();
             Each(Live(), "OnGUI");
+            GUI.EndFrame();
             EndOfFrame();
             Input.EndFrame();
             Rewired.ReInput.players.EndFrame();
