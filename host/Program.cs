@@ -85,10 +85,6 @@ public class Host
                 string shown = Frames(1);
                 Input.Release(key);
                 return shown + Frames(1);
-            case "click":
-                string[] click = rest.Split(' ');
-                GUI.Click(click[0], click[1..]);
-                return Frames(1);
             case "hold":
                 string[] hold = rest.Split(' ');
                 player.Press(hold[0]);

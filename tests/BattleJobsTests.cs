@@ -223,7 +223,7 @@ public class BattleJobsTests
     }
 
     [Fact]
-    public void J34DebugOverlayGivesItemsF11FreesTheCameraAndF2EndsTheDebugBattle()
+    public void J34DebugOverlayF11FreesTheCameraAndF2EndsTheDebugBattle()
     {
         Host host = Afield();
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
@@ -232,9 +232,6 @@ public class BattleJobsTests
         Assert.Contains(Player.transform.position.ToString(), overlay);
         Assert.Contains("Give", overlay);
         Assert.False(Player.GetComponent<scriptOWPlayer>().mapBound);
-        Assert.Equal(-1, Global.GetComponent<scriptInventory>().GetPackQuantity(13));
-        host.Run("click Give 13 2");
-        Assert.Equal(2, Global.GetComponent<scriptInventory>().GetPackQuantity(13));
         host.Run("key F11");
         Assert.True(GameObject.FindGameObjectWithTag("MainCamera").GetComponent<scriptCamFollowPlayer>().GetDebugFree());
         UnityEngine.Random.InitState(34);

@@ -200,7 +200,6 @@ namespace UnityEngine
             Each(live, "LateUpdate");
             GUI.BeginFrame();
             Each(Live(), "OnGUI");
-            GUI.EndFrame();
             EndOfFrame();
             Input.EndFrame();
             Rewired.ReInput.players.EndFrame();

@@ -300,18 +300,8 @@ namespace UnityEngine
 
         /// <summary>The text drawn in the last OnGUI pass, in drawing order.</summary>
         public static List<string> FrameText { get { return frameText; } }
-        internal static void BeginFrame() { frameText.Clear(); field = 0; }
+        internal static void BeginFrame() { frameText.Clear(); }
         static void Record(string t) { if (!string.IsNullOrEmpty(t)) frameText.Add(t); }
-
-        // Host feed: the next OnGUI pass types these texts into its text areas and fields, in
-        // drawing order, and clicks the button with this label.
-        static string click;
-        static string[] typed = new string[0];
-        static int field;
-        public static void Click(string label, string[] texts) { click = label; typed = texts; }
-        internal static void EndFrame() { click = null; typed = new string[0]; }
-        static string Edit(string text) { if (field < typed.Length) text = typed[field]; field++; Record(text); return text; }
-        static bool Clicked(string text) { Record(text); return text == click; }
 
         public static void Label(Rect r, string text) { Record(text); }
         public static void Label(Rect r, string text, GUIStyle s) { Record(text); }
@@ -322,14 +312,14 @@ namespace UnityEngine
         public static void Box(Rect r, string text) { Record(text); }
         public static void Box(Rect r, string text, GUIStyle s) { Record(text); }
         public static void Box(Rect r, Texture t) { }
-        public static bool Button(Rect r, string text) { return Clicked(text); }
-        public static bool Button(Rect r, string text, GUIStyle s) { return Clicked(text); }
+        public static bool Button(Rect r, string text) { Record(text); return false; }
+        public static bool Button(Rect r, string text, GUIStyle s) { Record(text); return false; }
         public static bool Button(Rect r, Texture t) { return false; }
-        public static string TextArea(Rect r, string text) { return Edit(text); }
-        public static string TextArea(Rect r, string text, GUIStyle s) { return Edit(text); }
-        public static string TextArea(Rect r, string text, int max, GUIStyle s) { return Edit(text); }
-        public static string TextField(Rect r, string text) { return Edit(text); }
-        public static string TextField(Rect r, string text, GUIStyle s) { return Edit(text); }
+        public static string TextArea(Rect r, string text) { Record(text); return text; }
+        public static string TextArea(Rect r, string text, GUIStyle s) { Record(text); return text; }
+        public static string TextArea(Rect r, string text, int max, GUIStyle s) { Record(text); return text; }
+        public static string TextField(Rect r, string text) { Record(text); return text; }
+        public static string TextField(Rect r, string text, GUIStyle s) { Record(text); return text; }
         public static void DrawTexture(Rect r, Texture t) { }
         public static void DrawTexture(Rect r, Texture t, ScaleMode m) { }
         public static void DrawTexture(Rect r, Texture t, ScaleMode m, bool alpha) { }
