@@ -9,11 +9,9 @@ public class scriptTamerButton : MonoBehaviour
     public GameObject tamerBody;
     public Sprite[] tamerSprites;
     public Texture2D[] palettes;
-    public int tamerId = -1;
 
     public void SetTamer(int spriteId, int paletteId, int id)
     {
-        tamerId = id;
         tamerBody.GetComponent<SpriteRenderer>().sprite = tamerSprites[spriteId];
         tamerBody.GetComponent<SpriteRenderer>().material.SetTexture("_Palette", palettes[paletteId]);
     }

@@ -128,8 +128,8 @@ public partial class scriptUIHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the move book for monster instance inst. It lists the attacks in use, then the
-    /// moveset, then every learnset move ("move-level-" pairs) whose level the monster has
+    /// Opens the move book for monster instance inst. It lists the attacks in use, then every
+    /// learnset move ("move-level-" pairs) whose level the monster has
     /// reached, each once. Every move takes six slots of monMoveSetArray: id, name, type, power,
     /// physical and description. Attacks in use start checked; closing the book writes the
     /// checked ids back as the attacks. The array has room for at least five moves, since the
@@ -140,7 +140,7 @@ public partial class scriptUIHandler : MonoBehaviour
         selectedMonster = inst;
         GetMonsterInstInfo(inst);
         string attacks = global.GetComponent<scriptMonsters>().InstanceToAttacks(inst);
-        string candidates = attacks + global.GetComponent<scriptMonsters>().InstanceToMoveset(inst);
+        string candidates = attacks;
         string[] learnset = global.GetComponent<scriptMonsters>().InstanceToLearnset(inst).Split(new string[] { "-" }, System.StringSplitOptions.None);
         int lvl = global.GetComponent<scriptMonsters>().InstanceToLvl(inst);
         for (int a = 1; a < learnset.Length; a += 2)
@@ -247,14 +247,13 @@ public partial class scriptUIHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the pack with every item listed, sliding in from above. retrn is kept in
-    /// showInventoryReturn; sell and give put it in shop sell mode or give mode. The option
+    /// Opens the pack with every item listed, sliding in from above. Sell and give put it in shop
+    /// sell mode or give mode. The option
     /// buttons are use, toss and cancel; in sell and give mode they are sell or give, and cancel.
     /// Use and cancel are the first and last entries of the item-use text.
     /// </summary>
     public void ToggleInventory(bool retrn, bool sell, bool give)
     {
-        showInventoryReturn = retrn;
         sellMode = sell;
         giveMode = give;
         string[] useOpts = global.GetComponent<scriptNPCData>().KeyToText("?000557").Split(new string[] { "|" }, System.StringSplitOptions.None);

@@ -524,7 +524,6 @@ public partial class scriptUIHandler : MonoBehaviour {
     /// </summary>
     public void ToggleAreaIcon(string title, Texture2D icon) {
         areaTitleName = title;
-        areaTitleIcon = icon;
         areaTitleCount = 4f;
         showAreaTitle = true;
     }
@@ -534,7 +533,6 @@ public partial class scriptUIHandler : MonoBehaviour {
     /// </summary>
     public void ToggleLoading(bool t, bool hold, float time) {
         loadingState = t;
-        loadHoldPlayer = hold;
         loadTimer = time;
         loadingHani.SetActive(t);
         if (t && hold) {
@@ -696,8 +694,7 @@ public partial class scriptUIHandler : MonoBehaviour {
     /// <summary>
     /// Opens the shop on its first phase (buy, sell, leave) with the items of this shop. Names,
     /// prices, store descriptions (text keys) and icons are cached by position, so subMenuCount
-    /// indexes all of them. The row buttons are the misc choice boxes; the text box background
-    /// holds them with its own sprite hidden, as the collapse in Update expects.
+    /// indexes all of them.
     /// </summary>
     public void ToggleShopMenu(bool t, int[] items) {
         showShopMenu = t;
@@ -726,19 +723,7 @@ public partial class scriptUIHandler : MonoBehaviour {
             messageIndex = 0;
             message[0] = shopItemDescrip[0];
             shopInventoryAmt = GetComponent<scriptInventory>().GetPackQuantity(items[0]);
-            textBoxBG.SetActive(true);
-            textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
-            // Every choice box is switched on, as the cursor code recolours all of them; boxes past
-            // the labels stay blank.
-            for (int a = 0; a < textBoxMiscChoices.Length; a++) {
-                textBoxMiscChoices[a].SetActive(true);
-                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
-                if (a < showShopMenuOpt0.Length) {
-                    textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(showShopMenuOpt0[a]);
-                }
-                textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
-            }
-            textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
+            ShowMiscChoices(showShopMenuOpt0);
             menuDelayCount = 0.3f;
         }
     }
@@ -779,6 +764,24 @@ public partial class scriptUIHandler : MonoBehaviour {
         }
     }
     /// <summary>
+    /// The row buttons are the misc choice boxes; the text box background holds them with its
+    /// own sprite hidden, as the collapse in Update expects. Every box is switched on, as the
+    /// cursor code recolours all of them; boxes past the labels stay blank.
+    /// </summary>
+    void ShowMiscChoices(string[] labels) {
+        textBoxBG.SetActive(true);
+        textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
+        for (int a = 0; a < textBoxMiscChoices.Length; a++) {
+            textBoxMiscChoices[a].SetActive(true);
+            textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
+            if (a < labels.Length) {
+                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(labels[a]);
+            }
+            textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
+        }
+        textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
+    }
+    /// <summary>
     /// What the breeding lounge and the fusion lab share on opening: menu state reset, the row
     /// labels from showMerrylMenuOpt0 and the two parent boxes.
     /// </summary>
@@ -795,17 +798,7 @@ public partial class scriptUIHandler : MonoBehaviour {
         waitOnPartyMonsterSelect = false;
         canHiTemp = false;
         selectedChromosome = -1;
-        textBoxBG.SetActive(true);
-        textBoxBG.GetComponent<SpriteRenderer>().enabled = false;
-        for (int a = 0; a < textBoxMiscChoices.Length; a++) {
-            textBoxMiscChoices[a].SetActive(true);
-            textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(string.Empty);
-            if (a < showMerrylMenuOpt0.Length) {
-                textBoxMiscChoices[a].GetComponent<TextMeshPro>().SetText(showMerrylMenuOpt0[a]);
-            }
-            textBoxMiscChoices[a].GetComponentInChildren<SpriteRenderer>().color = new Color(0.7f, 0.7f, 0.7f, 1f);
-        }
-        textBoxMiscChoices[0].GetComponentInChildren<SpriteRenderer>().color = Color.white;
+        ShowMiscChoices(showMerrylMenuOpt0);
         miscMonsterBoxes[0].transform.parent.gameObject.SetActive(true);
         for (int a = 0; a < 2; a++) {
             miscMonsterBoxes[a].SetActive(true);
