@@ -81,22 +81,22 @@ public class Host
             case "key":
                 KeyCode key;
                 if (!Enum.TryParse(rest, true, out key)) return "unknown key: " + rest + "\n";
-                Input.Press(key);
-                string shown = Frames(1);
-                Input.Release(key);
-                return shown + Frames(1);
+                return Pressed(() => Input.Press(key), () => Input.Release(key), 1);
             case "hold":
                 string[] hold = rest.Split(' ');
-                player.Press(hold[0]);
-                string held = Frames(hold.Length > 1 ? Number(hold[1], 1) : 1);
-                player.Release(hold[0]);
-                return held + Frames(1);
+                return Pressed(() => player.Press(hold[0]), () => player.Release(hold[0]), hold.Length > 1 ? Number(hold[1], 1) : 1);
             default:
-                player.Press(cmd);
-                string pressed = Frames(1);
-                player.Release(cmd);
-                return pressed + Frames(1);
+                return Pressed(() => player.Press(cmd), () => player.Release(cmd), 1);
         }
+    }
+
+    /// <summary>Holds a key or action for the given frames, then lets it go for one frame.</summary>
+    string Pressed(Action press, Action release, int frames)
+    {
+        press();
+        string shown = Frames(frames);
+        release();
+        return shown + Frames(1);
     }
 
     static int Number(string s, int fallback)

@@ -1,7 +1,7 @@
-// The notebook's, the cards' and the island builder's part of the start scene, built after Fill:
-// the quests and the cards the inspector gives scriptUIHandler, the random dungeon prefab with the
-// templates it builds its floors from (and the skull kept under Resources), and the island's
-// transitions on the world loader.
+// The notebook's, the cards' and the island builder's part of the start scene: the quests and the
+// cards the inspector gives scriptUIHandler, the random dungeon prefab with the templates it builds
+// its floors from (and the skull kept under Resources), and, after Fill, the island's transitions
+// on the world loader.
 using LANDELIN;
 using UnityEngine;
 
@@ -51,11 +51,9 @@ public static partial class StartScene
         encounter.AddComponent<BoxCollider2D>().isTrigger = true;
         scriptRandomEncounter monster = Add<scriptRandomEncounter>(encounter);
         monster.spriteContainer = Obj("spriteContainer", "Untagged", encounter.transform);
-        monster.spriteObjectLow = Part("spriteLow", monster.spriteContainer.transform);
-        monster.spriteObjectMid = Part("spriteMid", monster.spriteContainer.transform);
-        monster.spriteObjectHigh = Part("spriteHigh", monster.spriteContainer.transform);
-        foreach (GameObject sprite in new[] { monster.spriteObjectLow, monster.spriteObjectMid, monster.spriteObjectHigh })
-            Add<scriptHueShift>(sprite, false);
+        monster.spriteObjectLow = HueSprite("spriteLow", monster.spriteContainer.transform);
+        monster.spriteObjectMid = HueSprite("spriteMid", monster.spriteContainer.transform);
+        monster.spriteObjectHigh = HueSprite("spriteHigh", monster.spriteContainer.transform);
         monster.spriteContainer.SetActive(true);
 
         GameObject randomDungeon = Prefab("randomDungeon");
@@ -66,12 +64,13 @@ public static partial class StartScene
         dungeon.chest = chest;
         dungeon.exit = exit;
         dungeon.randomEncounter = encounter;
-        // In place of the plain part Fill gave the field.
-        Object.DestroyImmediate(ui.randomDungeon);
         ui.randomDungeon = randomDungeon;
         foreach (GameObject go in new[] { floor, wall, chest, exit, skull, encounter, randomDungeon })
             FillAll(go);
+    }
 
+    static void BuildIsland()
+    {
         // The island's door and transitions (the plain parts Fill gave), which RegisterIsland
         // moves for shapes 1 and 2, and the slate its tiles replace.
         scriptWorldLoader world = linked["worldLoader"].GetComponent<scriptWorldLoader>();

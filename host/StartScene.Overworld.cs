@@ -91,7 +91,6 @@ public static partial class StartScene
         pack.live = true;
         pack.message = new string[] { "?002900" };
         pack.destroyAfterTalk = true;
-        pack.spawnController = spawnController;
         spawns.monsterEgg = Spawned("monsterEgg", "Object", false);
         spawns.monsterEgg.AddComponent<classObject>().live = true;
         spawns.monsterEgg.AddComponent<scriptItem>();

@@ -15,22 +15,9 @@ public static partial class StartScene
         scene.shootingStar.AddComponent<Animation>();
         scene.monsterDummies = new GameObject[8];
         for (int i = 0; i < 8; i++)
-        {
-            GameObject dummyObj = Obj("monsterDummy" + i, "Untagged", scene.allParts.transform);
-            dummyObj.AddComponent<SpriteRenderer>();
-            scriptFollowMonsterDummy dummy = Add<scriptFollowMonsterDummy>(dummyObj);
-            dummy.sprLow = Part("sprLow", dummyObj.transform);
-            dummy.sprMid = Part("sprMid", dummyObj.transform);
-            dummy.sprHigh = Part("sprHigh", dummyObj.transform);
-            foreach (GameObject layer in new[] { dummy.sprLow, dummy.sprMid, dummy.sprHigh })
-                Add<scriptHueShift>(layer, false);
-            dummy.shadow = Part("shadow", dummyObj.transform);
-            dummyObj.SetActive(true);
-            scene.monsterDummies[i] = dummyObj;
-        }
+            scene.monsterDummies[i] = Dummy("monsterDummy" + i, scene.allParts.transform);
         scriptUIHandler ui = linked["global"].GetComponent<scriptUIHandler>();
         ui.campScene = camp;
-        ui.campFireScene = camp;
         FillAll(camp);
         camp.SetActive(true);
     }

@@ -97,11 +97,9 @@ public static partial class StartScene
 
         scriptFollowMonster followMonster = Add<scriptFollowMonster>(follow);
         followMonster.toFollow = player;
-        followMonster.spriteLow = Part("spriteLow", follow.transform);
-        followMonster.spriteMid = Part("spriteMid", follow.transform);
-        followMonster.spriteHigh = Part("spriteHigh", follow.transform);
-        foreach (GameObject sprite in new[] { followMonster.spriteLow, followMonster.spriteMid, followMonster.spriteHigh })
-            Add<scriptHueShift>(sprite, false);
+        followMonster.spriteLow = HueSprite("spriteLow", follow.transform);
+        followMonster.spriteMid = HueSprite("spriteMid", follow.transform);
+        followMonster.spriteHigh = HueSprite("spriteHigh", follow.transform);
 
         // Cameras.
         mainCamera.AddComponent<Camera>();
@@ -114,8 +112,6 @@ public static partial class StartScene
         scriptWorldLoader world = Add<scriptWorldLoader>(worldLoader);
         world.slateWidth = 45;
         world.slateHeight = 45;
-        world.tileWidth = 1;
-        world.tileHeight = 1;
         world.pixelTileWidth = 20;
         world.pixelTileHeight = 20;
         world.slateQueue = Pool("slate", worldLoader.transform, 30, true);
@@ -125,7 +121,6 @@ public static partial class StartScene
         scriptGUIMap map = Add<scriptGUIMap>(hudMap);
         // The map's world bounds: [minX, minY, maxX, maxY].
         map.mapBounds = new double[] { 0, 0, 180, 180 };
-        map.hellBounds = new double[] { 0, 0, 180, 180 };
 
         // The title screen and the objects it moves.
         startScreen.AddComponent<SpriteRenderer>();
@@ -160,14 +155,12 @@ public static partial class StartScene
         BuildBattle(global, player, subCamera);
         PartyItems();
         Breeding();
-        foreach (GameObject go in new[] { global, bin, player, follow, mainCamera, subCamera, worldLoader, spawnController, hudMap, bin, server, serverCamera, eggArena, transformArena, controllerMapper })
-            FillAll(go);
         BuildNotebook();
-        foreach (GameObject go in new[] { player, follow, mainCamera, subCamera, spawnController, hudMap, controllerMapper, loader })
+        foreach (GameObject go in new[] { global, bin, player, mainCamera, subCamera, worldLoader, spawnController, hudMap, server, eggArena, transformArena, controllerMapper, loader })
+            FillAll(go);
+        BuildIsland();
+        foreach (GameObject go in new[] { player, follow, mainCamera, subCamera, spawnController, hudMap, controllerMapper, startScreen, loader })
             go.SetActive(true);
-        startScreen.SetActive(true);
-        loader.SetActive(true);
-        FillAll(loader);
     }
 
     static GameObject Obj(string name, string tag, Transform parent)
