@@ -30,6 +30,4 @@ public struct HSBColor
         }
         return new Color(Mathf.Clamp01(r), Mathf.Clamp01(g), Mathf.Clamp01(bl), c.a);
     }
-
-    public Color ToColor() { return ToColor(this); }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine.Networking
 
     public class NetworkMessage
     {
-        public short msgType;
         public NetworkConnection conn;
         internal byte[] payload;
 

@@ -29,7 +29,6 @@ namespace UnityEngine.Networking
 
         public void Connect(string serverIp, int serverPort)
         {
-            NetworkConnection.HookFrameLoop();
             if (conn != null) conn.Close();
             NetworkConnection c = new NetworkConnection();
             conn = c;

@@ -2,8 +2,8 @@
 // wire each message is a frame: its payload length (int32, little-endian), its type (int16,
 // little-endian), then the payload, the bytes its MessageBase.Serialize wrote. Each connection
 // reads on its own thread and queues what it receives; the queue is delivered to the registered
-// handlers on the frame loop's thread, at Engine.BeforeFrame. Channels and QoS are kept as data:
-// TCP is reliable and ordered.
+// handlers on the frame loop's thread, at the start of Engine.RunFrame. Channels and QoS are kept
+// as data: TCP is reliable and ordered.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,7 +28,6 @@ namespace UnityEngine.Networking
     {
         const int maxPayload = 16 * 1024 * 1024;
         static readonly Queue<Action> received = new Queue<Action>();
-        static bool hooked;
 
         public int connectionId;
         /// <summary>Turns true when the Connect message is delivered, false on Disconnect or a local close.</summary>
@@ -38,22 +37,14 @@ namespace UnityEngine.Networking
         readonly object sendLock = new object();
         TcpClient tcp;
 
-        /// <summary>Subscribes the delivery of received messages to the frame loop (once).</summary>
-        internal static void HookFrameLoop()
-        {
-            if (hooked) return;
-            hooked = true;
-            Engine.BeforeFrame += Deliver;
-        }
-
         /// <summary>Queues an action for the frame loop's thread; called from the network threads.</summary>
         internal static void Post(Action a)
         {
             lock (received) received.Enqueue(a);
         }
 
-        // Runs what arrived before this frame began, in arrival order.
-        static void Deliver()
+        // Runs what arrived before this frame began, in arrival order (called by Engine.RunFrame).
+        internal static void Deliver()
         {
             Action[] now;
             lock (received)
@@ -85,7 +76,6 @@ namespace UnityEngine.Networking
                 return;
             }
             NetworkMessage m = new NetworkMessage();
-            m.msgType = msgType;
             m.conn = conn;
             m.payload = payload;
             handler(m);

@@ -26,7 +26,6 @@ namespace UnityEngine.Networking
 
         public static bool Listen(int serverPort)
         {
-            NetworkConnection.HookFrameLoop();
             TcpListener l = new TcpListener(IPAddress.Loopback, serverPort);
             try
             {

@@ -6,12 +6,9 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard, Mouse, Joystick, Custom }
+    public enum ControllerType { Joystick }
 
-    public class Controller
-    {
-        public ControllerType type;
-    }
+    public class Controller { }
 
     public class Joystick : Controller
     {
@@ -20,19 +17,16 @@ namespace Rewired
 
     public class Player
     {
-        readonly HashSet<string> down = new HashSet<string>(), held = new HashSet<string>(), up = new HashSet<string>();
-        public readonly int id;
+        readonly HashSet<string> down = new HashSet<string>(), held = new HashSet<string>();
         public readonly ControllerHelper controllers = new ControllerHelper();
-        public Player(int id) { this.id = id; }
 
         public bool GetButtonDown(string action) { return down.Contains(action); }
         public bool GetButton(string action) { return held.Contains(action); }
-        public bool GetButtonUp(string action) { return up.Contains(action); }
 
         /// <summary>Host feed: an action goes down this frame and stays held until Release.</summary>
         public void Press(string action) { if (held.Add(action)) { down.Add(action); UnityEngine.Input.actionDown = true; } }
-        public void Release(string action) { if (held.Remove(action)) up.Add(action); }
-        internal void EndFrame() { down.Clear(); up.Clear(); }
+        public void Release(string action) { held.Remove(action); }
+        internal void EndFrame() { down.Clear(); }
 
         public class ControllerHelper
         {
@@ -54,7 +48,7 @@ namespace Rewired
 
         public class PlayerHelper
         {
-            readonly Player[] list = { new Player(0) };
+            readonly Player[] list = { new Player() };
             public Player GetPlayer(int id) { return id >= 0 && id < list.Length ? list[id] : null; }
             internal void EndFrame() { foreach (Player p in list) p.EndFrame(); }
         }
@@ -71,12 +65,11 @@ namespace Rewired
 
 namespace Rewired.UI.ControlMapper
 {
-    // The input library's rebinding window: opens and closes, draws nothing.
+    // The input library's rebinding window: opens, draws nothing.
     public class ControlMapper : UnityEngine.MonoBehaviour
     {
         bool open;
         public bool isOpen { get { return open; } }
         public void Open() { open = true; }
-        public void Close(bool save) { open = false; }
     }
 }

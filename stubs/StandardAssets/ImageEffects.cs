@@ -15,8 +15,7 @@ namespace UnityStandardAssets.ImageEffects
 
     public class ColorCorrectionLookup : MonoBehaviour
     {
-        public Texture2D sourceLut;
-        public void Convert(Texture2D lut, string path) { sourceLut = lut; }
+        public void Convert(Texture2D lut, string path) { }
     }
 }
 

@@ -9,7 +9,6 @@ namespace TMPro
     public class TMP_TextInfo
     {
         public int pageCount = 1;
-        public int characterCount;
     }
 
     public class TextMeshPro : Behaviour
@@ -21,7 +20,7 @@ namespace TMPro
         public TMP_SpriteAsset spriteAsset;
         public readonly TMP_TextInfo textInfo = new TMP_TextInfo();
         public int firstOverflowCharacterIndex { get { return -1; } }
-        public string text { get { return content; } set { content = value ?? ""; textInfo.characterCount = content.Length; } }
+        public string text { get { return content; } set { content = value ?? ""; } }
         public void SetText(string t) { text = t; }
         /// <summary>The part of the text a reader would see.</summary>
         public string VisibleText { get { return content.Length > maxVisibleCharacters ? content.Substring(0, System.Math.Max(maxVisibleCharacters, 0)) : content; } }

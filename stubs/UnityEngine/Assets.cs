@@ -11,19 +11,12 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
-        public TextAsset() : this("") { }
-        public TextAsset(string t) { text = t; bytes = System.Text.Encoding.UTF8.GetBytes(t); }
-        internal TextAsset(byte[] b) { bytes = b; text = System.Text.Encoding.UTF8.GetString(b); }
+        public TextAsset(string t) { text = t; }
+        internal TextAsset(byte[] b) { text = System.Text.Encoding.UTF8.GetString(b); }
         public override string ToString() { return text; }
     }
 
-    public class AsyncOperation
-    {
-        public bool isDone = true;
-        public float progress = 1f;
-        public bool allowSceneActivation = true;
-    }
+    public class AsyncOperation { }
 
     internal static class AssetLoader
     {
@@ -84,7 +77,6 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
-        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
         string folder;
 
         public static AssetBundle LoadFromFile(string path)
@@ -93,14 +85,10 @@ namespace UnityEngine
             AssetBundle b = new AssetBundle();
             b.folder = path;
             b.name = Path.GetFileName(path);
-            loaded.Add(b);
             return b;
         }
-        public static void UnloadAllAssetBundles(bool unloadAll) { loaded.Clear(); }
-        public void Unload(bool unloadAll) { loaded.Remove(this); }
-        public bool Contains(string name) { return AssetLoader.Load(folder, name, typeof(TextAsset)) != null; }
+        public static void UnloadAllAssetBundles(bool unloadAll) { }
         public Object LoadAsset(string name) { return AssetLoader.Load(folder, name, typeof(Object)); }
-        public Object LoadAsset(string name, Type t) { return AssetLoader.Load(folder, name, t); }
         public T LoadAsset<T>(string name) where T : Object { return AssetLoader.Load(folder, name, typeof(T)) as T; }
     }
 
@@ -112,25 +100,19 @@ namespace UnityEngine
         /// <summary>Host feed: a prefab that the engine would have kept under Resources at this path.</summary>
         public static void Register(string path, Object o) { registered[path] = o; }
 
-        public static Object Load(string path)
-        {
-            Object o;
-            if (registered.TryGetValue(path, out o)) return o;
-            return AssetLoader.Load(Root, path, typeof(Object));
-        }
+        public static Object Load(string path) { return Load<Object>(path); }
         public static T Load<T>(string path) where T : Object
         {
             Object o;
             if (registered.TryGetValue(path, out o)) return o as T;
             return AssetLoader.Load(Root, path, typeof(T)) as T;
         }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -142,8 +124,6 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() { return new Scene(); }
         public static void LoadScene(string name) { Engine.LoadScene(); }
-        public static void LoadScene(int index) { Engine.LoadScene(); }
-        public static void LoadScene(string name, LoadSceneMode mode) { Engine.LoadScene(); }
         public static void LoadScene(int index, LoadSceneMode mode) { Engine.LoadScene(); }
     }
 }

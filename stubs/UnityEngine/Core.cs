@@ -12,16 +12,11 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 1f / 60f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return 1f / 60f; } }
         public static float time { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
         internal static void Advance()
         {
             deltaTime = 1f / 60f * timeScale;
             time += deltaTime;
-            realtimeSinceStartup += 1f / 60f;
-            frameCount++;
         }
     }
 
@@ -65,15 +60,12 @@ namespace UnityEngine
     {
         public static int width = 1280;
         public static int height = 720;
-        public static bool fullScreen;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 
     public class Display
     {
         public static Display[] displays = new Display[] { new Display() };
-        public int systemWidth { get { return Screen.width; } }
-        public int systemHeight { get { return Screen.height; } }
         public void Activate() { }
     }
 
@@ -87,7 +79,6 @@ namespace UnityEngine
         public static bool runInBackground;
         public static int targetFrameRate = -1;
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static string persistentDataPath
         {
             get
@@ -107,23 +98,14 @@ namespace UnityEngine
         /// <summary>Lines logged since the host last read them.</summary>
         public static readonly List<string> Lines = new List<string>();
         public static void Log(object m) { lock (Lines) Lines.Add(m == null ? "Null" : m.ToString()); }
-        public static void LogWarning(object m) { Log(m); }
         public static void LogError(object m) { Log("Error: " + m); }
         public static void LogException(Exception e) { Log("Exception: " + e); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color c) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color c, float duration) { }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 }

@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class Engine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
-        static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static readonly HashSet<Behaviour> awoken = new HashSet<Behaviour>();
         static readonly HashSet<Behaviour> started = new HashSet<Behaviour>();
@@ -19,8 +19,6 @@ namespace UnityEngine
 
         /// <summary>Builds the start scene; the host registers it, SceneManager.LoadScene calls it again.</summary>
         public static Action SceneBuilder;
-        /// <summary>Run on the frame loop's thread at the start of each frame (network delivery).</summary>
-        public static event Action BeforeFrame;
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
 
@@ -124,9 +122,9 @@ namespace UnityEngine
             foreach (Transform t in go.transform.children.ToArray()) Disabled(t.gameObject);
         }
 
-        internal static void QueueDestroy(Object o, float t)
+        internal static void QueueDestroy(Object o)
         {
-            destroyQueue.Add(new KeyValuePair<Object, float>(o, Time.time + t));
+            destroyQueue.Add(o);
         }
 
         internal static void DestroyNow(Object o)
@@ -192,7 +190,7 @@ namespace UnityEngine
         public static void RunFrame()
         {
             Time.Advance();
-            if (BeforeFrame != null) BeforeFrame();
+            Networking.NetworkConnection.Deliver();
             List<MonoBehaviour> live = Live();
             Each(live, "FixedUpdate");
             Each(live, "Update");
@@ -207,11 +205,10 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            for (int i = 0; i < destroyQueue.Count; i++)
+            while (destroyQueue.Count > 0)
             {
-                if (destroyQueue[i].Value > Time.time) continue;
-                Object o = destroyQueue[i].Key;
-                destroyQueue.RemoveAt(i--);
+                Object o = destroyQueue[0];
+                destroyQueue.RemoveAt(0);
                 DestroyNow(o);
             }
             if (!sceneRequested) return;

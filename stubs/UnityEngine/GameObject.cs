@@ -58,8 +58,6 @@ namespace UnityEngine
             SetActive(value);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type t)
         {
@@ -75,11 +73,6 @@ namespace UnityEngine
         public Component GetComponent(Type t)
         {
             foreach (Component c in components) if (t.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
             return null;
         }
         public T[] GetComponents<T>()
@@ -117,14 +110,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value, SendMessageOptions options)
-        {
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour) Engine.Call(c, method, value);
-        }
-
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
@@ -139,7 +124,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in Engine.AllObjects())
@@ -155,9 +139,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
-
     public class Component : Object
     {
         [NonSerialized] internal GameObject owner;
@@ -165,21 +146,12 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } internal set { owner = value; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string t) { return owner.tag == t; }
+        public string tag { get { return owner.tag; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return owner.GetComponent(t); }
-        public Component GetComponent(string t) { return owner.GetComponent(t); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public void SendMessage(string method) { owner.SendMessage(method); }
-        public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
-        public void SendMessage(string method, object value, SendMessageOptions o) { owner.SendMessage(method, value, o); }
     }
 
     public class Behaviour : Component
@@ -203,9 +175,5 @@ namespace UnityEngine
         public bool isActiveAndEnabled { get { return enabledField && owner != null && owner.activeInHierarchy; } }
     }
 
-    public class MonoBehaviour : Behaviour
-    {
-        public bool useGUILayout = true;
-        public static void print(object message) { Debug.Log(message); }
-    }
+    public class MonoBehaviour : Behaviour { }
 }

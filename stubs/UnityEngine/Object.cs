@@ -15,8 +15,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get { return objName; } set { objName = value ?? ""; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         internal static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
@@ -31,12 +29,7 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && destroyed); }
         public override int GetHashCode() { return id; }
 
-        public static void Destroy(Object o) { Destroy(o, 0f); }
-        public static void Destroy(Object o, float t)
-        {
-            if (!IsAlive(o)) return;
-            Engine.QueueDestroy(o, t);
-        }
+        public static void Destroy(Object o) { if (IsAlive(o)) Engine.QueueDestroy(o); }
         public static void DestroyImmediate(Object o) { if (IsAlive(o)) Engine.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o)
         {
@@ -75,14 +68,9 @@ namespace UnityEngine
             return r.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static Object Instantiate(Object original) { return Clone(original, null, false, Vector3.zero, Quaternion.identity); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, true, position, rotation); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, true, position, rotation); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, position, rotation); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
 
         static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
         {
@@ -99,7 +87,7 @@ namespace UnityEngine
             GameObject go = Copier.CopyTree(srcGo, map);
             go.name = srcGo.name + "(Clone)";
             go.transform.SetParent(parent, false);
-            if (place) { go.transform.position = position; go.transform.rotation = rotation; }
+            if (place) { go.transform.position = position; go.transform.localRotation = rotation; }
             else if (parent != null) go.transform.localPosition = srcGo.transform.localPosition;
             else go.transform.position = srcGo.transform.position;
             Copier.FillFields(map);

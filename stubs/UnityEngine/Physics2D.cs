@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
 
         internal Vector2 Center
         {
@@ -16,9 +15,6 @@ namespace UnityEngine
         }
         internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
         internal virtual float Radius { get { return -1f; } }
-
-        public Bounds bounds { get { Vector2 h = HalfSize; if (Radius >= 0) h = new Vector2(Radius, Radius); return new Bounds(Center, new Vector3(h.x * 2, h.y * 2, 0)); } }
-        public bool OverlapPoint(Vector2 p) { return Contains(p); }
 
         internal bool Contains(Vector2 p)
         {
@@ -84,33 +80,15 @@ namespace UnityEngine
         internal override float Radius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
     }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public class Rigidbody2D : Component { }
 
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity;
-        public float gravityScale = 1f;
-        public bool isKinematic;
-        public RigidbodyType2D bodyType;
-        public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-        public void MovePosition(Vector2 p) { transform.position = p; }
-        public void AddForce(Vector2 f) { velocity += f; }
-    }
-
-    public class Collision2D
-    {
-        public Collider2D collider;
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-    }
+    public class Collision2D { }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
         public Vector2 point;
         public float distance;
-        public float fraction;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
         public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
     }
 
@@ -137,20 +115,9 @@ namespace UnityEngine
                     best.collider = col;
                     best.distance = t;
                     best.point = origin + d * t;
-                    best.fraction = float.IsInfinity(distance) ? 0 : t / distance;
                 }
             }
             return best;
-        }
-        public static Collider2D OverlapPoint(Vector2 p)
-        {
-            foreach (GameObject go in Engine.AllObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (c is Collider2D && ((Collider2D)c).enabled && ((Collider2D)c).Contains(p)) return (Collider2D)c;
-            }
-            return null;
         }
     }
 }
