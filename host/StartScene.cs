@@ -227,7 +227,8 @@ public static partial class StartScene
 
     static readonly Type[] art = { typeof(Sprite), typeof(Texture2D), typeof(Texture), typeof(Material), typeof(GUISkin), typeof(Font), typeof(AudioClip), typeof(TMP_SpriteAsset), typeof(AnimationClip), typeof(RenderTexture) };
 
-    static void Fill(MonoBehaviour c)
+    /// <summary>Fills the art and plain parts a component left empty, as the scene's own objects get them.</summary>
+    public static void Fill(MonoBehaviour c)
     {
         if (c.GetType().Assembly != typeof(scriptUIHandler).Assembly) return;
         for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
@@ -261,12 +262,6 @@ public static partial class StartScene
     {
         if (written != null) return written;
         written = new HashSet<FieldInfo>();
-        Dictionary<short, OpCode> codes = new Dictionary<short, OpCode>();
-        foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
-        {
-            OpCode op = (OpCode)f.GetValue(null);
-            codes[op.Value] = op;
-        }
         Module module = typeof(scriptUIHandler).Module;
         foreach (Type t in module.GetTypes())
             foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -276,8 +271,7 @@ public static partial class StartScene
                 byte[] il = body.GetILAsByteArray();
                 for (int i = 0; i < il.Length;)
                 {
-                    short value = il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i];
-                    OpCode op = codes[value];
+                    OpCode op = OpCodeAt(il, i);
                     i += op.Size;
                     if (op == OpCodes.Stfld)
                     {
@@ -289,7 +283,28 @@ public static partial class StartScene
         return written;
     }
 
-    static int Operand(OpCode op, byte[] il, int at)
+    /// <summary>Every IL instruction by its value.</summary>
+    static readonly Dictionary<short, OpCode> opCodes = OpCodeTable();
+
+    static Dictionary<short, OpCode> OpCodeTable()
+    {
+        Dictionary<short, OpCode> codes = new Dictionary<short, OpCode>();
+        foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+        {
+            OpCode op = (OpCode)f.GetValue(null);
+            codes[op.Value] = op;
+        }
+        return codes;
+    }
+
+    /// <summary>The IL instruction that starts at the given byte (one byte, or two after the 0xFE prefix).</summary>
+    public static OpCode OpCodeAt(byte[] il, int at)
+    {
+        return opCodes[il[at] == 0xFE ? (short)(0xFE00 | il[at + 1]) : il[at]];
+    }
+
+    /// <summary>The size in bytes of an instruction's operand, which starts at the given byte.</summary>
+    public static int Operand(OpCode op, byte[] il, int at)
     {
         switch (op.OperandType)
         {

@@ -1,6 +1,6 @@
-using System;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// J6-J8 and J34 through the host-built scene after a new game, then the rules the battle rests
@@ -8,36 +8,17 @@ using Xunit;
 /// </summary>
 public class BattleJobsTests
 {
-    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
-    static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
-    static scriptMonsters Monsters { get { return Global.GetComponent<scriptMonsters>(); } }
-
-    static scriptBattle Battle
-    {
-        get
-        {
-            GameObject b = GameObject.FindGameObjectWithTag("BattleScreen");
-            return b != null ? b.GetComponent<scriptBattle>() : null;
-        }
-    }
-
     /// <summary>
     /// A new game past Dad's tutorial (flagCanLeave), walked out to the corner of slate 0,0.
     /// </summary>
     static Host Afield()
     {
-        Host host = StartJobsTests.NewGame("Ash");
-        Global.GetComponent<scriptEventBools>().SetValue("flagCanLeave", true);
+        Host host = NewGame("Ash");
+        Flags.SetValue("flagCanLeave", true);
         host.Run("hold left 400");
         host.Run("hold down 450");
         host.Run("wait 30");
         return host;
-    }
-
-    static void Until(Host host, Func<bool> done, int frames)
-    {
-        for (int i = 0; i < frames && !done(); i++) host.Run("wait 1");
-        Assert.True(done());
     }
 
     /// <summary>Waits for the command menu and its input delay, then presses each action.</summary>
@@ -161,7 +142,7 @@ public class BattleJobsTests
     public void J8BeatenTamerSetsItsFlagAndLeavesAndASpawnedTamerPaysThroughItsMarker()
     {
         Host host = Afield();
-        scriptEventBools flags = Global.GetComponent<scriptEventBools>();
+        scriptEventBools flags = Flags;
         scriptOWPlayer owPlayer = Player.GetComponent<scriptOWPlayer>();
         // A tamer as the scene held it, below the player, its trigger reaching the player.
         scriptTamer tamer = Place<scriptTamer>("tamer", "Untagged", Player.transform.position + new Vector3(0, -1, 0), new Vector2(1f, 3f));

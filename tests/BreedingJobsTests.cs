@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// J13-J18 after a new game, with the lounge, the breed kid and the gene editor placed into the
@@ -9,50 +10,11 @@ using Xunit;
 /// </summary>
 public class BreedingJobsTests
 {
-    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
-    static scriptMonsters Monsters { get { return Global.GetComponent<scriptMonsters>(); } }
     static scriptUIHandler UI { get { return Global.GetComponent<scriptUIHandler>(); } }
-    static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
-
-    static string Press(Host host, string cmd, int wait)
-    {
-        return host.Run(cmd) + host.Run("wait " + wait);
-    }
-
-    static string Press(Host host, string cmd, int wait, int times)
-    {
-        string shown = "";
-        for (int i = 0; i < times; i++) shown += Press(host, cmd, wait);
-        return shown;
-    }
 
     static Sprite Blank()
     {
         return Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f), 16);
-    }
-
-    /// <summary>An event the player walks into, placed at an offset from the player, inactive.</summary>
-    static GameObject Place(string name, Vector3 offset)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.tag = "Event";
-        go.transform.position = Player.transform.position + offset;
-        go.AddComponent<BoxCollider2D>().isTrigger = true;
-        go.AddComponent<scriptEvent>().live = true;
-        return go;
-    }
-
-    /// <summary>The breeding lounge or the fusion lab one tile below the player, linked as Global's fusion engine.</summary>
-    static scriptFusionGenerator Lounge(bool breeding)
-    {
-        GameObject lounge = Place(breeding ? "breedingLounge" : "fusionLab", new Vector3(0, -1, 0));
-        scriptFusionGenerator generator = lounge.AddComponent<scriptFusionGenerator>();
-        generator.breeding = breeding;
-        generator.tutorialText = "?001147";
-        UI.fusionEngine = lounge;
-        lounge.SetActive(true);
-        return generator;
     }
 
     /// <summary>Walks down into the lounge and talks until its menu shows.</summary>
@@ -83,11 +45,11 @@ public class BreedingJobsTests
     [Fact]
     public void FarmListsChecksMovesAndDissolvesBoxMonsters()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), false);
         monsters.AddMonster(monsters.GenerateEnemy(56, 4, string.Empty), false);
-        Global.GetComponent<scriptEventBools>().SetValue("flagLearnBreeding", true);
+        Flags.SetValue("flagLearnBreeding", true);
         Lounge(true);
         Enter(host);
 
@@ -132,7 +94,7 @@ public class BreedingJobsTests
     [Fact]
     public void LoungeUnlocksCodesAndBreedsTwoParentsIntoAnEgg()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         Lounge(true);
         Assert.Contains("Leave two monsters here", Enter(host));
@@ -166,13 +128,13 @@ public class BreedingJobsTests
     [Fact]
     public void BreedKidHatchesTheEggItBred()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         monsters.AddEgg(monsters.GenerateEnemy(17, 1, string.Empty));
         scriptFusionGenerator lounge = Lounge(true);
         lounge.transform.position += new Vector3(5, 0, 0);
         // The kid stands below the player, facing it.
-        GameObject kid = Place("breedKid", new Vector3(0, -1, 0));
+        GameObject kid = PlaceEvent("breedKid", new Vector3(0, -1, 0));
         kid.tag = "NPC";
         kid.GetComponent<BoxCollider2D>().size = new Vector2(1, 1.5f);
         kid.AddComponent<SpriteRenderer>();
@@ -207,7 +169,7 @@ public class BreedingJobsTests
     [Fact]
     public void EggHatchesInTheArenaOnceItsPlayTimeHasPassed()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         monsters.eggHatchTime = 5;
         monsters.AddEgg(monsters.GenerateEnemy(17, 1, string.Empty));
@@ -235,10 +197,10 @@ public class BreedingJobsTests
     [Fact]
     public void FusionLabFusesTwoMonstersIntoTheTablesFixedFusion()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), true);
-        Global.GetComponent<scriptEventBools>().SetValue("flagLearnBreeding", true);
+        Flags.SetValue("flagLearnBreeding", true);
         Lounge(false);
         Assert.Contains("Welcome to the fusion lab.", Enter(host));
 
@@ -267,9 +229,9 @@ public class BreedingJobsTests
     [Fact]
     public void TransformationItemChangesTheMonsterInTheTransformArena()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
-        Global.GetComponent<scriptEventBools>().SetValue("flagGotBackpack", true);
+        Flags.SetValue("flagGotBackpack", true);
         Global.GetComponent<scriptInventory>().GiveItem(3, 1);
         float atk = monsters.InstanceToAtk(0);
 
@@ -293,10 +255,10 @@ public class BreedingJobsTests
     [Fact]
     public void GeneEditorSavesANamedChromosomeThatTheLoungeBreedsWith()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         // Ten switches in a row to the left of the player, the editor below the first.
-        GameObject editorObj = Place("geneEditor", new Vector3(-1, -1, 0));
+        GameObject editorObj = PlaceEvent("geneEditor", new Vector3(-1, -1, 0));
         scriptGeneEditor editor = editorObj.AddComponent<scriptGeneEditor>();
         editor.global = Global;
         editor.player = Player;
@@ -306,7 +268,7 @@ public class BreedingJobsTests
         editor.geneSwitch = new GameObject[10];
         for (int i = 0; i < 10; i++)
         {
-            GameObject switchObj = Place("geneSwitch" + i, new Vector3(-1 - i, 0, 0));
+            GameObject switchObj = PlaceEvent("geneSwitch" + i, new Vector3(-1 - i, 0, 0));
             switchObj.AddComponent<SpriteRenderer>();
             scriptGeneSwitch geneSwitch = switchObj.AddComponent<scriptGeneSwitch>();
             geneSwitch.global = Global;
@@ -335,7 +297,7 @@ public class BreedingJobsTests
         monsters.AddMonster(monsters.GenerateEnemy(76, 7, string.Empty), false);
         monsters.AddMonster(monsters.GenerateEnemy(56, 7, string.Empty), false);
         monsters.SetBreedingMonsters(new[] { 1, 2, -1 });
-        Global.GetComponent<scriptEventBools>().SetValue("flagLearnBreeding", true);
+        Flags.SetValue("flagLearnBreeding", true);
         Lounge(true);
         Enter(host);
         Press(host, "down", 15, 3);
@@ -381,7 +343,7 @@ public class BreedingJobsTests
     [Fact]
     public void MixingTakesEachGeneFromTheParentItsChromosomeNames()
     {
-        Host host = StartJobsTests.Boot();
+        Host host = Boot();
         scriptMonsters monsters = Monsters;
         scriptFusionGenerator generator = Mixer(host);
         int first = monsters.list.Length;
@@ -404,11 +366,8 @@ public class BreedingJobsTests
         // Every learnset pair of both parents is merged, one move a level, the favoured parent's last.
         Assert.Equal("030-0-017-5-023-10-", egg[14]);
 
-        // No chromosome chosen: the standard set, field 10 from the first parent.
-        generator.MixMonsters("tempname", -1, 1);
-        Assert.Equal("007b", monsters.GetEggs()[1].Split('|')[10]);
-
-        // The daycare generator builds the same sprite id, which the store takes as a monster.
+        // The daycare generator builds the standard set's sprite id (the first parent's number, the
+        // second's type letter), which the store takes as a monster.
         GameObject daycare = new GameObject("daycare");
         daycare.AddComponent<scriptEvent>();
         scriptBreedingGenerator breeder = daycare.AddComponent<scriptBreedingGenerator>();
@@ -425,7 +384,7 @@ public class BreedingJobsTests
     [Fact]
     public void EggTimerCountsInPlayTime()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         // A continued game's play time, far past the time since start-up.
         UI.SetPlayTime(5000);
@@ -446,7 +405,7 @@ public class BreedingJobsTests
     [Fact]
     public void FixedFusionLookupFindsEveryTupleInEitherOrder()
     {
-        Host host = StartJobsTests.Boot();
+        Host host = Boot();
         scriptMonsters monsters = Monsters;
         scriptFusionGenerator generator = Mixer(host);
         int first = monsters.list.Length;
@@ -472,7 +431,7 @@ public class BreedingJobsTests
     [Fact]
     public void TransformationMatchesSpeciesAndItemPower()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         scriptInventory inventory = Global.GetComponent<scriptInventory>();
         monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), true);

@@ -5,6 +5,7 @@ using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
+using static Game;
 
 /// <summary>
 /// J29: the story scenes, each placed into the running game as the level held it (a trigger on the
@@ -15,11 +16,6 @@ public class CutsceneJobsTests
 {
     readonly ITestOutputHelper output;
     public CutsceneJobsTests(ITestOutputHelper output) { this.output = output; }
-
-    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
-    static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
-    static int Layer { get { return GameObject.FindGameObjectWithTag("WorldLoader").GetComponent<scriptWorldLoader>().layer; } }
-    static bool Flag(string f) { return Global.GetComponent<scriptEventBools>().GetValue(f); }
 
     /// <summary>
     /// The scene one tile below the player: its trigger, its values (a Type value is an actor
@@ -43,7 +39,7 @@ public class CutsceneJobsTests
         // Twice: the scene's own values before the parts are filled in, then those of the
         // components its code asks for on itself (an NPC's lines).
         Set(go, scene, values);
-        Fill(scene);
+        StartScene.Fill(scene);
         Equip(go, scene, true);
         foreach (Component c in go.GetComponents<MonoBehaviour>()) if (c != scene) Set(go, (MonoBehaviour)c, values);
         // A talking scene is an NPC the player faces (its trigger reaching the tiles around it); a
@@ -82,7 +78,7 @@ public class CutsceneJobsTests
             FieldInfo f = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
             if (f == null)
             {
-                if (scene && value is bool) Global.GetComponent<scriptEventBools>().SetValue(name, (bool)value);
+                if (scene && value is bool) Flags.SetValue(name, (bool)value);
                 continue;
             }
             if (value is Type && f.FieldType == typeof(GameObject[]))
@@ -101,8 +97,8 @@ public class CutsceneJobsTests
     /// <summary>A level object on the player's layer, live.</summary>
     static void Live(Component c)
     {
-        if (c is classObject) { ((classObject)c).layer = Layer; ((classObject)c).live = true; }
-        if (c is scriptEvent) { ((scriptEvent)c).layer = Layer; ((scriptEvent)c).live = true; }
+        if (c is classObject) { ((classObject)c).layer = WorldLayer; ((classObject)c).live = true; }
+        if (c is scriptEvent) { ((scriptEvent)c).layer = WorldLayer; ((scriptEvent)c).live = true; }
     }
 
     static GameObject Actor(GameObject parent, string name, Type component)
@@ -115,7 +111,7 @@ public class CutsceneJobsTests
         a.AddComponent<TMPro.TextMeshPro>();
         Component c = a.AddComponent(component);
         Live(c);
-        if (c is MonoBehaviour) { Fill((MonoBehaviour)c); Equip(a, (MonoBehaviour)c, false); }
+        if (c is MonoBehaviour) { StartScene.Fill((MonoBehaviour)c); Equip(a, (MonoBehaviour)c, false); }
         a.SetActive(true);
         return a;
     }
@@ -139,18 +135,13 @@ public class CutsceneJobsTests
                 Live(c);
                 // A timed removal waits until the scene switches it on.
                 if (c is scriptTimeToLive) { ((scriptTimeToLive)c).secondsTL = 2; ((scriptTimeToLive)c).enabled = false; }
-                if (c is MonoBehaviour && c != owner) { Fill((MonoBehaviour)c); Equip(o, (MonoBehaviour)c, false); }
+                if (c is MonoBehaviour && c != owner) { StartScene.Fill((MonoBehaviour)c); Equip(o, (MonoBehaviour)c, false); }
                 o.SetActive(active);
             }
         }
     }
 
     static bool linked(GameObject o) { return o.tag != "Untagged" && o.tag != "Object" && o.tag != "Event"; }
-
-    static void Fill(MonoBehaviour c)
-    {
-        typeof(StartScene).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { c });
-    }
 
     /// <summary>
     /// The components a class's own code asks of its GameObject fields (key) or of itself (null
@@ -163,12 +154,6 @@ public class CutsceneJobsTests
         List<KeyValuePair<FieldInfo, Type>> uses;
         if (used.TryGetValue(type, out uses)) return uses;
         used[type] = uses = new List<KeyValuePair<FieldInfo, Type>>();
-        Dictionary<short, OpCode> codes = new Dictionary<short, OpCode>();
-        foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
-        {
-            OpCode op = (OpCode)f.GetValue(null);
-            codes[op.Value] = op;
-        }
         for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
             foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
@@ -177,7 +162,7 @@ public class CutsceneJobsTests
                 bool self = false, index = false;
                 for (int i = 0; i < il.Length;)
                 {
-                    OpCode op = codes[il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i]];
+                    OpCode op = StartScene.OpCodeAt(il, i);
                     i += op.Size;
                     int token = op.OperandType == OperandType.InlineField || op.OperandType == OperandType.InlineMethod ? BitConverter.ToInt32(il, i) : 0;
                     bool afterThis = self;
@@ -198,9 +183,7 @@ public class CutsceneJobsTests
                     }
                     else if (!index || !(op.Name.StartsWith("ld") || op.Name.StartsWith("conv") || op == OpCodes.Add || op == OpCodes.Sub))
                         last = null;
-                    i += op.OperandType == OperandType.InlineNone ? 0 : op.OperandType == OperandType.ShortInlineBrTarget || op.OperandType == OperandType.ShortInlineI || op.OperandType == OperandType.ShortInlineVar ? 1
-                        : op.OperandType == OperandType.InlineVar ? 2 : op.OperandType == OperandType.InlineI8 || op.OperandType == OperandType.InlineR ? 8
-                        : op.OperandType == OperandType.InlineSwitch ? 4 + 4 * BitConverter.ToInt32(il, i) : 4;
+                    i += StartScene.Operand(op, il, i);
                 }
             }
         return uses;
@@ -226,7 +209,7 @@ public class CutsceneJobsTests
     }
 
     /// <summary>A sensor the scene spawns from its prefab.</summary>
-    static object SensorPrefab(GameObject scene) { return Engine.MakePrefab(Sensor(true, Layer)); }
+    static object SensorPrefab(GameObject scene) { return Engine.MakePrefab(Sensor(true, WorldLayer)); }
 
     /// <summary>Floor switches the player (and whoever follows) stands on.</summary>
     static object Switches(GameObject scene)
@@ -291,13 +274,13 @@ public class CutsceneJobsTests
     /// <summary>The first monster grown to level 7.</summary>
     static void Grown()
     {
-        Global.GetComponent<scriptMonsters>().InstanceSetLvl(0, 7);
+        Monsters.InstanceSetLvl(0, 7);
     }
 
     /// <summary>A second monster tamed: one of species 1, the one Dad asked for.</summary>
     static void Tamed()
     {
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        scriptMonsters monsters = Monsters;
         monsters.AddMonster(monsters.GenerateEnemy(1, 5, string.Empty), true);
     }
 
@@ -312,7 +295,7 @@ public class CutsceneJobsTests
 
     static object ChaseSensors(GameObject scene)
     {
-        GameObject[] s = (GameObject[])Sensors(4, Layer)(scene);
+        GameObject[] s = (GameObject[])Sensors(4, WorldLayer)(scene);
         s[0].SetActive(true);
         return s;
     }
@@ -320,20 +303,20 @@ public class CutsceneJobsTests
     /// <summary>The lead hurt, so a rest at home shows.</summary>
     static void Hurt()
     {
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        scriptMonsters monsters = Monsters;
         monsters.hp[monsters.party[0]] = 1;
     }
 
     static bool Healed()
     {
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        scriptMonsters monsters = Monsters;
         return monsters.hp[monsters.party[0]] > 1 && Player.GetComponent<scriptOWPlayer>().GetCanMove();
     }
 
     /// <summary>The lead monster bred over four generations, as a save from later on holds it.</summary>
     static void Bred()
     {
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        scriptMonsters monsters = Monsters;
         monsters.gene[monsters.party[0]] = "????";
     }
 
@@ -348,7 +331,7 @@ public class CutsceneJobsTests
         scriptAppentonGear gears = screen.AddComponent<scriptAppentonGear>();
         gears.turns = new int[] { 3, 0, 1, 3, 0, 0, 3, 1, 2, 2, 3, 1, 2, 2, 0, 0 };
         gears.eventObject = scene;
-        Fill(gears);
+        StartScene.Fill(gears);
         GameObject sign = new GameObject("puzzleInterface");
         sign.SetActive(false);
         sign.tag = "Event";
@@ -382,11 +365,11 @@ public class CutsceneJobsTests
         {
             // In a forced battle's command menu, Attack (left), then the first move; where the
             // tutorial allows only a pact, Offer (up) and the first pact.
-            GameObject battle = GameObject.FindGameObjectWithTag("BattleScreen");
-            if (battle != null && battle.GetComponent<scriptBattle>().menuState == 2) log.Append(host.Run("left"));
-            if (battle != null && battle.GetComponent<scriptBattle>().menuState == 2) log.Append(host.Run("up"));
+            scriptBattle battle = Battle;
+            if (battle != null && battle.menuState == 2) log.Append(host.Run("left"));
+            if (battle != null && battle.menuState == 2) log.Append(host.Run("up"));
             // A question the scene asks: the answer its row picks (the first by default).
-            if (answer > 0 && (bool)typeof(scriptUIHandler).GetField("choices", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Global.GetComponent<scriptUIHandler>()))
+            if (answer > 0 && Private<bool>(Global.GetComponent<scriptUIHandler>(), "choices"))
                 for (int k = 0; k < (int)row[answer + 1]; k++) log.Append(host.Run("wait 20") + host.Run("right") + host.Run("wait 3") + host.Run("down") + host.Run("wait 3"));
             if (goTo > 0 && scene && Player.GetComponent<scriptOWPlayer>().GetCanMove() && !Global.GetComponent<scriptUIHandler>().showMessage)
                 Player.GetComponent<scriptOWPlayer>().JumpTo((Vector3)row[goTo + 1]);
@@ -403,7 +386,7 @@ public class CutsceneJobsTests
         Player.transform.parent = null;
         p.JumpTo(home);
         p.SetLayer(layer);
-        GameObject.FindGameObjectWithTag("WorldLoader").GetComponent<scriptWorldLoader>().SetLayer(layer, true);
+        World.SetLayer(layer, true);
         Global.GetComponent<scriptObjectLayerHandler>().SetLayer(layer);
         Global.GetComponent<scriptScreenEffects>().CameraReset();
         p.Free();
@@ -445,7 +428,7 @@ public class CutsceneJobsTests
             "jasperLegs", Npc("jasperLegs", typeof(scriptNPC)), "millRowBoat", Npc("millRowBoat", typeof(scriptRowBoatAnimated)), "darkEpheal", Npc("darkEpheal", typeof(scriptDarkEpheal)),
             "npcRoughNeck2", Npc("npcRoughNeck2", typeof(scriptNPC)), "npcCindy1", Npc("npcCindy1(Clone)", typeof(scriptNPC)), "npcWoman1", Npc("npcWoman1(Clone)", typeof(scriptNPC)) },
         new object[] { typeof(scriptDEMO1June), null, null, "defaultResponse", new[] { "Fusion is ready for you." } },
-        new object[] { typeof(scriptForestChase), null, "flagSawForestGhost", "stays", (Func<bool>)(() => Flag("flagSawForestGhost")), "sensors", (Func<GameObject, object>)ChaseSensors,
+        new object[] { typeof(scriptForestChase), null, "flagSawForestGhost", "stays", (Func<bool>)(() => Flags.GetValue("flagSawForestGhost")), "sensors", (Func<GameObject, object>)ChaseSensors,
             "shadowKid", (Func<GameObject, object>)ShadowKid },
         new object[] { typeof(scriptMidGameDad), null, null, "stays", (Func<bool>)Healed, "conversation", Keys("?029000"), "hurt", (Action)Hurt },
         new object[] { typeof(script14CutSceneCaveThug), 8, "flagCaveThugBeat", "battleScreen", T, "id", 3, "lvl", 1, "id2", 3, "lvl2", 1, "moveset", "012013",
@@ -522,19 +505,19 @@ public class CutsceneJobsTests
     [Fact]
     public void EveryScenePlaysFromItsTriggerToItsEnd()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Vector3 home = Player.transform.position;
-        int homeLayer = Layer;
+        int homeLayer = WorldLayer;
         List<string> failed = new List<string>();
         foreach (object[] row in scenes)
         {
             Type type = (Type)row[0];
             string number = type.Name.Substring(6, 2);
-            if (type.IsSubclassOf(typeof(classCutscene)) && !Flag("flagCanLeave"))
+            if (type.IsSubclassOf(typeof(classCutscene)) && !Flags.GetValue("flagCanLeave"))
             {
                 // From here on a save from the middle of the story: free to leave, the HUD shown.
-                Global.GetComponent<scriptEventBools>().SetValue("flagMonster7Reach", true);
-                Global.GetComponent<scriptEventBools>().SetValue("flagCanLeave", true);
+                Flags.SetValue("flagMonster7Reach", true);
+                Flags.SetValue("flagCanLeave", true);
             }
             List<object> list = new List<object>();
             if (row[1] != null) list.AddRange(new[] { "finalStep", row[1] });
@@ -548,19 +531,19 @@ public class CutsceneJobsTests
             // A scene the level keeps (an NPC's) is over once its flag is set, or its row says.
             int keep = Array.IndexOf(row, "stays");
             bool stays = keep > 0 || Array.IndexOf(row, "dontDestroy") > 0;
-            Func<bool> over = keep > 0 ? (Func<bool>)row[keep + 1] : () => stays && Flag((string)row[2]);
+            Func<bool> over = keep > 0 ? (Func<bool>)row[keep + 1] : () => stays && Flags.GetValue((string)row[2]);
             GameObject global = Global;
             string log = Play(host, scene, row, over);
             // The finale ends by loading the scene again: back at the title, its credits shown.
             bool title = !global;
             string result = (scene && !stays ? "still at step " + (scene is classCutscene ? ((classCutscene)scene).step : -1) : "") + (stays && !over() ? " not over" : "") + (log.Contains("Exception") ? " error" : "")
                 + (title ? (log.Contains("Thank you for playing") ? "" : " no credits")
-                : (Player.GetComponent<scriptOWPlayer>().GetCanMove() || Array.IndexOf(row, "next") > 0 ? "" : " player held") + (row[2] == null || Flag((string)row[2]) ? "" : " no flag"));
+                : (Player.GetComponent<scriptOWPlayer>().GetCanMove() || Array.IndexOf(row, "next") > 0 ? "" : " player held") + (row[2] == null || Flags.GetValue((string)row[2]) ? "" : " no flag"));
             output.WriteLine(type.Name + ": " + (result == "" ? "ok" : result));
             if (result != "") failed.Add(type.Name + result);
             if (title)
             {
-                host = StartJobsTests.NewGame("Ash");
+                host = NewGame("Ash");
                 continue;
             }
             // The level is left: what the scene placed or spawned goes, and a held player is freed.
@@ -576,7 +559,7 @@ public class CutsceneJobsTests
     [Fact]
     public void StepMachineShowsTheMessageWalksTheStrangerOffAndSetsTheFlag()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         script15CutScenePostCaveDave scene = (script15CutScenePostCaveDave)Place(typeof(script15CutScenePostCaveDave), "?029015", "finalStep", 3, "david", typeof(scriptNPC));
         Vector3 david = scene.david.transform.position;
         // Walked in: the first step halts the player under the message, and only accept moves on.
@@ -591,10 +574,10 @@ public class CutsceneJobsTests
         Assert.False(Player.GetComponent<scriptOWPlayer>().GetCanMove());
         host.Run("wait 200");
         Assert.Equal(david + new Vector3(0, 8, 0), scene.david.transform.position);
-        Assert.False(Flag("flagDavidMeet"));
+        Assert.False(Flags.GetValue("flagDavidMeet"));
         // Then the player is freed, the flag set, and the scene goes.
         host.Run("wait 60");
-        Assert.True(Flag("flagDavidMeet"));
+        Assert.True(Flags.GetValue("flagDavidMeet"));
         Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());
         Assert.False(scene);
     }
@@ -602,7 +585,7 @@ public class CutsceneJobsTests
     [Fact]
     public void PhaseMachineRunsFromItsEventTriggerThroughItsMessagesToItsFlag()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptFinances money = Global.GetComponent<scriptFinances>();
         int wallet = money.wallet;
         script11CutSceneProspector1 scene = (script11CutSceneProspector1)Place(typeof(script11CutSceneProspector1), "?029011");
@@ -621,15 +604,15 @@ public class CutsceneJobsTests
         for (int i = 0; i < 20 && scene; i++) shown += host.Run("accept") + host.Run("wait 20");
         Assert.Contains("Prospector", shown);
         Assert.False(scene);
-        Assert.True(Flag("flagProspectorMeet"));
+        Assert.True(Flags.GetValue("flagProspectorMeet"));
         Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());
     }
 
     [Fact]
     public void AForcedBattleLostStartsTheSceneOverAndOneWonGoesOnToItsEnd()
     {
-        Host host = StartJobsTests.NewGame("Ash");
-        Global.GetComponent<scriptEventBools>().SetValue("flagCanLeave", true);
+        Host host = NewGame("Ash");
+        Flags.SetValue("flagCanLeave", true);
         object[] row = { "battleTransition", T, "monsters", new[] { 3 }, "lvls", new[] { 1 }, "finalStep", 18 };
         script43Greed scene = (script43Greed)Place(typeof(script43Greed), "?029043", row);
         Vector3 pk = scene.pk.transform.position;
@@ -637,11 +620,11 @@ public class CutsceneJobsTests
         // Surrendered: the marker the battle destroys only on a win is still there, so pk goes back
         // and the scene starts over.
         Time.timeScale = 6;
-        for (int i = 0; i < 600 && (Battle() == null || Battle().menuState != 2); i++) { host.Run("accept"); host.Run("wait 4"); }
+        for (int i = 0; i < 600 && (Battle == null || Battle.menuState != 2); i++) { host.Run("accept"); host.Run("wait 4"); }
         Assert.Equal(10, scene.step);
         host.Run("wait 20");
         host.Run("monAction");
-        for (int i = 0; i < 300 && Battle() != null; i++) host.Run("accept");
+        for (int i = 0; i < 300 && Battle != null; i++) host.Run("accept");
         host.Run("wait 2");
         Time.timeScale = 1;
         Assert.True(scene.step < 3);
@@ -651,11 +634,5 @@ public class CutsceneJobsTests
         Assert.DoesNotContain("Exception", log);
         Assert.False(scene);
         Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());
-    }
-
-    static scriptBattle Battle()
-    {
-        GameObject b = GameObject.FindGameObjectWithTag("BattleScreen");
-        return b != null ? b.GetComponent<scriptBattle>() : null;
     }
 }

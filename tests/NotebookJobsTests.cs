@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using LANDELIN;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// J19-J21 through the host-built scene: the notebook, the cards and their random dungeon, and the
@@ -9,21 +10,6 @@ using Xunit;
 /// </summary>
 public class NotebookJobsTests
 {
-    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
-    static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
-    static scriptWorldLoader World { get { return GameObject.FindGameObjectWithTag("WorldLoader").GetComponent<scriptWorldLoader>(); } }
-
-    static T Field<T>(object o, string name)
-    {
-        return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
-    }
-
-    /// <summary>Presses an action, then waits out the menus' input delay; returns the screen.</summary>
-    static string Press(Host host, string action)
-    {
-        return host.Run(action) + host.Run("wait 30");
-    }
-
     /// <summary>Opens the overworld menu and takes its entry at the given place.</summary>
     static string Menu(Host host, int place)
     {
@@ -107,9 +93,9 @@ public class NotebookJobsTests
     [Fact]
     public void NotebookShowsIntroQuestsEncyclopediaAndBigMap()
     {
-        Host host = StartJobsTests.NewGame("Ash");
-        Global.GetComponent<scriptEventBools>().SetValue("flagNotebookGot", true);
-        Global.GetComponent<scriptEventBools>().SetValue("flagGotStarter", true);
+        Host host = NewGame("Ash");
+        Flags.SetValue("flagNotebookGot", true);
+        Flags.SetValue("flagGotStarter", true);
         // A named fusion registers its monster in the notebook, its lore in pages.
         Global.GetComponent<scriptNotebook>().RegisterMonster("017", 1, "Gonzo");
         Global.GetComponent<scriptNotebook>().SetLore(0, "First page.|Second page.");
@@ -135,7 +121,7 @@ public class NotebookJobsTests
         Assert.Contains("First page.", Press(host, "down"));
         Assert.Contains("#017", Host.Screen());
         Assert.Contains("Second page.", Press(host, "accept"));
-        Assert.NotNull(Field<Texture2D[,]>(Global.GetComponent<scriptUIHandler>(), "showEncyclopediaSprites")[1, 0]);
+        Assert.NotNull(Private<Texture2D[,]>(Global.GetComponent<scriptUIHandler>(), "showEncyclopediaSprites")[1, 0]);
         Assert.Contains("Look at your party.", Press(host, "cancel"));
 
         // The big map: the flight map with its cursor as a pointer; cancel closes it and the notebook.
@@ -155,7 +141,7 @@ public class NotebookJobsTests
     [Fact]
     public void CardOpensARandomDungeonThePlayerWalks()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Dungeon dungeon = OpenCard(host, 0);
         Assert.Equal(new Vector3(500, 500, 0), dungeon.transform.position);
         GameObject holder = Holder(dungeon);
@@ -197,7 +183,7 @@ public class NotebookJobsTests
     [Fact]
     public void RandomDungeonTransitionBuildsTheIslandDungeon()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Vector3 start = Player.transform.position;
         // The island dungeon the transition leads to: its two ends and the spots of its encounters.
         GameObject island = new GameObject("autoDungeon");
@@ -276,7 +262,7 @@ public class NotebookJobsTests
     [Fact]
     public void CoralBuildsAnIslandThatComesBackAfterSaveAndLoad()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Assert.Contains("Rebuild", OpenIslandBuilder(host));
         Assert.Contains("Palette", Press(host, "accept"));
         Assert.Contains("Ring", Press(host, "accept"));
@@ -298,15 +284,7 @@ public class NotebookJobsTests
 
         Assert.Contains("Save completed successfully!", Menu(host, 1) + host.Run("wait 60"));
         Press(host, "accept");
-        Host again = new Host(false);
-        again.Start();
-        again.Run("wait 120");
-        Press(again, "accept");
-        again.Run("wait 200");
-        Press(again, "accept");
-        again.Run("wait 200");
-        Press(again, "accept");
-        again.Run("wait 300");
+        Continue(Restart(out _));
         Assert.Equal("Ash", Global.GetComponent<scriptUIHandler>().playerName);
         Assert.Equal(new[] { 1, 2, 0 }, World.GetPlayerIslandData());
         Assert.Equal("g1,1-2", Slate("g?0#1,1"));
@@ -315,7 +293,7 @@ public class NotebookJobsTests
     [Fact]
     public void IslandOverwriteIsAskedBeforeTheIslandGoes()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         World.RegisterIsland(0, 1, 2);
         OpenIslandBuilder(host);
         // Build asks first; cancel goes back to the options with the island kept.
@@ -332,8 +310,8 @@ public class NotebookJobsTests
     [Fact]
     public void EncountersFollowTheCard()
     {
-        Host host = StartJobsTests.NewGame("Ash");
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        Host host = NewGame("Ash");
+        scriptMonsters monsters = Monsters;
         int level = monsters.InstanceToLvl(monsters.GetPartyMonsters()[0]);
         // Cards 1, 2 and, past the end of the collection, the last card (3).
         int[] places = { 1, 2, 6 };
@@ -358,7 +336,7 @@ public class NotebookJobsTests
     [Fact]
     public void DungeonMapIsConnectedAndWalledAtItsFloorEdges()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Dungeon dungeon = OpenCard(host, 0);
         for (int floor = 0; floor < 10; floor++)
         {

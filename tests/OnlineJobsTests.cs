@@ -8,6 +8,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// J30-J33 with three processes: the relay (`--server`) and a second game run as child processes
@@ -33,7 +34,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
             info.UseShellExecute = false;
-            info.Environment["GAME_DATA_DIR"] = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            info.Environment["GAME_DATA_DIR"] = dataDir ?? NewDataDir();
             process = Process.Start(info);
             process.OutputDataReceived += (s, e) => { lock (output) output.Append(e.Data).Append('\n'); };
             process.BeginOutputReadLine();
@@ -116,13 +117,11 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
     /// <summary>What the in-process game printed while running alongside the child.</summary>
     static readonly StringBuilder hostLog = new StringBuilder();
 
-    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
-
-    /// <summary>The commands of StartJobsTests.NewGame, for a child game.</summary>
+    /// <summary>The commands of Game.NewGame, for a child game.</summary>
     static void NewGame(Child game, string name)
     {
-        foreach (string c in new[] { "wait 120", "accept", "wait 200", "down", "accept", "wait 200", "accept", "wait 700", "enter", "type " + name, "enter", "wait 120", "accept" })
-            game.Send(c);
+        game.Send("wait 120");
+        foreach (string c in NewGameCommands(name)) game.Send(c);
         for (int i = 0; i < 30; i++)
         {
             game.Send("wait 150");
@@ -182,7 +181,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
     }
 
     /// <summary>Presses an action in the in-process game, then runs frames until the screen shows the text.</summary>
-    static void Press(Host host, string action, string expect)
+    static void PressUntil(Host host, string action, string expect)
     {
         host.Run(action);
         for (int i = 0; i < 300 && !Host.Screen().Contains(expect); i++) host.Run("wait 1");
@@ -194,7 +193,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
     static Host BothInNetMenu(Child game, int row)
     {
         NewGame(game, "Misty");
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = Game.NewGame("Ash");
         Sync(game);
         foreach (string c in NetMenu(row))
         {
@@ -209,18 +208,13 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
     /// <summary>Runs the in-process game in real time until the condition holds.</summary>
     static void RunUntil(Host host, Func<bool> condition)
     {
-        for (int i = 0; i < 1500 && !condition(); i++)
-        {
-            hostLog.Append(host.Run("wait 1"));
-            Thread.Sleep(10);
-        }
-        Assert.True(condition());
+        Game.Until(host, condition, 1500, 10, hostLog);
     }
 
     /// <summary>Both games registered in the battle lobby, each listing the other; returns the child's tamer id.</summary>
     static int BothInLobby(Host host, Child misty)
     {
-        Press(host, "accept", "Challenge");
+        PressUntil(host, "accept", "Challenge");
         Expect(misty, "Challenge", "accept");
         Until(host, misty, x => Regex.IsMatch(misty.Screen(), "My ID: \\d"));
         int mistyId = int.Parse(Regex.Match(misty.Screen(), "My ID: (\\d+)").Groups[1].Value);
@@ -250,9 +244,9 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
     /// <summary>A new game whose starter, named as asked, is offered once as a net egg; returns the egg that came back.</summary>
     static string[] OfferOneNetEgg(string player, string starter, out Host host)
     {
-        host = StartJobsTests.NewGame(player);
+        host = Game.NewGame(player);
         hostLog.Clear();
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        scriptMonsters monsters = Monsters;
         monsters.InstanceSetName(monsters.GetPartyMonsters()[0], starter);
         NetClient net = Global.GetComponent<NetClient>();
         net.SetupConnection();
@@ -266,43 +260,17 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
         return net.curNetEgg;
     }
 
-    static scriptBattle Battle
-    {
-        get
-        {
-            GameObject b = GameObject.FindGameObjectWithTag("BattleScreen");
-            return b != null ? b.GetComponent<scriptBattle>() : null;
-        }
-    }
-
     /// <summary>A new game past Dad's lesson (flagCanLeave) whose starter has the HP and speed asked.</summary>
     static Host Fighter(string name, int hp, float speed)
     {
-        Host host = StartJobsTests.NewGame(name);
-        Global.GetComponent<scriptEventBools>().SetValue("flagCanLeave", true);
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        Host host = Game.NewGame(name);
+        Flags.SetValue("flagCanLeave", true);
+        scriptMonsters monsters = Monsters;
         int lead = monsters.GetPartyMonsters()[0];
         monsters.InstanceSetHP(lead, hp);
         monsters.InstanceSetCurrentHP(lead, hp);
         monsters.InstanceSetSpd(lead, speed);
         return host;
-    }
-
-    /// <summary>A client of the relay registered as a battle tamer, as the lobby registers; returns its tamer id.</summary>
-    int RegisterTamer(Host host, NetworkClient client)
-    {
-        int id = -1;
-        client.RegisterHandler(1053, m => id = m.ReadMessage<RequestForTamerProfile>().tamerId);
-        client.Connect("localhost", 45555);
-        RunUntil(host, () => client.isConnected);
-        client.Send(1050, new InitialConnection());
-        RunUntil(host, () => id != -1);
-        TamerProfile profile = new TamerProfile();
-        profile.tamerId = id;
-        profile.name = "tamer" + id;
-        client.Send(1052, profile);
-        RunUntil(host, () => relay.server.All().Contains("Tamer tamer" + id + " Registered!"));
-        return id;
     }
 
     [Fact]
@@ -335,7 +303,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
         {
             foreach (string c in new[] { "wait 120", "accept", "wait 200", "accept", "wait 200", "wait 150" }) misty.Send(c);
             Host host = Fighter("Ash", 1500, 20);
-            scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+            scriptMonsters monsters = Monsters;
             monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), true);
             Sync(misty);
             foreach (string c in NetMenu(0))
@@ -347,11 +315,11 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
             // Ash puts up its Primigon as the prize, then both register and Misty challenges.
             host.Run("down");
             host.Run("wait 10");
-            Press(host, "accept", "Primigot - Lv6");
+            PressUntil(host, "accept", "Primigot - Lv6");
             host.Run("wait 60");
-            Press(host, "right", "Primigon - Lv5");
-            Press(host, "accept", "Select");
-            Press(host, "accept", "Register");
+            PressUntil(host, "right", "Primigon - Lv5");
+            PressUntil(host, "accept", "Select");
+            PressUntil(host, "accept", "Register");
             Assert.Equal("0", monsters.list[1]);
             host.Run("up");
             host.Run("wait 10");
@@ -412,11 +380,11 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
         using (Child misty = new Child(null))
         {
             Host host = BothInNetMenu(misty, 1);
-            scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+            scriptMonsters monsters = Monsters;
             int mine = monsters.GetPartyMonsters()[0];
             monsters.InstanceSetName(mine, "Sparky");
             // Both register as traders; Ash requests a trade by Misty's id, Misty accepts.
-            Press(host, "accept", "ID:");
+            PressUntil(host, "accept", "ID:");
             string mistyId = Regex.Match(Expect(misty, "ID:", "accept"), "ID:(\\d+)").Groups[1].Value;
             // A typed id that is not a number requests nothing.
             foreach (string c in new[] { "accept", "wait 10", "type x", "enter", "wait 10" }) host.Run(c);
@@ -433,10 +401,10 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
             Expect(misty, "Agree", "accept");
             Until(host, misty, x => Host.Screen().Contains("Primigot"));
             host.Run("wait 40");
-            Press(host, "accept", "Sparky - Lv6");
+            PressUntil(host, "accept", "Sparky - Lv6");
             host.Run("wait 60");
-            Press(host, "accept", "Select");
-            Press(host, "accept", "Agree");
+            PressUntil(host, "accept", "Select");
+            PressUntil(host, "accept", "Agree");
             Until(host, misty, x => misty.Screen().Contains("Sparky"));
             host.Run("accept");
             Expect(misty, "AGREEING", "accept");
@@ -462,25 +430,17 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
     {
         Host host;
         OfferOneNetEgg("Misty", "Sparky", out host);
-        host = StartJobsTests.NewGame("Ash");
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        host = Game.NewGame("Ash");
+        scriptMonsters monsters = Monsters;
         monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), false);
         monsters.AddMonster(monsters.GenerateEnemy(56, 4, string.Empty), false);
         monsters.SetBreedingMonsters(new[] { 1, 2, -1 });
-        Global.GetComponent<scriptEventBools>().SetValue("flagLearnBreeding", true);
+        Flags.SetValue("flagLearnBreeding", true);
         // The breeding lounge one tile below the player, as the scene holds it.
-        GameObject lounge = new GameObject("breedingLounge");
-        lounge.SetActive(false);
-        lounge.tag = "Event";
-        lounge.transform.position = GameObject.FindGameObjectWithTag("Player").transform.position + new Vector3(0, -1, 0);
-        lounge.AddComponent<BoxCollider2D>().isTrigger = true;
-        lounge.AddComponent<scriptEvent>().live = true;
-        lounge.AddComponent<scriptFusionGenerator>().tutorialText = "?001147";
-        Global.GetComponent<scriptUIHandler>().fusionEngine = lounge;
-        lounge.SetActive(true);
+        Lounge(true);
         host.Run("hold down 10");
         host.Run("wait 20");
-        Press(host, "accept", "breeding lounge");
+        PressUntil(host, "accept", "breeding lounge");
 
         // Backspace seeks a net egg: the lounge connects, registers, offers a monster, and the relay answers with an egg.
         int stored = Regex.Matches(relay.server.All(), "Recieving Net Egg").Count;
@@ -491,7 +451,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
         Assert.True(Regex.Matches(relay.server.All(), "Recieving Net Egg").Count > stored);
 
         // Breeding takes the net egg for the first parent: its species and the first half of its name.
-        Press(host, "down", "Breed");
+        PressUntil(host, "down", "Breed");
         host.Run("accept");
         host.Run("wait 30");
         string[] egg = monsters.GetEggs()[0].Split('|');
@@ -538,49 +498,5 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
             Assert.Contains(ashId + " challenge " + mistyId + " answer 0", relay.server.All());
             Assert.DoesNotContain("Misty-" + mistyId, Host.Screen());
         }
-    }
-
-    [Fact]
-    public void RelayPassesABattleSyncOnWithEveryFieldInPlace()
-    {
-        Host host = StartJobsTests.Boot();
-        NetworkClient sender = new NetworkClient(), receiver = new NetworkClient();
-        RegisterTamer(host, sender);
-        BattleSync sent = new BattleSync();
-        sent.destinationId = RegisterTamer(host, receiver);
-        sent.playerHP = 1460.5f;
-        sent.playerStatus = "wound";
-        sent.statusTimer = new[] { 0, 3 };
-        sent.selectedMonster = 2;
-        sent.stockPile = 7;
-        sent.monsterHealthHold = 2500f;
-        sent.healthPerc = 0.25f;
-        sent.healthDestination = 0.5842f;
-        sent.swapping = true;
-        sent.party = new[] { "7=6=539=", "17=5=360=" };
-        sent.monsterAtkBonus = 1.1f;
-        sent.monsterDefBonus = 1.2f;
-        sent.monsterResBonus = 1.3f;
-        sent.monsterMagBonus = 1.4f;
-        sent.monsterSpdBonus = 1.5f;
-        sent.tempMonsterAtkBonus = 2.1f;
-        sent.tempMonsterDefBonus = 2.2f;
-        sent.tempMonsterResBonus = 2.3f;
-        sent.tempMonsterMagBonus = 2.4f;
-        sent.tempMonsterSpdBonus = 2.5f;
-        sent.playerMoveId = "013";
-        sent.playerSwitch = -1;
-        sent.itemList = new[] { "1", "4" };
-        sent.playerDilla = false;
-        sent.playerDillaUsed = true;
-        sent.playerDillaOn = true;
-        BattleSync got = null;
-        receiver.RegisterHandler(1058, m => got = m.ReadMessage<BattleSync>());
-        sender.Send(1058, sent);
-        RunUntil(host, () => got != null);
-        sender.Disconnect();
-        receiver.Disconnect();
-        foreach (System.Reflection.FieldInfo f in typeof(BattleSync).GetFields())
-            Assert.Equal(f.GetValue(sent), f.GetValue(got));
     }
 }

@@ -1,6 +1,6 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// J4, J5, J22, J27 and J28 after a new game, with the level object each needs placed into the
@@ -8,11 +8,6 @@ using Xunit;
 /// </summary>
 public class OverworldJobsTests
 {
-    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
-    static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
-    static scriptEventBools Flags { get { return Global.GetComponent<scriptEventBools>(); } }
-    static int WorldLayer { get { return GameObject.FindGameObjectWithTag("WorldLoader").GetComponent<scriptWorldLoader>().layer; } }
-
     /// <summary>A level object, inactive until its components are set: a sprite, a position, a tag.</summary>
     static GameObject Level(string name, string tag, Vector3 pos)
     {
@@ -68,15 +63,10 @@ public class OverworldJobsTests
         return shown;
     }
 
-    static object Private(object o, string field)
-    {
-        return o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-    }
-
     [Fact]
     public void WalkingStepsTileByTileAndATransitionMovesToItsLayer()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Vector3 start = Player.transform.position;
         GameObject follower = GameObject.FindGameObjectWithTag("FollowMonster1");
         host.Run("hold right 10");
@@ -99,7 +89,7 @@ public class OverworldJobsTests
     [Fact]
     public void TalkingPagesAnNpcsLineReadsASignAndAPackGoesIntoTheBag()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Npc("2", Player.transform.position + new Vector3(2, 0, 0));
         host.Run("hold right 40");
         string shown = Talk(host);
@@ -140,7 +130,7 @@ public class OverworldJobsTests
     [Fact]
     public void TheStorkLiftFliesToThePointedPlaceAndTheMinimapShowsIt()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Flags.SetValue("flagFlyMill", true);
         Flags.SetValue("flagMonster7Reach", true);
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
@@ -169,14 +159,14 @@ public class OverworldJobsTests
 
         host.Run("wait 320");
         scriptGUIMap map = GameObject.FindGameObjectWithTag("HUDMap").GetComponent<scriptGUIMap>();
-        Assert.Equal(10.5 / 180, (double)Private(map, "percX"), 3);
-        Assert.Equal(70.5 / 180, (double)Private(map, "percY"), 3);
+        Assert.Equal(10.5 / 180, Private<double>(map, "percX"), 3);
+        Assert.Equal(70.5 / 180, Private<double>(map, "percY"), 3);
     }
 
     [Fact]
     public void PlayTimeTurnsTheDayZonesChangeTheTrackAndTheHudShowsMoney()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Flags.SetValue("flagMonster7Reach", true);
         Global.GetComponent<scriptFinances>().AddBucks(120);
         Vector3 start = Player.transform.position;
@@ -210,7 +200,7 @@ public class OverworldJobsTests
     [Fact]
     public void TheSpawnControllerPlacesTamersAndPacksAndATakenPackFreesItsSpot()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Door(Player.transform.position + Vector3.up, new Vector3(40.5f, 28.5f, 0), 0);
         host.Run("hold up 10");
         host.Run("wait 150");
@@ -254,10 +244,10 @@ public class OverworldJobsTests
     [Fact]
     public void ABlockedTileOrABodyStopsTheStep()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Vector3 start = Player.transform.position;
         // The object layer of the player's slate marks the tile to the left as filled.
-        scriptWorldLoader world = GameObject.FindGameObjectWithTag("WorldLoader").GetComponent<scriptWorldLoader>();
+        scriptWorldLoader world = World;
         int tileX = Mathf.FloorToInt(start.x - 1) % world.slateWidth, tileY = Mathf.FloorToInt(start.y) % world.slateHeight;
         world.curSlatePixelsObj = new Color32[world.slateWidth * world.pixelTileWidth * world.slateHeight * world.pixelTileHeight];
         for (int y = 0; y < world.pixelTileHeight; y++)
@@ -278,7 +268,7 @@ public class OverworldJobsTests
     [Fact]
     public void ATransitionGoesWhereItsSetFlagsPoint()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Flags.SetValue("flagCanLeave", true);
         scriptToArea door = Door(Player.transform.position + Vector3.up, new Vector3(20.5f, 20.5f, 0), -1);
         door.destFlag0 = "flagCanLeave";
@@ -301,7 +291,7 @@ public class OverworldJobsTests
     [Fact]
     public void AnNpcSpeaksTheLineOfItsLastFlagInAnUnbrokenRun()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         // npc 1: flagCanLeave then flagPrimigot pick its lines; a later flag counts only after the earlier.
         Flags.SetValue("flagPrimigot", true);
         Npc("1", Player.transform.position + new Vector3(2, 0, 0));
@@ -324,7 +314,7 @@ public class OverworldJobsTests
     [Fact]
     public void PuzzleObjectsChangeTheWorldAndSetTheirFlags()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         // The elevator rides to the unlocked floor and leaves the player free.
         Flags.SetValue("flagKiddnapped", true);
         GameObject lift = Level("elevator", "InfoObject", Player.transform.position + Vector3.up);
@@ -385,7 +375,7 @@ public class OverworldJobsTests
     [Fact]
     public void AThunderStompBreaksOnlyTheSwitchUnderfoot()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Flags.SetValue("flagTennaMeet", true);
         Flags.SetValue("flagNioLegend", true);
         Vector3 start = Player.transform.position;
@@ -422,7 +412,7 @@ public class OverworldJobsTests
     [Fact]
     public void AShortItemListStillFillsAPack()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Flags.SetValue("flagGotBackpack", true);
         scriptOWSpawnController spawns = GameObject.FindGameObjectWithTag("OWSpawnController").GetComponent<scriptOWSpawnController>();
         spawns.itemsB = new[] { 13 };

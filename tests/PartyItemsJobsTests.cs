@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// J9-J12 through the host-built scene after a new game: the party and monster info, the items
@@ -8,16 +9,7 @@ using Xunit;
 /// </summary>
 public class PartyItemsJobsTests
 {
-    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
-    static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
-    static scriptMonsters Monsters { get { return Global.GetComponent<scriptMonsters>(); } }
     static scriptInventory Inventory { get { return Global.GetComponent<scriptInventory>(); } }
-
-    /// <summary>Presses an action, then lets the menus' input delay run out.</summary>
-    static string Press(Host host, string action, int frames = 30)
-    {
-        return host.Run(action) + host.Run("wait " + frames);
-    }
 
     /// <summary>A level object as the scene held it: inactive while filled, a sprite and a trigger.</summary>
     static GameObject Place(string name, string tag, Vector3 at, float size)
@@ -114,7 +106,7 @@ public class PartyItemsJobsTests
     [Fact]
     public void PartySwapsTheLeadShowsInfoAndRenames()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         int starter = Monsters.GetPartyMonsters()[0];
         Monsters.AddMonster(Monsters.GenerateEnemy(7, 5, ""), true);
         int second = Monsters.GetPartyMonsters()[1];
@@ -148,13 +140,13 @@ public class PartyItemsJobsTests
         Press(host, "accept", 60);
         Press(host, "cancel", 60);
         scriptFollowMonster follower = GameObject.FindGameObjectWithTag("FollowMonster1").GetComponent<scriptFollowMonster>();
-        Assert.Equal(second, typeof(scriptFollowMonster).GetField("id", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(follower));
+        Assert.Equal(second, Private<int>(follower, "id"));
     }
 
     [Fact]
     public void ItemsHealRaiseTeachAndToss()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         FirstShopVisit(host);
         Inventory.GiveItem(1, 3);
         Inventory.GiveItem(13, 1);
@@ -203,9 +195,9 @@ public class PartyItemsJobsTests
     [Fact]
     public void ShopBuysRefusesSellsAndLetsGo()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         FirstShopVisit(host);
-        Assert.True(Global.GetComponent<scriptEventBools>().GetValue("flagGotBackpack"));
+        Assert.True(Flags.GetValue("flagGotBackpack"));
         scriptFinances money = Global.GetComponent<scriptFinances>();
         money.AddBucks(50);
 
@@ -245,7 +237,7 @@ public class PartyItemsJobsTests
     [Fact]
     public void HealerBedAndCampFireRestoreTheParty()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptFinances money = Global.GetComponent<scriptFinances>();
         money.AddBucks(50);
         int lead = Monsters.GetPartyMonsters()[0];
@@ -307,7 +299,7 @@ public class PartyItemsJobsTests
     [Fact]
     public void CampKitCampsOnlyOutdoorsAndHeals()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         FirstShopVisit(host);
         Inventory.GiveItem(9, 1);
         int lead = Monsters.GetPartyMonsters()[0];
@@ -324,7 +316,7 @@ public class PartyItemsJobsTests
 
         // Out the door below to layer 0, then a step into the fields (the story has let the
         // player leave by then).
-        Global.GetComponent<scriptEventBools>().SetValue("flagCanLeave", true);
+        Flags.SetValue("flagCanLeave", true);
         GameObject door = Place("door", "Transition", Player.transform.position + Vector3.down, 0.8f);
         scriptToArea toArea = door.AddComponent<scriptToArea>();
         toArea.live = true;
@@ -359,7 +351,7 @@ public class PartyItemsJobsTests
     [Fact]
     public void HealItemsStopAtMaxHpAndHealthTonicKeepsTheRatio()
     {
-        StartJobsTests.NewGame("Ash");
+        NewGame("Ash");
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
         Monsters.AddMonster(Monsters.GenerateEnemy(7, 5, ""), true);
         int[] party = Monsters.GetPartyMonsters();
@@ -394,7 +386,7 @@ public class PartyItemsJobsTests
     [Fact]
     public void MoneyIsTakenOnlyWhenThereIsEnough()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         scriptFinances money = Global.GetComponent<scriptFinances>();
         money.AddBucks(20);
         Assert.False(money.TakeBucks(30));
@@ -406,7 +398,7 @@ public class PartyItemsJobsTests
         money.AddBucks(5);
         int lead = Monsters.GetPartyMonsters()[0];
         Monsters.InstanceSetCurrentHP(lead, 10);
-        Global.GetComponent<scriptEventBools>().SetValue("flagLearnKiry", true);
+        Flags.SetValue("flagLearnKiry", true);
         PlaceHealer(10);
         Press(host, "down");
         Press(host, "accept", 120);
@@ -421,7 +413,7 @@ public class PartyItemsJobsTests
     [Fact]
     public void ItemCountsStackAndEmptySlotsGo()
     {
-        StartJobsTests.Boot();
+        Boot();
         Inventory.GiveItem(1, 2);
         Inventory.GiveItem(13, 1);
         Inventory.GiveItem(1, 3);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// J23-J26 through the host-built start scene: save, continue, settings and tutorial, bug report;
@@ -10,29 +11,7 @@ using Xunit;
 /// </summary>
 public class SaveSettingsJobsTests
 {
-    static GameObject Global { get { return GameObject.FindGameObjectWithTag("Global"); } }
-    static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
-
     static string SaveDir { get { return Path.Combine(Application.persistentDataPath, "Resources", "Saves"); } }
-
-    /// <summary>A fresh start on the same save folder, through the title to the main menu.</summary>
-    static Host Restart(out string menu)
-    {
-        Host host = new Host(false);
-        host.Start();
-        host.Run("wait 120");
-        host.Run("accept");
-        menu = host.Run("wait 200");
-        return host;
-    }
-
-    /// <summary>Main menu Continue on the first save, then the fade and the finish step.</summary>
-    static string Continue(Host host)
-    {
-        string shown = host.Run("accept");
-        shown += host.Run("wait 200");
-        return shown + host.Run("wait 150");
-    }
 
     /// <summary>Opens the overworld menu and moves the cursor by the given actions.</summary>
     static string OverworldMenu(Host host, params string[] moves)
@@ -50,7 +29,7 @@ public class SaveSettingsJobsTests
     [Fact]
     public void MenuSaveWritesTheSaveFile()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         string shown = OverworldMenu(host, "right") + host.Run("wait 120");
         Assert.Contains("Save completed successfully!", shown);
         string[] lines = File.ReadAllLines(Path.Combine(SaveDir, "mcSave0.csf"));
@@ -62,7 +41,7 @@ public class SaveSettingsJobsTests
     [Fact]
     public void TitleContinuePreviewsAndLoadsTheSave()
     {
-        StartJobsTests.NewGame("Ash");
+        NewGame("Ash");
         Global.GetComponent<scriptSaveFileHandler>().Save();
         string menu;
         Host host = Restart(out menu);
@@ -71,7 +50,7 @@ public class SaveSettingsJobsTests
         Continue(host);
         Assert.Null(UnityEngine.Object.FindObjectOfType<script00StartScreen>());
         Assert.Equal("Ash", Global.GetComponent<scriptUIHandler>().playerName);
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        scriptMonsters monsters = Monsters;
         Assert.Equal("7", monsters.list[monsters.GetPartyMonsters()[0]]);
         Vector3 before = Player.transform.position;
         host.Run("hold down 40");
@@ -81,7 +60,7 @@ public class SaveSettingsJobsTests
     [Fact]
     public void TitleOptionsTabsChangeTheirValues()
     {
-        Host host = StartJobsTests.Boot();
+        Host host = Boot();
         host.Run("accept");
         host.Run("wait 200");
         host.Run("down");
@@ -114,7 +93,7 @@ public class SaveSettingsJobsTests
     [Fact]
     public void OverworldTutorialPagesAndSettingsRestartGoesBackToTheTitle()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         Assert.Contains("Breeding", OverworldMenu(host, "down", "right"));
         host.Run("down");
         Assert.Contains("Pick a move to attack.", host.Run("accept"));
@@ -144,7 +123,7 @@ public class SaveSettingsJobsTests
     [Fact]
     public void F3ReportIsWrittenToFeedback()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         host.Run("key F3");
         host.Run("wait 40");
         Assert.Contains("The bridge is out", host.Run("type The bridge is out"));
@@ -161,10 +140,10 @@ public class SaveSettingsJobsTests
     {
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
         scriptOWPlayer p = Player.GetComponent<scriptOWPlayer>();
-        scriptMonsters m = Global.GetComponent<scriptMonsters>();
+        scriptMonsters m = Monsters;
         scriptInventory inv = Global.GetComponent<scriptInventory>();
-        scriptEventBools flags = Global.GetComponent<scriptEventBools>();
-        string s = ui.playerName + "|" + ui.pronounIndex + "|" + string.Join(",", p.GetOutfit()) + "|" + Player.transform.position + "|" + p.GetLayer() + "|" + GameObject.FindGameObjectWithTag("WorldLoader").GetComponent<scriptWorldLoader>().layer + "\n";
+        scriptEventBools flags = Flags;
+        string s = ui.playerName + "|" + ui.pronounIndex + "|" + string.Join(",", p.GetOutfit()) + "|" + Player.transform.position + "|" + p.GetLayer() + "|" + World.layer + "\n";
         s += "party " + string.Join(",", m.party) + "\n";
         for (int i = 0; i < m.list.Length; i++) s += string.Join("+", m.GetMonsterExtract(i)) + " hp " + m.InstanceToCurrentHP(i) + "\n";
         foreach (string f in flags.flagNames) s += flags.GetValue(f) ? f + " " : "";
@@ -178,19 +157,19 @@ public class SaveSettingsJobsTests
     [Fact]
     public void ChangedGameLoadsBackEqual()
     {
-        Host host = StartJobsTests.NewGame("Ash");
+        Host host = NewGame("Ash");
         host.Run("hold down 30");
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
-        scriptMonsters monsters = Global.GetComponent<scriptMonsters>();
+        scriptMonsters monsters = Monsters;
         ui.RegisterPronoun(2);
-        GameObject.FindGameObjectWithTag("WorldLoader").GetComponent<scriptWorldLoader>().SetLayer(0, false);
+        World.SetLayer(0, false);
         Player.GetComponent<scriptOWPlayer>().SetLayer(0);
         Player.GetComponent<scriptOWPlayer>().ChangeOutfit(2, 5);
         monsters.AddMonster(monsters.GenerateEnemy(3, 9, "v"), true);
         monsters.InstanceSetCurrentHP(monsters.party[0], 12);
         monsters.InstanceSetName(monsters.party[1], "Nib");
-        Global.GetComponent<scriptEventBools>().SetValue("flagCanLeave", true);
-        Global.GetComponent<scriptEventBools>().SetValue("flagGotBackpack", true);
+        Flags.SetValue("flagCanLeave", true);
+        Flags.SetValue("flagGotBackpack", true);
         Global.GetComponent<scriptFinances>().wallet = 1234;
         Global.GetComponent<scriptInventory>().SetItemQuantity(2, 3);
         Global.GetComponent<scriptInventory>().SetPackQuantity(2, 3);
@@ -213,7 +192,7 @@ public class SaveSettingsJobsTests
     [Fact]
     public void ForeignOrMissingSaveFilesLeaveTheTitleWorking()
     {
-        Host host = StartJobsTests.Boot();
+        Host host = Boot();
         Directory.CreateDirectory(SaveDir);
         string foreign = Path.Combine(SaveDir, "notes.txt");
         File.WriteAllText(foreign, "not a save\n");
