@@ -1,5 +1,6 @@
 // The start: builds the start scene in code, runs frames and reads typed commands, doing the
-// engine's part and no more. `--server` starts the same scene as a relay server instance.
+// engine's part and no more. `--server` starts the same scene as a relay server instance;
+// `--debug` ticks the UI handler's debugFunctions, as the inspector would.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -13,6 +14,7 @@ public static class Program
     public static int Main(string[] args)
     {
         bool server = Array.IndexOf(args, "--server") >= 0;
+        StartScene.DebugFunctions = Array.IndexOf(args, "--debug") >= 0;
         Host host = new Host(server);
         Console.Write(host.Start());
         string line;
@@ -82,6 +84,13 @@ public class Host
                 KeyCode key;
                 if (!Enum.TryParse(rest, true, out key)) return "unknown key: " + rest + "\n";
                 return Pressed(() => Input.Press(key), () => Input.Release(key), 1);
+            case "click":
+                GUI.Click(rest);
+                return Frames(1);
+            case "field":
+                string[] field = rest.Split(new[] { ' ' }, 2);
+                GUI.Fill(Number(field[0], 0), field.Length > 1 ? field[1] : "");
+                return Frames(1);
             case "hold":
                 string[] hold = rest.Split(' ');
                 return Pressed(() => player.Press(hold[0]), () => player.Release(hold[0]), hold.Length > 1 ? Number(hold[1], 1) : 1);

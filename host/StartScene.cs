@@ -18,6 +18,9 @@ public static partial class StartScene
     /// <summary>The scene's main objects, by the field names the components link them under.</summary>
     static readonly Dictionary<string, GameObject> linked = new Dictionary<string, GameObject>();
 
+    /// <summary>The UI handler's inspector tick for the debug keys and overlay.</summary>
+    public static bool DebugFunctions;
+
     public static void Build(bool serverInstance)
     {
         // Created inactive, filled in, then switched on, so Awake sees the inspector values.
@@ -63,6 +66,7 @@ public static partial class StartScene
         Add<scriptNotebook>(global);
         scriptUIHandler ui = Add<scriptUIHandler>(global, false);
         ui.txtSpd = 30;
+        ui.debugFunctions = DebugFunctions;
         ui.textBox3Choice = Parts("textBox3Choice", 3, global.transform);
         ui.textBox3ChoiceWide = Parts("textBox3ChoiceWide", 3, global.transform);
         ui.textBox5Choice = Parts("textBox5Choice", 5, global.transform);
@@ -91,9 +95,13 @@ public static partial class StartScene
         scriptOWPlayer owPlayer = Add<scriptOWPlayer>(player);
         owPlayer.playerSpeed = 4;
         owPlayer.playerSprite = Part("playerSprite", player.transform);
+        // Shown as it stands (no text key): the caller passes it straight to ShowMessage.
+        owPlayer.noLeaveWarning = "It is not safe out there yet. Stay close to home.";
         follow.AddComponent<SpriteRenderer>();
         follow.AddComponent<BoxCollider2D>().isTrigger = true;
         follow.layer = 2; // "Ignore Raycast": the player's step check passes through the follower
+        // Its Start steps it one tile down, beside the player's start.
+        follow.transform.position = new Vector3(40.5f, 41.5f, 0);
 
         scriptFollowMonster followMonster = Add<scriptFollowMonster>(follow);
         followMonster.toFollow = player;

@@ -1211,7 +1211,7 @@ public class scriptNPCClass : classObject {
 						}
 					}
 				}
-				if(canFightAfterChat == true && hasChatted == true){
+				else if(canFightAfterChat == true && hasChatted == true){
 					if(battlingPhase == 0){
 						// "0," is the choice report when the first choice is picked. Any other
 						// answer releases the player instead of starting the battle.

@@ -160,7 +160,7 @@ public class scriptToArea : classObject
                 Debug.Log("MONSTER IS FREE");
                 // Only a free follow monster is moved to the player's new position; its sorting
                 // layer and lead status are updated either way.
-                followMonster.transform.position = player.transform.position;
+                followMonster.GetComponent<scriptFollowMonster>().JumpTo(player.transform.position);
             }
             followMonster.GetComponent<scriptFollowMonster>().SetSpriteLayer(player.GetComponent<SpriteRenderer>().sortingOrder);
             followMonster.GetComponent<scriptFollowMonster>().SetToLeadMonster();

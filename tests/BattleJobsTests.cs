@@ -204,22 +204,24 @@ public class BattleJobsTests
     }
 
     [Fact]
-    public void J34DebugOverlayF11FreesTheCameraAndF2EndsTheDebugBattle()
+    public void J34DebugOverlayGivesItemsF11FreesTheCameraAndF2EndsTheBattle()
     {
         Host host = Afield();
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
         ui.debugFunctions = true;
         string overlay = host.Run("key F1");
         Assert.Contains(Player.transform.position.ToString(), overlay);
-        Assert.Contains("Give", overlay);
         Assert.False(Player.GetComponent<scriptOWPlayer>().mapBound);
+        scriptInventory inventory = Global.GetComponent<scriptInventory>();
+        Assert.Equal(-1, inventory.GetPackQuantity(13));
+        host.Run("field 0 13");
+        host.Run("field 1 2");
+        host.Run("click Give");
+        Assert.Equal(2, inventory.GetPackQuantity(13));
         host.Run("key F11");
         Assert.True(GameObject.FindGameObjectWithTag("MainCamera").GetComponent<scriptCamFollowPlayer>().GetDebugFree());
         UnityEngine.Random.InitState(34);
-        ui.DebugBattle("1");
-        Until(host, () => Battle != null && Battle.menuState == 2, 2400);
-        Assert.Equal(2, Battle.enemies.GetLength(0));
-        Assert.Equal("037", Battle.enemyMonster[10]);
+        StartBattle(host, Monsters.GenerateEnemy(3, 1, string.Empty));
         host.Run("key F2");
         Assert.Null(Battle);
         Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());

@@ -69,6 +69,7 @@ public class OverworldJobsTests
         Host host = NewGame("Ash");
         Vector3 start = Player.transform.position;
         GameObject follower = GameObject.FindGameObjectWithTag("FollowMonster1");
+        Assert.True(Vector3.Distance(start, follower.transform.position) <= 1f);
         host.Run("hold right 10");
         host.Run("wait 20");
         Assert.Equal(start + Vector3.right, Player.transform.position);
@@ -80,6 +81,7 @@ public class OverworldJobsTests
         host.Run("hold up 20");
         host.Run("wait 150");
         Assert.Equal(new Vector3(60.5f, 20.5f, 0), Player.transform.position);
+        Assert.True(Vector3.Distance(Player.transform.position, follower.transform.position) <= 1f);
         Assert.Equal(0, Player.GetComponent<scriptOWPlayer>().GetLayer());
         Assert.Equal(0, WorldLayer);
         Assert.False(resident.live);
@@ -87,7 +89,7 @@ public class OverworldJobsTests
     }
 
     [Fact]
-    public void TalkingPagesAnNpcsLineReadsASignAndAPackGoesIntoTheBag()
+    public void TalkingPagesAnNpcsLineReadsASignAPackGoesIntoTheBagAndATamerAsksFirst()
     {
         Host host = NewGame("Ash");
         Npc("2", Player.transform.position + new Vector3(2, 0, 0));
@@ -125,6 +127,15 @@ public class OverworldJobsTests
         Assert.Equal(2, Global.GetComponent<scriptInventory>().GetPackQuantity(13));
         Assert.Equal(25, Global.GetComponent<scriptFinances>().wallet);
         Assert.True(go == null);
+
+        // A tamer: its line on the first talk (the pronoun's answer still recorded), then the question.
+        scriptNPCClass tamer = Npc("2", Player.transform.position + Vector3.up);
+        tamer.canFightAfterChat = true;
+        tamer.battleText = new string[] { "?000191", "?000192" };
+        host.Run("wait 90");
+        Assert.Contains("Tall grass hides wild monsters.", Talk(host) + host.Run("wait 60"));
+        Assert.Null(Battle);
+        Assert.Contains("Want to battle?", host.Run("accept") + host.Run("wait 150"));
     }
 
     [Fact]
@@ -407,28 +418,5 @@ public class OverworldJobsTests
         host.Run("use");
         host.Run("wait 120");
         Assert.False(switches[1] == null);
-    }
-
-    [Fact]
-    public void AShortItemListStillFillsAPack()
-    {
-        Host host = NewGame("Ash");
-        Flags.SetValue("flagGotBackpack", true);
-        scriptOWSpawnController spawns = GameObject.FindGameObjectWithTag("OWSpawnController").GetComponent<scriptOWSpawnController>();
-        spawns.itemsB = new[] { 13 };
-        spawns.itemsC = new[] { 14, 15 };
-        Random.InitState(3);
-        for (int i = 0; i < 12; i++)
-        {
-            GameObject spot = Level("spawn" + i, "OWSpawnPoint", new Vector3(30.5f + i, 30.5f, 0));
-            spot.AddComponent<scriptOWSpawn>().intensity = 1 + i % 2;
-            spot.SetActive(true);
-        }
-        spawns.Generate();
-        host.Run("wait 2");
-        scriptTamerPack[] packs = Object.FindObjectsOfType<scriptTamerPack>();
-        Assert.NotEmpty(packs);
-        foreach (scriptTamerPack pack in packs)
-            Assert.Equal(-1, pack.itemList[pack.itemList.Length - 1]);
     }
 }

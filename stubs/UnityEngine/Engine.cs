@@ -198,6 +198,7 @@ namespace UnityEngine
             Each(live, "LateUpdate");
             GUI.BeginFrame();
             Each(Live(), "OnGUI");
+            GUI.EndFrame();
             EndOfFrame();
             Input.EndFrame();
             Rewired.ReInput.players.EndFrame();

@@ -1,6 +1,6 @@
 // Stand-in for the engine's drawing and sound: textures, sprites, materials, renderers, cameras,
 // animators, audio and particles keep their data and draw or play nothing. GUI records the text
-// it is given each frame for the host to show.
+// it is given each frame for the host to show, and takes the host's clicks and typed text.
 using System;
 using System.Collections.Generic;
 
@@ -167,14 +167,36 @@ namespace UnityEngine
 
         /// <summary>The text drawn in the last OnGUI pass, in drawing order.</summary>
         public static List<string> FrameText { get { return frameText; } }
-        internal static void BeginFrame() { frameText.Clear(); }
+        internal static void BeginFrame() { frameText.Clear(); drawnAreas = 0; }
         static void Record(string t) { if (!string.IsNullOrEmpty(t)) frameText.Add(t); }
+
+        // The host's mouse: the button clicked and the text areas filled for the next frame only.
+        static string clicked;
+        static readonly Dictionary<int, string> filled = new Dictionary<int, string>();
+        static int drawnAreas;
+        public static void Click(string text) { clicked = text; }
+        public static void Fill(int area, string text) { filled[area] = text; }
+        internal static void EndFrame() { clicked = null; filled.Clear(); }
 
         public static void Label(Rect r, string text) { Record(text); }
         public static void Label(Rect r, string text, GUIStyle s) { Record(text); }
         public static void Box(Rect r, string text) { Record(text); }
-        public static bool Button(Rect r, string text) { Record(text); return false; }
-        public static string TextArea(Rect r, string text) { Record(text); return text; }
+        public static bool Button(Rect r, string text)
+        {
+            Record(text);
+            if (text != clicked) return false;
+            clicked = null;
+            return true;
+        }
+
+        public static string TextArea(Rect r, string text)
+        {
+            string typed;
+            if (filled.TryGetValue(drawnAreas, out typed)) { filled.Remove(drawnAreas); text = typed; }
+            drawnAreas++;
+            Record(text);
+            return text;
+        }
         public static void DrawTexture(Rect r, Texture t) { }
     }
 }
