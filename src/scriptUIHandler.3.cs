@@ -861,7 +861,7 @@ public partial class scriptUIHandler : MonoBehaviour
 				if(entryDone && waitForFusion){
 					waitForFusion = false;
 					alreadyFused = false;
-					breedingArena.SetActive(false);
+					fusionArena.SetActive(false);
 					
 					scriptMonsters monsterData = global.GetComponent<scriptMonsters>();
 					// The new monster is taken to be the last entry, located by the length of the

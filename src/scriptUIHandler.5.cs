@@ -1519,20 +1519,20 @@ public partial class scriptUIHandler : MonoBehaviour
 								//Breed Monsters
 								if (menuCount == 1)
 								{
-									miscMonsterBoxes[0].SetActive(false);
-									miscMonsterBoxes[1].SetActive(false);
-									for (int a = 0; a < textBoxMiscChoices.Length; a++)
-									{
-										textBoxMiscChoices[a].SetActive(false);
-									}
-									miscMonsterBoxes[0].SetActive(false);
-									miscMonsterBoxes[1].SetActive(false);
 									Debug.Log("RUNNING BREED");
 									// Breeding needs both fusion slots filled, fewer than 6 eggs,
 									// and no earlier fusion in this visit. menuDelayCount 7 blocks
 									// menu input while the arena plays.
 									if (alreadyFused == false && @global.GetComponent<scriptMonsters>().fusion[0] > -1 && @global.GetComponent<scriptMonsters>().fusion[1] > -1 && @global.GetComponent<scriptMonsters>().eggs.Length < 6)
 									{
+										miscMonsterBoxes[0].SetActive(false);
+										miscMonsterBoxes[1].SetActive(false);
+										for (int a = 0; a < textBoxMiscChoices.Length; a++)
+										{
+											textBoxMiscChoices[a].SetActive(false);
+										}
+										miscMonsterBoxes[0].SetActive(false);
+										miscMonsterBoxes[1].SetActive(false);
 										entry = fusionEngine.GetComponent<scriptFusionGenerator>().MixMonsters("tempname", selectedChromosome, 0);
 
 										fusionArena.SetActive(true);
@@ -1863,6 +1863,15 @@ public partial class scriptUIHandler : MonoBehaviour
 								monSubMenu = true;
 								monSubMenu2 = false;
 								subMenuCount = 0;
+							}
+						}
+
+						//get text entry
+						if (monSubMenu3 == true)
+						{
+							if (Input.GetKeyDown(KeyCode.Return) && menuDelayCount < 0)
+							{
+								monSubMenu3 = false;
 							}
 						}
 					}

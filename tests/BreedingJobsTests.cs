@@ -204,9 +204,18 @@ public class BreedingJobsTests
         Lounge(false);
         Assert.Contains("Welcome to the fusion lab.", Enter(host));
 
-        // Primigot first, then Primigon in its place: the swap sends Primigot back to the party.
-        SetParent(host, 5);
-        SetParent(host, 5);
+        // Rename takes a name; Return gives the rows back.
+        Press(host, "down", 15, 2);
+        Unlock(host, "Fusey");
+        Assert.Equal("Fusey", UI.GetEntry());
+
+        // Primigot first; Fuse with one is refused and the menu still answers: Primigon in its place.
+        SetParent(host, 3);
+        Press(host, "down", 15);
+        string refused = Press(host, "accept", 30) + Press(host, "down", 15);
+        Assert.Contains("Choose two monsters first.", refused);
+        Assert.DoesNotContain("Exception", refused);
+        SetParent(host, 3);
         Assert.Equal(1, monsters.fusion[0]);
         Assert.Equal(new[] { 0 }, monsters.party);
         // Primigot second: the table's first tuple the other way round, species 120 in palette 3.
@@ -222,6 +231,7 @@ public class BreedingJobsTests
         Assert.Equal(monsters.InstanceToAtk(0) * 1.1f, monsters.InstanceToAtk(2), 3);
         Press(host, "wait 60", 420);
         Assert.Equal(-1, monsters.fusion[2]);
+        Assert.False(UI.fusionArena.activeSelf);
         Press(host, "cancel", 60);
         Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());
     }
