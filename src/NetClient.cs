@@ -112,6 +112,7 @@ public class NetClient : MonoBehaviour
 
 	string[,] opponentPrize;
 	public string[] curNetEgg = new string[0];
+	bool netEggOffered = false;
 
 	bool beingChallenged = false;
 
@@ -1017,11 +1018,14 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 		{
 			NetEggOffer off = new NetEggOffer();
 			int procID = UnityEngine.Random.Range(0, this.GetComponent<scriptMonsters>().list.Length-1);
-			if (this.GetComponent<scriptMonsters>().list[procID] != "0")
+			// Only one offer: the egg that answers it is kept, and a later offer could be answered
+			// with this player's own earlier one.
+			if (netEggOffered == false && this.GetComponent<scriptMonsters>().list[procID] != "0")
 			{
 				off.monExtract = string.Join("|", this.GetComponent<scriptMonsters>().GetMonsterExtract(procID));
 				off.tamerId = tamerId;
 				client.Send(msgNetEggSend, off);
+				netEggOffered = true;
 			}
 		}
 		else

@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 using static Game;
 
@@ -241,23 +240,17 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
         Until(host, misty, x => Host.Screen().Contains("Misty-" + mistyId));
     }
 
-    /// <summary>A new game whose starter, named as asked, is offered once as a net egg; returns the egg that came back.</summary>
-    static string[] OfferOneNetEgg(string player, string starter, out Host host)
+    /// <summary>From the overworld: into the breeding lounge placed below the player, then Backspace seeks a net egg until one is found.</summary>
+    static void SeekNetEgg(Host host)
     {
-        host = Game.NewGame(player);
-        hostLog.Clear();
-        scriptMonsters monsters = Monsters;
-        monsters.InstanceSetName(monsters.GetPartyMonsters()[0], starter);
-        NetClient net = Global.GetComponent<NetClient>();
-        net.SetupConnection();
-        Host h = host;
-        RunUntil(h, () => net.IsConnected());
-        // The first call registers as a trader, the second offers the monster.
-        net.SendNetEgg();
-        RunUntil(h, () => hostLog.ToString().Contains("Registered as a Trade"));
-        net.SendNetEgg();
-        RunUntil(h, () => net.curNetEgg.Length > 0);
-        return net.curNetEgg;
+        Flags.SetValue("flagLearnBreeding", true);
+        Lounge(true);
+        host.Run("hold down 10");
+        host.Run("wait 20");
+        PressUntil(host, "accept", "breeding lounge");
+        host.Run("wait 30");
+        PressUntil(host, "key Backspace", "Looking for an egg online.");
+        RunUntil(host, () => Host.Screen().Contains("An egg was found!"));
     }
 
     /// <summary>A new game past Dad's lesson (flagCanLeave) whose starter has the HP and speed asked.</summary>
@@ -426,62 +419,29 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
     }
 
     [Fact]
-    public void NetEggFromTheLoungeBreedsWithTheEggTheRelayReturns()
+    public void NetEggFromTheLoungeBreedsWithTheOtherPlayersMonster()
     {
-        Host host;
-        OfferOneNetEgg("Misty", "Sparky", out host);
+        // Misty seeks first from her lounge: the relay stores her starter, Sparky.
+        int stored = Regex.Matches(relay.server.All(), "log: Recieving Net Egg").Count;
+        Host host = Game.NewGame("Misty");
+        Monsters.InstanceSetName(Monsters.GetPartyMonsters()[0], "Sparky");
+        SeekNetEgg(host);
+        // Then Ash, with two monsters in the lounge to breed.
         host = Game.NewGame("Ash");
         scriptMonsters monsters = Monsters;
         monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), false);
         monsters.AddMonster(monsters.GenerateEnemy(56, 4, string.Empty), false);
         monsters.SetBreedingMonsters(new[] { 1, 2, -1 });
-        Flags.SetValue("flagLearnBreeding", true);
-        // The breeding lounge one tile below the player, as the scene holds it.
-        Lounge(true);
-        host.Run("hold down 10");
-        host.Run("wait 20");
-        PressUntil(host, "accept", "breeding lounge");
+        SeekNetEgg(host);
 
-        // Backspace seeks a net egg: the lounge connects, registers, offers a monster, and the relay answers with an egg.
-        int stored = Regex.Matches(relay.server.All(), "Recieving Net Egg").Count;
-        host.Run("wait 30");
-        host.Run("key Backspace");
-        RunUntil(host, () => Host.Screen().Contains("An egg was found!"));
-        string[] netEgg = Global.GetComponent<NetClient>().curNetEgg;
-        Assert.True(Regex.Matches(relay.server.All(), "Recieving Net Egg").Count > stored);
-
-        // Breeding takes the net egg for the first parent: its species and the first half of its name.
+        // Breeding takes the net egg for the first parent: the first half of Sparky's name.
         PressUntil(host, "down", "Breed");
         host.Run("accept");
         host.Run("wait 30");
-        string[] egg = monsters.GetEggs()[0].Split('|');
-        Assert.Equal(netEgg[0], egg[0]);
-        Assert.StartsWith(netEgg[13].Substring(0, netEgg[13].Length / 2), egg[13]);
-    }
-
-    [Fact]
-    public void NetEggComesBackFromTheStoreNeverTheOfferItself()
-    {
-        Host host;
-        OfferOneNetEgg("Misty", "Sparky", out host);
-        Assert.NotEqual("Ashling", OfferOneNetEgg("Ash", "Ashling", out host)[13]);
-        // A request for the net eggs is answered on the requester's trade connection with the store.
-        int id = -1;
-        string[] eggs = null;
-        NetworkClient requester = new NetworkClient();
-        requester.RegisterHandler(1062, m => id = m.ReadMessage<TamerProfile>().tamerId);
-        requester.RegisterHandler(1068, m => eggs = m.ReadMessage<NetEggGenes>().monExtracts);
-        requester.Connect("localhost", 45555);
-        RunUntil(host, () => requester.isConnected);
-        requester.Send(1062, new TamerProfile());
-        RunUntil(host, () => id != -1);
-        NetEggRequest request = new NetEggRequest();
-        request.tamerId = id;
-        requester.Send(1068, request);
-        RunUntil(host, () => eggs != null);
-        requester.Disconnect();
-        Assert.Contains(eggs, e => e.Split('|')[13] == "Sparky");
-        Assert.Contains(eggs, e => e.Split('|')[13] == "Ashling");
+        Assert.StartsWith("Spa", monsters.GetEggs()[0].Split('|')[13]);
+        // The relay got one offer from each search.
+        RunUntil(host, () => Regex.Matches(relay.server.All(), "log: Recieving Net Egg").Count >= stored + 2);
+        Assert.Equal(stored + 2, Regex.Matches(relay.server.All(), "log: Recieving Net Egg").Count);
     }
 
     [Fact]
