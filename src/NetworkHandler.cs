@@ -283,7 +283,7 @@ public class NetworkHandler : MonoBehaviour
 		NetEggRequest n = m.ReadMessage<NetEggRequest> ();
 		NetEggGenes ng = new NetEggGenes ();
 		ng.monExtracts = netEggs;
-		NetworkServer.SendToClient (TradeTamerIdToConnectionId (n.tamerId), msgNetEggRequest, ng);
+		NetworkServer.SendToClient (TamerIdToConnectionId (n.tamerId), msgNetEggSend, ng);
 	}
 
 	void Thank(NetworkMessage m){

@@ -645,7 +645,7 @@ public class script45Worship : classCutscene
         }
         else
         {
-            if (step == 59 && global.GetComponent<scriptUIHandler>().GetChoiceReport().Length > 0)
+            if (step == 59)
             {
                 // GetChoiceReport is polled each frame; until one of the two answers appears the
                 // step stays at 59.

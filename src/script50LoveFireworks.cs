@@ -9,4 +9,8 @@ public class script50LoveFireworks : classCutscene
     /// Placeholder scene; the dialogue field is never used.
     /// </summary>
     string[] dialogue;
+	
+	void Update ()
+    {
+    }
 }

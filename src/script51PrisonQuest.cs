@@ -9,4 +9,9 @@ public class script51PrisonQuest : classCutscene
     /// Placeholder scene; the dialogue field is never used.
     /// </summary>
     string[] dialogue;
+	
+	void Update ()
+    {
+        //empty
+    }
 }

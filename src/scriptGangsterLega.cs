@@ -9,4 +9,8 @@ public class scriptGangsterLega : classCutscene
     /// Placeholder scene; the dialogue field is never used.
     /// </summary>
     string[] dialogue;
+	
+	void Update ()
+    {
+    }
 }

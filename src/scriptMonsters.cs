@@ -653,7 +653,7 @@ public class scriptMonsters : MonoBehaviour
     }
 
     /// <summary>
-    /// The sprite of the monster crowned into the variant letter v.
+    /// The crowned form's sprite of the monster, for the variant letter v.
     /// </summary>
     public Sprite InstanceToCROWNEDSprite(int inst, string v)
     {

@@ -371,13 +371,12 @@ public class scriptOWSpawnController : MonoBehaviour {
 							}
 							break;
 						case 1:
-							returnList = new int[Mathf.Min(Random.Range(2, 4), itemsB.Length)];
+							returnList = new int[Random.Range(2, 4)];
 							returnQuan = new int[returnList.Length];
 
 							// Fills every slot but the last with distinct itemsB picks. itemStr
 							// records the picked indices as digits, and a repeat decrements c to
-							// retry the same slot. A short list gets fewer slots, so a pick is
-							// always left.
+							// retry the same slot.
 							for(int c = 0; c < returnList.Length - 1; c++)
 							{
 								int pRoll = Random.Range(0, (itemsB.Length - 1));
@@ -409,7 +408,7 @@ public class scriptOWSpawnController : MonoBehaviour {
 							returnQuan[returnList.Length - 1] = (Random.Range(1, 60));
 							break;
 						case 2:
-							returnList = new int[Mathf.Min(Random.Range(3, 5), itemsC.Length)];
+							returnList = new int[Random.Range(3, 5)];
 							returnQuan = new int[returnList.Length];
 
 							// Same distinct-pick loop as for intensity 1, but drawing from itemsC.

@@ -119,7 +119,8 @@ public class scriptRandomEncounter : MonoBehaviour
 					}
 				}
 				// A negative monId on the object turns down the rolled encounter and removes the
-				// object; Destroy takes effect at end of frame, so Start returns at once.
+				// object; Destroy takes effect at end of frame, so the rest of Start still runs
+				// with monster unset.
 				if(monId >= 0){
 					monId = results[0];
 					monLv = results[1];
@@ -154,7 +155,6 @@ public class scriptRandomEncounter : MonoBehaviour
 				}
 				else{
 					Destroy(gameObject);
-					return;
 				}
 			}
 			else{

@@ -2057,9 +2057,9 @@ public partial class scriptUIHandler : MonoBehaviour
 									bool breedStarted = false;
 									if (alreadyFused == false)
 									{
-										// Both parents and the 6-egg limit are required; a net egg
-										// takes the place of the first parent's genes.
-										if (@global.GetComponent<scriptMonsters>().breeding[0] > -1)
+										// A net egg can stand in for the first parent. The second
+										// parent and the 6-egg limit are still required.
+										if (@global.GetComponent<scriptMonsters>().breeding[0] > -1 || showMerrylMenuNetEggIcon == true)
 										{
 											if (@global.GetComponent<scriptMonsters>().breeding[1] > -1 && @global.GetComponent<scriptMonsters>().eggs.Length < 6)
 											{

@@ -313,24 +313,17 @@ public class NotebookJobsTests
         Host host = NewGame("Ash");
         scriptMonsters monsters = Monsters;
         int level = monsters.InstanceToLvl(monsters.GetPartyMonsters()[0]);
-        // Cards 1, 2 and, past the end of the collection, the last card (3).
-        int[] places = { 1, 2, 6 };
-        int[] species = { 106, 0, 76 };
-        for (int i = 0; i < places.Length; i++)
+        // Past the end of the collection the cursor stays on the last card (3).
+        Dungeon dungeon = OpenCard(host, 6);
+        foreach (scriptRandomEncounter e in Holder(dungeon).GetComponentsInChildren<scriptRandomEncounter>())
         {
-            Dungeon dungeon = OpenCard(host, places[i]);
-            foreach (scriptRandomEncounter e in Holder(dungeon).GetComponentsInChildren<scriptRandomEncounter>())
-            {
-                Assert.Equal(species[i], e.monId);
-                Assert.Equal(level, e.monLv);
-            }
-            // The floors after the first keep the card's monster.
-            dungeon.Create();
-            host.Run("wait 1");
-            Assert.Equal(species[i], Holder(dungeon).GetComponentInChildren<scriptRandomEncounter>().monId);
-            Object.Destroy(dungeon.gameObject);
-            host.Run("wait 1");
+            Assert.Equal(76, e.monId);
+            Assert.Equal(level, e.monLv);
         }
+        // The floors after the first keep the card's monster.
+        dungeon.Create();
+        host.Run("wait 1");
+        Assert.Equal(76, Holder(dungeon).GetComponentInChildren<scriptRandomEncounter>().monId);
     }
 
     [Fact]

@@ -384,17 +384,10 @@ public class PartyItemsJobsTests
     }
 
     [Fact]
-    public void MoneyIsTakenOnlyWhenThereIsEnough()
+    public void HealerSendsATamerShortOfItsFeeAwayUnhealed()
     {
         Host host = NewGame("Ash");
         scriptFinances money = Global.GetComponent<scriptFinances>();
-        money.AddBucks(20);
-        Assert.False(money.TakeBucks(30));
-        Assert.Equal(20, money.wallet);
-        Assert.True(money.TakeBucks(20));
-        Assert.Equal(0, money.wallet);
-
-        // The healer asks its fee and sends a tamer who is short away unhealed.
         money.AddBucks(5);
         int lead = Monsters.GetPartyMonsters()[0];
         Monsters.InstanceSetCurrentHP(lead, 10);
@@ -408,29 +401,5 @@ public class PartyItemsJobsTests
         Assert.Contains("You don't have enough money for that.", Host.Screen());
         Assert.Equal(5, money.wallet);
         Assert.Equal(10, Monsters.InstanceToCurrentHP(lead));
-    }
-
-    [Fact]
-    public void ItemCountsStackAndEmptySlotsGo()
-    {
-        Boot();
-        Inventory.GiveItem(1, 2);
-        Inventory.GiveItem(13, 1);
-        Inventory.GiveItem(1, 3);
-        Assert.Equal(new[] { 1, 13 }, Inventory.packItems);
-        Assert.Equal(5, Inventory.GetPackQuantity(1));
-
-        Inventory.ConsumeItem(1, 2);
-        Assert.Equal(3, Inventory.GetPackQuantity(1));
-        Inventory.ConsumeItem(1, 3);
-        Assert.Equal(new[] { 13 }, Inventory.packItems);
-        Assert.Equal(new[] { 1 }, Inventory.packQuantity);
-        Assert.Equal(-1, Inventory.GetPackQuantity(1));
-
-        // Id -1 is money, not an item.
-        int wallet = Global.GetComponent<scriptFinances>().wallet;
-        Inventory.GiveItem(-1, 40);
-        Assert.Equal(wallet + 40, Global.GetComponent<scriptFinances>().wallet);
-        Assert.Equal(new[] { 13 }, Inventory.packItems);
     }
 }

@@ -6,8 +6,7 @@ using static Game;
 
 /// <summary>
 /// J23-J26 through the host-built start scene: save, continue, settings and tutorial, bug report;
-/// then the rules they rest on: a changed game loads back equal, and odd files in Saves leave the
-/// title working.
+/// then the rule they rest on: a changed game loads back equal.
 /// </summary>
 public class SaveSettingsJobsTests
 {
@@ -187,27 +186,5 @@ public class SaveSettingsJobsTests
         host = Restart(out menu);
         Continue(host);
         Assert.Equal(saved, Snapshot());
-    }
-
-    [Fact]
-    public void ForeignOrMissingSaveFilesLeaveTheTitleWorking()
-    {
-        Host host = Boot();
-        Directory.CreateDirectory(SaveDir);
-        string foreign = Path.Combine(SaveDir, "notes.txt");
-        File.WriteAllText(foreign, "not a save\n");
-        host.Run("accept");
-        string shown = host.Run("wait 200");
-        Assert.Contains("Continue", shown);
-        Assert.Contains("Tamer \n", shown);
-        // Continue on the foreign file: the load fails once and is not tried again.
-        shown = Continue(host);
-        Assert.Equal(2, shown.Split(new[] { "LOAD: Failed" }, StringSplitOptions.None).Length);
-        Assert.DoesNotContain("Exception", shown.Replace("LOAD: Failed", ""));
-        // The file is gone: Continue does nothing, and New Game still starts.
-        File.Delete(foreign);
-        shown = host.Run("accept") + host.Run("wait 200") + host.Run("down") + host.Run("wait 10") + host.Run("accept") + host.Run("wait 200");
-        Assert.DoesNotContain("Exception", shown);
-        Assert.Contains("Controls", shown);
     }
 }

@@ -31,26 +31,23 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
         public static string inputString { get; private set; } = "";
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         // An action the host presses comes from a key too.
         internal static bool actionDown;
         public static bool anyKeyDown { get { return down.Count > 0 || inputString.Length > 0 || actionDown; } }
-        public static bool anyKey { get { return held.Count > 0 || anyKeyDown; } }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
-        public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
         public static bool GetMouseButtonDown(int b) { return false; }
 
         /// <summary>Host feed: a key goes down this frame and stays held until Release.</summary>
         public static void Press(KeyCode k) { if (held.Add(k)) down.Add(k); }
-        public static void Release(KeyCode k) { if (held.Remove(k)) up.Add(k); }
+        public static void Release(KeyCode k) { held.Remove(k); }
         public static void Type(string text) { inputString = text; }
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             inputString = "";
             actionDown = false;
         }

@@ -30,7 +30,6 @@ namespace UnityEngine
         public override int GetHashCode() { return id; }
 
         public static void Destroy(Object o) { if (IsAlive(o)) Engine.QueueDestroy(o); }
-        public static void DestroyImmediate(Object o) { if (IsAlive(o)) Engine.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject;

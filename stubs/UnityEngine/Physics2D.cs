@@ -1,4 +1,4 @@
-// Stand-in for the engine's 2D physics: box and circle colliders (offset, size, radius, isTrigger),
+// Stand-in for the engine's 2D physics: box colliders (offset, size, isTrigger),
 // overlap tests for the trigger messages Engine sends, and Physics2D.Raycast (nearest hit).
 using System;
 
@@ -14,47 +14,24 @@ namespace UnityEngine
             get { Vector3 s = transform.lossyScale; return (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y); }
         }
         internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
-        internal virtual float Radius { get { return -1f; } }
 
         internal bool Contains(Vector2 p)
         {
-            Vector2 c = Center;
-            if (Radius >= 0) return (p - c).sqrMagnitude <= Radius * Radius;
-            Vector2 h = HalfSize;
+            Vector2 c = Center, h = HalfSize;
             return Math.Abs(p.x - c.x) <= h.x && Math.Abs(p.y - c.y) <= h.y;
         }
 
         internal bool Overlaps(Collider2D o)
         {
-            Vector2 a = Center, b = o.Center;
-            if (Radius >= 0 && o.Radius >= 0) return (a - b).magnitude < Radius + o.Radius;
-            if (Radius >= 0) return o.BoxCircle(a, Radius);
-            if (o.Radius >= 0) return BoxCircle(b, o.Radius);
-            Vector2 ha = HalfSize, hb = o.HalfSize;
+            Vector2 a = Center, b = o.Center, ha = HalfSize, hb = o.HalfSize;
             return Math.Abs(a.x - b.x) < ha.x + hb.x && Math.Abs(a.y - b.y) < ha.y + hb.y;
-        }
-
-        bool BoxCircle(Vector2 c, float r)
-        {
-            Vector2 bc = Center, h = HalfSize;
-            float dx = Math.Max(Math.Abs(c.x - bc.x) - h.x, 0), dy = Math.Max(Math.Abs(c.y - bc.y) - h.y, 0);
-            return dx * dx + dy * dy < r * r;
         }
 
         // Distance along a unit direction to this collider's edge, or -1.
         internal float RayDistance(Vector2 o, Vector2 d)
         {
             if (Contains(o)) return 0f;
-            Vector2 c = Center;
-            if (Radius >= 0)
-            {
-                Vector2 m = o - c;
-                float b = m.x * d.x + m.y * d.y, cc = m.sqrMagnitude - Radius * Radius, disc = b * b - cc;
-                if (disc < 0) return -1f;
-                float t = -b - (float)Math.Sqrt(disc);
-                return t >= 0 ? t : -1f;
-            }
-            Vector2 h = HalfSize;
+            Vector2 c = Center, h = HalfSize;
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             for (int i = 0; i < 2; i++)
             {
@@ -72,12 +49,6 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         internal override Vector2 HalfSize { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override float Radius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
     }
 
     public class Rigidbody2D : Component { }
