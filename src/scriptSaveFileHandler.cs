@@ -963,8 +963,6 @@ public class scriptSaveFileHandler : MonoBehaviour {
 		// Must run before LoadAllMonsters, which appends extracts to the list.
 		global.GetComponent<scriptMonsters> ().ResetMonsters ();
 		//3. Load 
-		// A file that does not read back as a save gives -1, so the title stops trying it.
-		try {
 		Dictionary<string,string> dict = LoadDictionary (curSaveName);
 		// LoadPlayer must come before LoadAllMonsters: it applies the layer change that the
 		// closing steps below read back.
@@ -980,10 +978,6 @@ public class scriptSaveFileHandler : MonoBehaviour {
 		LoadEncounters (dict);
 		// LoadExtra runs last because it reads the party that LoadAllMonsters has just set.
 		LoadExtra (dict);
-		} catch {
-			Debug.Log ("LOAD: Failed");
-			return -1;
-		}
 
 		// These follow-up steps run after all data is applied, because they read the flags and
 		// layer just loaded.
