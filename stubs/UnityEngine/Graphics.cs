@@ -181,19 +181,12 @@ namespace UnityEngine
         public static void Label(Rect r, string text) { Record(text); }
         public static void Label(Rect r, string text, GUIStyle s) { Record(text); }
         public static void Box(Rect r, string text) { Record(text); }
-        public static bool Button(Rect r, string text)
-        {
-            Record(text);
-            if (text != clicked) return false;
-            clicked = null;
-            return true;
-        }
+        public static bool Button(Rect r, string text) { Record(text); return text == clicked; }
 
         public static string TextArea(Rect r, string text)
         {
             string typed;
-            if (filled.TryGetValue(drawnAreas, out typed)) { filled.Remove(drawnAreas); text = typed; }
-            drawnAreas++;
+            if (filled.TryGetValue(drawnAreas++, out typed)) text = typed;
             Record(text);
             return text;
         }
