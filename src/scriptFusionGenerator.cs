@@ -237,7 +237,8 @@ public class scriptFusionGenerator : MonoBehaviour
         }
         
 
-        if(monsList[0] != -1 && monsList[1] != -1)
+        // Breeding with a net egg needs no first parent: the net egg takes its place.
+        if((monsList[0] != -1 || (netEgg && fusionMode != 0)) && monsList[1] != -1)
         {
             //Generate chromosome 
             int[] chromo = GenerateChromosome(selChrom);
@@ -246,7 +247,7 @@ public class scriptFusionGenerator : MonoBehaviour
             isTardigenPrimary = false;
             isTardigenSecondary = false;
             //Tardigen Settings for 0
-            if (global.GetComponent<scriptMonsters>().list[monsList[0]] == "0")
+            if (monsList[0] != -1 && global.GetComponent<scriptMonsters>().list[monsList[0]] == "0")
             {
                 int[] tardigenChrom = new int[]{1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1,1};
                 chromo = tardigenChrom;
@@ -402,7 +403,7 @@ public class scriptFusionGenerator : MonoBehaviour
         // One slot per gene plus one for the summary at index 24.
         string[] dex = new string[chromosome.Length + 1];
 
-        string[] dadDex = global.GetComponent<scriptMonsters>().GetMonsterExtract(dad);
+        string[] dadDex = netEgg ? currentNetEgg : global.GetComponent<scriptMonsters>().GetMonsterExtract(dad);
         string[] momDex = global.GetComponent<scriptMonsters>().GetMonsterExtract(mom);
         // When netEgg is set, the network egg replaces dad's record entirely, whichever index was
         // passed.

@@ -426,19 +426,18 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
         Host host = Game.NewGame("Misty");
         Monsters.InstanceSetName(Monsters.GetPartyMonsters()[0], "Sparky");
         SeekNetEgg(host);
-        // Then Ash, with two monsters in the lounge to breed.
+        // Then Ash, who sets only the second parent: the net egg takes the first box's place.
         host = Game.NewGame("Ash");
         scriptMonsters monsters = Monsters;
-        monsters.AddMonster(monsters.GenerateEnemy(17, 5, string.Empty), false);
         monsters.AddMonster(monsters.GenerateEnemy(56, 4, string.Empty), false);
-        monsters.SetBreedingMonsters(new[] { 1, 2, -1 });
+        monsters.SetBreedingMonsters(new[] { -1, 1, -1 });
         SeekNetEgg(host);
 
         // Breeding takes the net egg for the first parent: the first half of Sparky's name.
         PressUntil(host, "down", "Breed");
-        host.Run("accept");
-        host.Run("wait 30");
+        string log = host.Run("accept") + host.Run("wait 30");
         Assert.StartsWith("Spa", monsters.GetEggs()[0].Split('|')[13]);
+        Assert.DoesNotContain("Exception", log);
         // The relay got one offer from each search.
         RunUntil(host, () => Regex.Matches(relay.server.All(), "log: Recieving Net Egg").Count >= stored + 2);
         Assert.Equal(stored + 2, Regex.Matches(relay.server.All(), "log: Recieving Net Egg").Count);
