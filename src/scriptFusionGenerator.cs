@@ -403,14 +403,10 @@ public class scriptFusionGenerator : MonoBehaviour
         // One slot per gene plus one for the summary at index 24.
         string[] dex = new string[chromosome.Length + 1];
 
+        // When netEgg is set, the network egg replaces dad's record entirely, whichever index was
+        // passed (-1 when the first box is empty).
         string[] dadDex = netEgg ? currentNetEgg : global.GetComponent<scriptMonsters>().GetMonsterExtract(dad);
         string[] momDex = global.GetComponent<scriptMonsters>().GetMonsterExtract(mom);
-        // When netEgg is set, the network egg replaces dad's record entirely, whichever index was
-        // passed.
-        if (netEgg)
-        {
-            dadDex = currentNetEgg;
-        }
         if (!isTardigenPrimary && !isTardigenSecondary)
         {
             for (int i = 0; i < chromosome.Length; i++)
