@@ -1746,6 +1746,7 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 							}
 							if (this.GetComponent<scriptInputManager>().OnButtonDown("cancel"))
 							{
+								DisconnectFromServer();
 								SetMenuMode(0);
 							}
 							break;
