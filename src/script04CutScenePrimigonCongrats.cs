@@ -107,10 +107,10 @@ public class script04CutScenePrimigonCongrats : MonoBehaviour{
         // two.
         if (party.Length > 1){
             for (int i = 0; i < party.Length; i++){
-                // For any party member whose entry is not "7", the result becomes monsters[1], the
-                // second roster entry, whichever member matched.
+                // For any party member whose entry is not "7", the result becomes that member's
+                // roster entry.
                 if (monsters[party[i]] != "7"){
-                    monsterObtained = monsters[1];
+                    monsterObtained = monsters[party[i]];
                 }
             }
 
