@@ -44,6 +44,8 @@ public class script05CutSceneGoReadComic : MonoBehaviour{
 
     private float timer;
 
+    private bool quizAnswered;
+
 
     /// <summary>
     /// Caching components.
@@ -133,8 +135,9 @@ public class script05CutSceneGoReadComic : MonoBehaviour{
             // Setting the timer to 30 stops this step from firing again. Phase moves on to 4 only
             // when that long timer drops below 2 seconds.
             timer = 30.0f;
+            quizAnswered = true;
         }
-        if (phase == 3 && timer < 2.0f){
+        if (phase == 3 && quizAnswered && timer < 2.0f){
             phase = 4;
         }
         if (global.GetComponent<scriptUIHandler>().MessageComplete() && phase == 4){

@@ -556,6 +556,16 @@ public class CutsceneJobsTests
     }
 
     [Fact]
+    public void TheComicQuizIsAnsweredBeforeThePlayerWalksOff()
+    {
+        Host host = NewGame("Ash");
+        object[] values = { "dad", Npc("npcDad2(Clone)"), "dialogue1", new[] { "?029105" }, "choices", new[] { "?029106" } };
+        Play(host, Place(typeof(script05CutSceneGoReadComic), "?029005", values), values);
+        // Placed at the dad's table, then walked five tiles down once the quiz is answered.
+        Assert.Equal(new Vector3(39.5f, 34.5f, 0), Player.transform.position);
+    }
+
+    [Fact]
     public void StepMachineShowsTheMessageWalksTheStrangerOffAndSetsTheFlag()
     {
         Host host = NewGame("Ash");
