@@ -47,9 +47,12 @@ public class script13CutSceneBeatJasper : MonoBehaviour {
 		mainCamera.GetComponent<scriptCamFollowPlayer> ().SetFree (true);
 
 		// The NPC and camera setup above still runs before the object is destroyed when the scene
-		// was already seen.
+		// was already seen; the player and camera are given back, and no Update runs.
 		if (global.GetComponent<scriptEventBools> ().GetValue ("flag07JasperBeat")) {
+			player.GetComponent<scriptOWPlayer> ().Free ();
+			mainCamera.GetComponent<scriptCamFollowPlayer> ().SetFree (false);
 			Destroy (this.gameObject);
+			enabled = false;
 		}
 	}
 

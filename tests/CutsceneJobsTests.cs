@@ -566,6 +566,17 @@ public class CutsceneJobsTests
     }
 
     [Fact]
+    public void ASceneAlreadySeenGoesAndLeavesThePlayerFree()
+    {
+        Host host = NewGame("Ash");
+        Flags.SetValue("flag07JasperBeat", true);
+        MonoBehaviour scene = Place(typeof(script13CutSceneBeatJasper), "?029013");
+        host.Run("wait 5");
+        Assert.False(scene);
+        Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());
+    }
+
+    [Fact]
     public void StepMachineShowsTheMessageWalksTheStrangerOffAndSetsTheFlag()
     {
         Host host = NewGame("Ash");
