@@ -414,6 +414,7 @@ public class script18CutSceneHumanismKingMeet : classCutscene {
       current.r = current.r * Time.deltaTime;
       current.g = current.g * Time.deltaTime;
       current.b = current.b * Time.deltaTime;
+      shade.GetComponent<SpriteRenderer>().color = current;
     }
   }
 }
