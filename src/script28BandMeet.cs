@@ -53,7 +53,11 @@ public class script28BandMeet : classCutscene
         switch(s)
         {
             case 0:
-            GameObject.FindGameObjectWithTag("FollowMonster1").GetComponent<scriptFollowMonster>().FadeIn();
+                GameObject follow0 = GameObject.FindGameObjectWithTag("FollowMonster1");
+                if (follow0 != null)
+                {
+                    follow0.GetComponent<scriptFollowMonster>().FadeIn();
+                }
                 player.GetComponent<scriptOWPlayer>().Halt();
                 brent.gameObject.SetActive(true);
                 // Brent starts 8 units to the player's right at a fixed height, so that the 6-unit
