@@ -295,9 +295,8 @@ public class script29NioChamberExplore : classCutscene
 
             case 29:
             {
-                // Brent is destroyed again in steps 30 and 31; this relies on Unity Destroy
-                // accepting an object already marked for destruction, and brent being compared as
-                // destroyed would still pass GetComponent here only before the frame ends.
+                // Steps 30 and 31 destroy Brent again only while he still exists, since a
+                // destroyed object cannot be accessed in a later frame.
                 Destroy(brent.gameObject);
                 player.GetComponent<scriptOWPlayer>().FaceDirection(1);
                 global.GetComponent<scriptUIHandler>().ShowMessage(global.GetComponent<scriptNPCData>().KeyToText(dialogue[8]), false, "", false);
@@ -307,7 +306,7 @@ public class script29NioChamberExplore : classCutscene
 
             case 30:
             {
-                Destroy(brent.gameObject);
+                if (brent != null) Destroy(brent.gameObject);
                 global.GetComponent<scriptUIHandler>().ShowMessage(global.GetComponent<scriptNPCData>().KeyToText(dialogue[9]), false, "", false);
                 nextTrigger = "messageComplete";
                 break;
@@ -315,7 +314,7 @@ public class script29NioChamberExplore : classCutscene
 
             case 31:
             {
-                Destroy(brent.gameObject);
+                if (brent != null) Destroy(brent.gameObject);
                 global.GetComponent<scriptUIHandler>().ShowMessage(global.GetComponent<scriptNPCData>().KeyToText(dialogue[10]), false, "", false);
                 nextTrigger = "messageComplete";
                 break;
