@@ -234,11 +234,14 @@ public class script32AppentonPostSage : classCutscene
                 // can move the scene on from here.
                 step = 16;
 
-                // Each entry must be non-null when this step runs, and Destroy runs on every entry
-                // each time this step repeats after a loss.
+                // Entries already destroyed by an earlier run of this step are skipped when it
+                // repeats after a loss.
                 for (int i = 0; i < disposables.Length; i++)
                 {
-                    Destroy(disposables[i].gameObject);
+                    if (disposables[i] != null)
+                    {
+                        Destroy(disposables[i].gameObject);
+                    }
                 }
                 break;
 
@@ -549,6 +552,7 @@ public class script32AppentonPostSage : classCutscene
         // the message step then leads into step 15, which starts the battle again.
         if (step == 16 && hasBattled && sensorB == null)
         {
+            hasBattled = false;
             step = 14;
         }
     }
