@@ -60,6 +60,7 @@ public class script39BethCrystal : classCutscene {
 	private float particleCurSpeed = 0;
 	private int hadBattle = 0;
 	private int overRyde = 0;
+	private Vector3 legendSpot;
 
 	public GameObject sensorAHold;
 	public GameObject sensorBHold;
@@ -150,16 +151,16 @@ public class script39BethCrystal : classCutscene {
 			}
 			if (overRyde == 1){
 				// The runner is expected to advance step once this timer ends. Setting step here
-				// makes the next step 33, so the battle runs via step 32 logic only after a retry.
+				// makes the next step 32, so the battle starts there.
 				// The beast and crystal are already active from step 0.
-				step = 32;
+				step = 31;
 				nextTrigger = "timer";
 				ctimer = 0.7f;
 			}
 			if (overRyde == 2){
-				// When the next step is taken, step becomes 0, so this path goes back to the start
-				// of the scene.
-				step = -1;
+				// When the next step is taken, step becomes 77, so this path goes straight to the
+				// closing step of the scene.
+				step = 76;
 				nextTrigger = "timer";
 				ctimer = 0.7f;
 			}
@@ -819,6 +820,7 @@ public class script39BethCrystal : classCutscene {
 				if (flagHold == null){
 					step = 35;
 					player.GetComponent<scriptOWPlayer>().Halt();
+					legendSpot = legend.transform.position;
 					Destroy(legend.gameObject);
 					Destroy(pool.gameObject);
 				}else{
@@ -842,11 +844,10 @@ public class script39BethCrystal : classCutscene {
 						step = 61;
 					}else{
 						if (sensorBHold == null){
-							// The sensor is positioned from legend. Step 60 is only reached when
-							// flagHold survives the second battle, and the legend is destroyed in
-							// the step-33 win branch, so this line needs legend to still exist at
-							// that point.
-							sensorBHold = Instantiate(sensor,legend.transform.position + new Vector3(0,-3,0),Quaternion.identity) as GameObject;
+							// The sensor is positioned from where the legend stood. Step 60 is only
+							// reached when flagHold survives the second battle, and that spot is
+							// saved in the step-33 win branch before the legend is destroyed.
+							sensorBHold = Instantiate(sensor,legendSpot + new Vector3(0,-3,0),Quaternion.identity) as GameObject;
 							step = 60;
 						}
 					}
