@@ -13,7 +13,7 @@ public class script45Worship : classCutscene
 {
     public string[] goodLine;
     public string[] badLine;
-    string finishFlag;
+    [SerializeField] string finishFlag;
     public GameObject pk;
     public GameObject surprisePopup;
     public GameObject pkBlood;
