@@ -9,6 +9,7 @@ public class script46BratKid : classCutscene
     public GameObject mom;
     public string[] dialogue;
     float miscTimer = 0;
+    bool kidShown = false;
 
     public override void RunStep(int s)
     {
@@ -16,6 +17,7 @@ public class script46BratKid : classCutscene
         {
             player.GetComponent<scriptOWPlayer>().Halt();
             kid.SetActive(true);
+            kidShown = true;
             kid.transform.position = new Vector3(player.transform.position.x + 8, player.transform.position.y);
             kid.GetComponent<scriptNPCClass>().Move(6, "west");
             nextTrigger = "timer";
@@ -48,11 +50,10 @@ public class script46BratKid : classCutscene
 
     public override void CustomUpdate()
     {
-        // Every second the kid is deactivated, including before step 0 activates it and while it
-        // moves.
+        // Every second the kid is deactivated, until step 0 activates it.
         miscTimer -= Time.deltaTime;
 
-        if (miscTimer < 0)
+        if (miscTimer < 0 && !kidShown)
         {
             kid.SetActive(false);
             miscTimer = 1;
