@@ -254,8 +254,9 @@ public class script65JungroAmbush : classCutscene
             }
         }
 
-        // setSick is never set, so this re-applies every frame.
+        // Applied once, on the first update.
         if (!setSick) {
+            setSick = true;
             child0.GetComponent<scriptNPCClass>().SetAnim("Aux1");
             child0.GetComponent<scriptNPCClass>().SetSpeed(2);
             child1.GetComponent<scriptNPCClass>().SetSpeed(2);
