@@ -303,6 +303,9 @@ public class scriptBattleMainButtons : MonoBehaviour {
 				if(a >= font.Length) {
 					a = font.Length-1;
 				}
+				if(a < 0) {
+					continue;
+				}
 				float xOffset = 0;
 
 				if(lastT == -99) {
