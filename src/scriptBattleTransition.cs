@@ -52,8 +52,8 @@ public class scriptBattleTransition : MonoBehaviour
                 for (int i = 0; i < battlet.Length; i++)
                 {
                     // The list includes this object too, so it never compares lower than itself.
-                    // Ties keep both.
-                    if (battlet[i].GetComponent<scriptBattleTransition>().randID < randID)
+                    // Ties keep only the one with the lowest instance id.
+                    if (battlet[i].GetComponent<scriptBattleTransition>().randID < randID || (battlet[i].GetComponent<scriptBattleTransition>().randID == randID && battlet[i] != gameObject && battlet[i].GetInstanceID() < gameObject.GetInstanceID()))
                     {
                         Destroy(this.gameObject);
                     }

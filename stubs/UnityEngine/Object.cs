@@ -28,6 +28,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && destroyed); }
         public override int GetHashCode() { return id; }
+        public int GetInstanceID() { return id; }
 
         public static void Destroy(Object o) { if (IsAlive(o)) Engine.QueueDestroy(o); }
         public static void DontDestroyOnLoad(Object o)
