@@ -23,11 +23,11 @@ public class scriptBlowingGrass : MonoBehaviour {
 	void Update () {
 		// Vertical bob follows the x position, so every blade with the same x sways in step.
 		float factor = Mathf.Sin (transform.position.x);
-		tempDest=new Vector3(transform.position.x-1,startingPos.y+factor,transform.position.z);
+		tempDest=new Vector3(startingPos.x-1,startingPos.y+factor,transform.position.z);
 		transform.position=Vector3.MoveTowards(transform.position, tempDest, speed*Time.deltaTime);
 		shadow.transform.localPosition = new Vector3 (0, -0.3f - (Mathf.Abs (factor / 10)), shadowPosition.z);
-		// Destroyed after covering one unit to the left, since tempDest moves along with the
-		// object and is only reached in that step.
+		// Destroyed after covering one unit to the left of its starting position, where
+		// tempDest lies.
 		if(transform.position.x==tempDest.x){
 			Destroy(gameObject);
 		}
