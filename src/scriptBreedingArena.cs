@@ -72,7 +72,7 @@ public class scriptBreedingArena : MonoBehaviour
         {
             // hiTemp shows the last entry in the monster list, meaning the newest one.
             child.GetComponent<SpriteRenderer>().sprite = global.GetComponent<scriptMonsters>().InstanceToSprite(global.GetComponent<scriptMonsters>().list.Length - 1);
-            child.GetComponent<Renderer>().material.SetTexture("_Palette", global.GetComponent<scriptMonsters>().IndexToPalette(global.GetComponent<scriptMonsters>().list.Length - 1));
+            child.GetComponent<Renderer>().material.SetTexture("_Palette", global.GetComponent<scriptMonsters>().IndexToPalette(global.GetComponent<scriptMonsters>().InstanceToPaletteID(global.GetComponent<scriptMonsters>().list.Length - 1)));
         }
         else {
             // Reads the newest egg record, split on '|'. Field 10 begins with a three-character
