@@ -15,9 +15,9 @@ public class scriptDirector : MonoBehaviour
 
     public void NewScene(string s)
     {
-        // Splits on '\n' only, so line endings such as "\r\n" leave a trailing '\r' in the last
-        // field.
-        cutScene = s.Split('\n');
+        // Removes '\r' before splitting on '\n', so "\r\n" line endings leave no trailing '\r' in
+        // the last field.
+        cutScene = s.Replace("\r", string.Empty).Split('\n');
         position = 0;
     }
 
@@ -93,10 +93,8 @@ public class scriptDirector : MonoBehaviour
         if(waitToNext > 0)
         {
             waitToNext -= 1 * Time.deltaTime;
-            // The wait ends when less than one second remains, so every timed wait runs about one
-            // second short. For example, 3 moves on after about 2 s, and a wait of 1 or less moves
-            // on at once.
-            if(waitToNext >0 && waitToNext < 1)
+            // The wait ends once the remaining time reaches zero or below.
+            if(waitToNext <= 0)
             {
                 waitToNext = 0;
                 flagNext = true;
