@@ -167,13 +167,13 @@ public class scriptEggMenu : MonoBehaviour
         if(delayCount < 0)
         {
             // Slot index stays within 0 to 5.
-            if(global.GetComponent<scriptInputManager>().OnButtonDown("up") && chosenEgg < 5)
+            if(global.GetComponent<scriptInputManager>().OnButtonDown("up") && chosenEgg < 5 && view == 0)
             {
                 chosenEgg++;
                 delayCount = 0.1f;
 
             }
-            if(global.GetComponent<scriptInputManager>().OnButtonDown("down") && chosenEgg > 0)
+            if(global.GetComponent<scriptInputManager>().OnButtonDown("down") && chosenEgg > 0 && view == 0)
             {
                 chosenEgg--;
                 delayCount = 0.1f;
