@@ -569,11 +569,16 @@ public class scriptEventMonster : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the defeat flag however the object is destroyed, including the killFlag removal in
-    /// Start.
+    /// Sets the defeat flag when the object is destroyed while its scene stays loaded, including
+    /// the killFlag removal in Start.
     /// </summary>
     private void OnDestroy()
     {
+        // Unloading the scene destroys the creature without a battle.
+        if (!gameObject.scene.isLoaded)
+        {
+            return;
+        }
 
         if (EventFlagOnDefeat != string.Empty && EventFlagOnDefeat != null)
         {

@@ -118,6 +118,7 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get { return "main"; } }
         public int buildIndex { get { return 0; } }
+        public bool isLoaded { get { return !Engine.Unloading; } }
     }
 
     public static class SceneManager

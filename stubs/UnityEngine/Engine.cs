@@ -16,6 +16,8 @@ namespace UnityEngine
         static readonly HashSet<Behaviour> started = new HashSet<Behaviour>();
         static readonly Dictionary<long, Collider2D[]> contacts = new Dictionary<long, Collider2D[]>();
         static bool sceneRequested;
+        /// <summary>True while a scene load destroys the old scene's objects.</summary>
+        internal static bool Unloading;
 
         /// <summary>Builds the start scene; the host registers it, SceneManager.LoadScene calls it again.</summary>
         public static Action SceneBuilder;
@@ -214,8 +216,10 @@ namespace UnityEngine
             }
             if (!sceneRequested) return;
             sceneRequested = false;
+            Unloading = true;
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parent == null && !go.keepOnLoad && !go.prefab) DestroyNow(go);
+            Unloading = false;
             if (SceneBuilder != null) SceneBuilder();
         }
 

@@ -30,6 +30,7 @@ namespace UnityEngine
 
         public Transform transform { get { return trans; } }
         public GameObject gameObject { get { return this; } }
+        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(); } }
         public bool activeSelf { get { return selfActive; } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool activeInHierarchy
