@@ -51,6 +51,20 @@ public class scriptFarmButton : MonoBehaviour
         pointer.GetComponent<scriptFarmPointer>().SetMonster(instanceID);
         instanceID = -1;
         Write();
+        if(!party && !farm && (breeding || fusion))
+        {
+            if(global == null)
+            {
+                global = GameObject.FindGameObjectWithTag("Global");
+            }
+            if(breeding)
+            {
+                global.GetComponent<scriptMonsters>().breeding[slotId] = -1;
+            }else
+            {
+                global.GetComponent<scriptMonsters>().fusion[slotId] = -1;
+            }
+        }
 
     }
 
