@@ -187,7 +187,7 @@ public class scriptFarmPointer : MonoBehaviour
                 }
                 yInd++;
 
-              }else if(global.GetComponent<scriptInputManager>().OnButtonDown("up") && yInd >= -1)
+              }else if(global.GetComponent<scriptInputManager>().OnButtonDown("up") && yInd >= 0)
               {
                 if(yInd > 0)
                 {
