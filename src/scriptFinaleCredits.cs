@@ -26,10 +26,10 @@ public class scriptFinaleCredits : MonoBehaviour
         GUI.skin = style;
         // OnGUI can run more than once per frame, so the offset can grow faster than real time.
         creditOffset += Time.deltaTime;
-        // All three labels share one rectangle, so the lists are drawn on top of each other; the
+        // The three labels sit side by side in adjacent columns of equal width; the
         // offset moves them down by 0.1% of screen height per second.
         GUI.Label(new Rect(Screen.width * 0.2f, Screen.height * (0.2f + creditOffset / 1000.0f), Screen.width * 0.2f, Screen.height * 50f), listA);
-        GUI.Label(new Rect(Screen.width * 0.2f, Screen.height * (0.2f + creditOffset / 1000.0f), Screen.width * 0.2f, Screen.height * 50f), listB);
-        GUI.Label(new Rect(Screen.width * 0.2f, Screen.height * (0.2f + creditOffset / 1000.0f), Screen.width * 0.2f, Screen.height * 50f), listC);
+        GUI.Label(new Rect(Screen.width * 0.4f, Screen.height * (0.2f + creditOffset / 1000.0f), Screen.width * 0.2f, Screen.height * 50f), listB);
+        GUI.Label(new Rect(Screen.width * 0.6f, Screen.height * (0.2f + creditOffset / 1000.0f), Screen.width * 0.2f, Screen.height * 50f), listC);
     }
 }
