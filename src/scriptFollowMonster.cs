@@ -556,6 +556,7 @@ public class scriptFollowMonster : MonoBehaviour {
 
 
 		if (readyForScout && global.GetComponent<scriptInputManager> ().OnButtonDown ("cancel")) {
+			readyForScout = false;
 			ReFollow ();
 			toFollow.GetComponent<scriptOWPlayer> ().EndScout ();
 		}
