@@ -93,11 +93,12 @@ public class scriptFusionArena : MonoBehaviour
             // Both parents take parenta's fade value, so the two stay in step even if parentb's
             // material drifts.
             float fade = parenta.GetComponent<Renderer>().material.GetFloat("_Fade");
+            float transparent = parenta.GetComponent<Renderer>().material.GetFloat("_Transparent");
             parenta.GetComponent<Renderer>().material.SetFloat("_Fade", fade - (0.7f * Time.deltaTime));
             // _Transparent drops much more slowly than _Fade, at 0.1 per second against 0.7.
-            parenta.GetComponent<Renderer>().material.SetFloat("_Transparent", fade - (0.1f * Time.deltaTime));
+            parenta.GetComponent<Renderer>().material.SetFloat("_Transparent", transparent - (0.1f * Time.deltaTime));
             parentb.GetComponent<Renderer>().material.SetFloat("_Fade", fade - (0.7f * Time.deltaTime));
-            parentb.GetComponent<Renderer>().material.SetFloat("_Transparent", fade - (0.1f * Time.deltaTime));
+            parentb.GetComponent<Renderer>().material.SetFloat("_Transparent", transparent - (0.1f * Time.deltaTime));
             // After 2 s the thunder spawns once. Clearing the trigger stops the parents' rise and
             // fade in the same frame.
             if (count < 0f)
@@ -107,8 +108,8 @@ public class scriptFusionArena : MonoBehaviour
                 GetComponent<AudioSource>().clip = sndThunder;
                 GetComponent<AudioSource>().Play();
 
-                // From 0.6, the child appears between 0.52 and 0.4, which is about 0.08 to 0.2 s
-                // after the thunder. The bolt is removed once count2 falls below 0.1, about 0.5 s
+                // From 0.6, the child appears once count2 drops below 0.52, about 0.08 s after
+                // the thunder. The bolt is removed once count2 falls below 0.1, about 0.5 s
                 // after it.
                 count2 = .6f;
                 triggered = false;
@@ -117,17 +118,18 @@ public class scriptFusionArena : MonoBehaviour
 
         // The window spans several frames, so SetActive may be called repeatedly; doing so is
         // harmless.
-        if(count2 < .52f && count2 > .4f)
+        if(count2 < .52f && lightningHold != null)
         {
             child.SetActive(true);
             child.gameObject.SetActive(true);
         }
 
-        // Only reachable after lightningHold has been spawned. Zeroing count2 ends the window so
+        // Only reachable after lightningHold has been spawned. Clearing lightningHold ends the window so
         // that Destroy runs once.
-        if(count2 < .1f && count2 > 0f)
+        if(count2 < .1f && lightningHold != null)
         {
             Destroy(lightningHold.gameObject);
+            lightningHold = null;
             count2 = 0.0f;
             triggered = false;
         }
