@@ -115,6 +115,7 @@ public class scriptFusionTrigger : MonoBehaviour
                 if (choice[0].ToString() == "1")
                 {
                     Reset();
+                    player.GetComponent<scriptOWPlayer>().Free();
                     timer = .2f;
                 }
 
@@ -123,6 +124,7 @@ public class scriptFusionTrigger : MonoBehaviour
             if (global.GetComponent<scriptInputManager>().OnButtonDown("cancel") && timer < 0)
             {
                 Reset();
+                player.GetComponent<scriptOWPlayer>().Free();
             }
         }
         if (state == 2)

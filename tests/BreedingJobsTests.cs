@@ -237,6 +237,30 @@ public class BreedingJobsTests
     }
 
     [Fact]
+    public void SayingNoAtTheFusionStationLeavesThePlayerFree()
+    {
+        Host host = NewGame("Ash");
+        Monsters.AddMonster(Monsters.GenerateEnemy(17, 5, string.Empty), true);
+        Monsters.SetFusionMonsters(new[] { 0, 1, -1 });
+        // The station as the lab held it: an event to the player's right, under the lab with the pair.
+        GameObject station = PlaceEvent("fusionStation", Vector3.right);
+        station.AddComponent<SpriteRenderer>();
+        scriptFusionTrigger trigger = station.AddComponent<scriptFusionTrigger>();
+        trigger.anim = new Sprite[16];
+        trigger.msg0 = new[] { "Fuse these two?" };
+        trigger.choice0 = new[] { "Yes|No" };
+        trigger.monsterPreview = new GameObject("monsterPreview");
+        station.transform.SetParent(Lounge(false).transform, true);
+        station.SetActive(true);
+        Press(host, "hold right 10", 20);
+        Assert.Contains("Fuse these two?", Press(host, "accept", 120));
+        Press(host, "right", 20);
+        Press(host, "accept", 60);
+        Assert.Equal("1,", UI.GetChoiceReport());
+        Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());
+    }
+
+    [Fact]
     public void TransformationItemChangesTheMonsterInTheTransformArena()
     {
         Host host = NewGame("Ash");
