@@ -12,6 +12,7 @@ public class scriptFusionTrigger2019 : MonoBehaviour
     float timer;
     bool asked;
     bool initDialogue;
+    bool fading;
 
     void Start()
     {
@@ -40,6 +41,7 @@ public class scriptFusionTrigger2019 : MonoBehaviour
                     // menu opens.
                     global.GetComponent<scriptScreenEffects>().FadeToBlack();
                     timer = 1;
+                    fading = true;
 
                 }
                 //if never knew
@@ -54,8 +56,9 @@ public class scriptFusionTrigger2019 : MonoBehaviour
             }
         }
         //fading
-        if (timer < 0.1 && timer > 0)
+        if (fading && timer < 0.1)
         {
+            fading = false;
             player.GetComponent<scriptOWPlayer>().Halt();
             global.GetComponent<scriptUIHandler>().ToggleFusionMenu(true);
             global.GetComponent<scriptScreenEffects>().FadeFromBlack();
