@@ -104,9 +104,9 @@ public class scriptGeneEditor : MonoBehaviour
                 for(int j=0;j<relevantElems.Length;j++)
                 {
                     int n = 0;
-                    // Only the first ten characters of each saved chromosome are read as pips, so
-                    // the stored format has to keep switch values in those first places.
-                    if (chroms[i][j].ToString()=="1")
+                    // Each pip reads the saved chromosome at the position its switch sets, taken
+                    // from relevantElems.
+                    if (chroms[i][relevantElems[j]].ToString()=="1")
                     {
                         n = 1;
                     }
