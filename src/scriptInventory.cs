@@ -79,8 +79,8 @@ public class scriptInventory : MonoBehaviour {
     public float IndexToPower(int index)
     {
         float s = 0;
-        // Throws if the strength text is not a number in the parse culture of the current thread.
-        s = float.Parse(GetComponent<scriptUtility>().XMLGrabElementString(xmlDoc, "items/item/strength", index));
+        // Throws if the strength text is not a number in the invariant culture.
+        s = float.Parse(GetComponent<scriptUtility>().XMLGrabElementString(xmlDoc, "items/item/strength", index), System.Globalization.CultureInfo.InvariantCulture);
         return s;
     }
 
