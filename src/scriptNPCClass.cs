@@ -389,6 +389,10 @@ public class scriptNPCClass : classObject {
         if (t)
         {
             skating = true;
+            if (!runningLaps)
+            {
+                lapMiddle = transform.position;
+            }
             runningLaps = true;
         }
         else
@@ -678,15 +682,15 @@ public class scriptNPCClass : classObject {
 			GetComponent<SpriteRenderer>().sprite = aux3[0];
 		}
 		if(v == "Aux4"){
-			animBuffer = aux3;
+			animBuffer = aux4;
 			GetComponent<SpriteRenderer>().sprite = aux4[0];
 		}
 		if(v == "Aux5"){
-			animBuffer = aux3;
+			animBuffer = aux5;
 			GetComponent<SpriteRenderer>().sprite = aux5[0];
 		}
 		if(v == "Aux6"){
-			animBuffer = aux3;
+			animBuffer = aux6;
 			GetComponent<SpriteRenderer>().sprite = aux6[0];
 		}
 	}
