@@ -124,17 +124,17 @@ public class scriptNPCClassBant : scriptNPCClass {
 
 		}
 		if (v == "Aux4"){
-			animBuffer = aux3;
+			animBuffer = aux4;
 			GetComponent<SpriteRenderer>().sprite = aux4[0];
 
 		}
 		if (v == "Aux5"){
-			animBuffer = aux3;
+			animBuffer = aux5;
 			GetComponent<SpriteRenderer>().sprite = aux5[0];
 
 		}
 		if (v == "Aux6"){
-			animBuffer = aux3;
+			animBuffer = aux6;
 			GetComponent<SpriteRenderer>().sprite = aux6[0];
 
 		}
