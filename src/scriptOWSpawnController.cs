@@ -264,14 +264,14 @@ public class scriptOWSpawnController : MonoBehaviour {
 							}
 
 							//palettes
-							string[] monPalettes = new string[3];
+							string[] monPalettes = new string[battleMonsters.Length];
 							for(int a = 0; a < monPalettes.Length; a++)
 							{
 								monPalettes[a] = global.GetComponent<scriptMonsters>().palettes[Random.Range(0, global.GetComponent<scriptMonsters>().palettes.Length)].ToString();
 							}
 
 							//names
-							string[] monNames = new string[3];
+							string[] monNames = new string[battleMonsters.Length];
 							for(int n = 0; n < monNames.Length; n++)
 							{
 								monNames[n] = global.GetComponent<scriptMonsters>().GetRandomMonsterName();
