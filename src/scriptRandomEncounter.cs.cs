@@ -119,8 +119,8 @@ public class scriptRandomEncounter : MonoBehaviour
 					}
 				}
 				// A negative monId on the object turns down the rolled encounter and removes the
-				// object; Destroy takes effect at end of frame, so the rest of Start still runs
-				// with monster unset.
+				// object; Destroy takes effect at end of frame, so the rest of Start is skipped
+				// and the component is disabled until then.
 				if(monId >= 0){
 					monId = results[0];
 					monLv = results[1];
@@ -155,6 +155,8 @@ public class scriptRandomEncounter : MonoBehaviour
 				}
 				else{
 					Destroy(gameObject);
+					enabled = false;
+					return;
 				}
 			}
 			else{
