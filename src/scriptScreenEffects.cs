@@ -99,10 +99,12 @@ public class scriptScreenEffects : MonoBehaviour
 
     public void SetupCamera()
     {
-        // Throws if fewer than two displays are connected, because displays[1] is indexed
-        // directly.
+        // The second display is activated only when one is connected.
         Display.displays[0].Activate();
-        Display.displays[1].Activate();
+        if (Display.displays.Length > 1)
+        {
+            Display.displays[1].Activate();
+        }
     }
 
     public void SetWeatherID(int id)
@@ -141,10 +143,10 @@ public class scriptScreenEffects : MonoBehaviour
                 ToggleRain(false);
                 break;
             case 4: //Rain
-                ToggleRain(true);
+                ToggleStorm(false);
                 generateBlowingGrass = false;
                 generateBlowingFlower = false;
-                ToggleStorm(false);
+                ToggleRain(true);
                 break;
         }
 
