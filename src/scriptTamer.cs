@@ -384,9 +384,9 @@ public class scriptTamer : MonoBehaviour
 
     void OnDestroy()
     {
-        // Runs on every destruction, including scene unload, so the defeat flag is also set when
-        // the object is removed for other reasons.
-        if (EventFlagOnDefeat != string.Empty && EventFlagOnDefeat != null)
+        // Runs on every destruction, including scene unload, so the defeat flag is only set once
+        // the tamer has been beaten or its kill flag is already set.
+        if (EventFlagOnDefeat != string.Empty && EventFlagOnDefeat != null && (state >= 10 || global.GetComponent<scriptEventBools>().GetValue(killFlag)))
         {
             global.GetComponent<scriptEventBools>().SetValue(EventFlagOnDefeat, true);
         }

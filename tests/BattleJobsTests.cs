@@ -204,6 +204,22 @@ public class BattleJobsTests
     }
 
     [Fact]
+    public void AnUnbeatenTamerThatGoesSetsNoDefeatFlag()
+    {
+        Host host = NewGame("Ash");
+        scriptTamer tamer = Place<scriptTamer>("tamer", "Untagged", Player.transform.position + new Vector3(20, 0, 0), Vector2.one);
+        tamer.animations = Sprites(20);
+        tamer.killFlag = "flagCaveThugBeat";
+        tamer.EventFlagOnDefeat = "flagCaveThugBeat";
+        tamer.flagHold = new GameObject("flagHold");
+        tamer.gameObject.SetActive(true);
+        host.Run("wait 30");
+        UnityEngine.Object.Destroy(tamer.gameObject);
+        host.Run("wait 2");
+        Assert.False(Flags.GetValue("flagCaveThugBeat"));
+    }
+
+    [Fact]
     public void J34DebugOverlayGivesItemsF11FreesTheCameraAndF2EndsTheBattle()
     {
         Host host = Afield();
