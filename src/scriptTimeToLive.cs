@@ -19,9 +19,8 @@ public class scriptTimeToLive : MonoBehaviour
     {
         count -= 1f * Time.deltaTime;
 
-        // Destroys one second early: a secondsTL of 3 lasts about 2 seconds, and values of 1 or
-        // less remove the object on the first frame.
-        if (count < 1)
+        // Destroys the object once secondsTL seconds have passed.
+        if (count <= 0)
         {
             Destroy(this.gameObject);
         }
