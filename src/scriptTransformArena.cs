@@ -119,6 +119,7 @@ public class scriptTransformArena : MonoBehaviour {
 
             // This is read after the palette ID may have changed above, so it picks up the
             // transformed palette.
+            finalMonPal = null;
             if(monSpritePal != null)
             {
                 finalMonPal = global.GetComponent<scriptMonsters>().IndexToPalette(global.GetComponent<scriptMonsters>().InstanceToPaletteID(monInst));
