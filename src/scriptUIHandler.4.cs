@@ -205,7 +205,7 @@ public partial class scriptUIHandler : MonoBehaviour
         if (global.GetComponent<scriptPlatform>().GetPlatform() == "mac") {
             feedbackFilepath = Application.persistentDataPath;
             string[] splitString = feedbackFilepath.Split(new string[] { "/" }, System.StringSplitOptions.None);
-            feedbackFilepath = splitString[0] + "/" + feedbackFilepath[1] + "/Documents/Feedback/";
+            feedbackFilepath = splitString[0] + "/" + splitString[1] + "/" + splitString[2] + "/Feedback/";
         } else {
             feedbackFilepath = Application.persistentDataPath + "/Resources/Feedback/";
             Debug.Log(feedbackFilepath);
