@@ -84,8 +84,8 @@ public class scriptUtility : MonoBehaviour
 
 	public double XMLGrabElementDouble(XDocument xmlDoc, string path, int index)
 	{
-		// Stays -1.0 when no record matches. Parsing follows the current culture, so "1.5" may
-		// fail under a comma-decimal locale.
+		// Stays -1.0 when no record matches. Parsing uses the invariant culture, so "1.5" reads
+		// the same under any locale.
 		double result = -1.0;
 		string[] pathParts = path.Split(new string[] { "/" }, System.StringSplitOptions.None);
 		int matchPosition = -1;
@@ -105,7 +105,7 @@ public class scriptUtility : MonoBehaviour
 		{
 			if (position == matchPosition)
 			{
-				result = double.Parse(valueElement.Value);
+				result = double.Parse(valueElement.Value, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			}
 			position++;
