@@ -195,7 +195,9 @@ public class scriptWorldLoader : MonoBehaviour {
     /// the object is not stored anywhere and stays in the scene, untagged and hidden.
     /// </summary>
     void AddToQueue(string type, GameObject obj) {    //Called when entity leaves bounds of reference - add to queue/hold area to be re-pooled
-        obj.GetComponent<SpriteRenderer>().sprite = null;
+        if (type != "water") {
+            obj.GetComponent<SpriteRenderer>().sprite = null;
+        }
         obj.tag = "Untagged";
         if (type == "slate") {
             obj.name = "EmptySlate";
@@ -772,7 +774,8 @@ public class scriptWorldLoader : MonoBehaviour {
         int gxn = gx * pixelTileWidth;
         int gyn = gy * pixelTileHeight;
 
-        if (curSlatePixelsTop[((gyn + Mathf.FloorToInt(pixelTileHeight * 0.1f)) * (slateWidth * pixelTileWidth)) + gxn + Mathf.FloorToInt(pixelTileWidth * 0.5f)].a > 0f) {
+        int topIndex = ((gyn + Mathf.FloorToInt(pixelTileHeight * 0.1f)) * (slateWidth * pixelTileWidth)) + gxn + Mathf.FloorToInt(pixelTileWidth * 0.5f);
+        if (curSlatePixelsTop != null && topIndex < curSlatePixelsTop.Length && curSlatePixelsTop[topIndex].a > 0f) {
             result = false;
         }
         return result;
