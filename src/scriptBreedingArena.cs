@@ -115,10 +115,11 @@ public class scriptBreedingArena : MonoBehaviour
 
             // Both parents fade off parenta's current value, so they always stay in step.
             float fade = parenta.GetComponent<Renderer>().material.GetFloat("_Fade");
+            float transparent = parenta.GetComponent<Renderer>().material.GetFloat("_Transparent");
             parenta.GetComponent<Renderer>().material.SetFloat("_Fade", fade - 0.7f * Time.deltaTime);
-            parenta.GetComponent<Renderer>().material.SetFloat("_Transparent", fade - 0.1f * Time.deltaTime);
+            parenta.GetComponent<Renderer>().material.SetFloat("_Transparent", transparent - 0.1f * Time.deltaTime);
             parentb.GetComponent<Renderer>().material.SetFloat("_Fade", fade - 0.7f * Time.deltaTime);
-            parentb.GetComponent<Renderer>().material.SetFloat("_Transparent", fade - 0.1f * Time.deltaTime);
+            parentb.GetComponent<Renderer>().material.SetFloat("_Transparent", transparent - 0.1f * Time.deltaTime);
             parenta.GetComponent<Renderer>().material.SetFloat("_Outline", 0);
             parentb.GetComponent<Renderer>().material.SetFloat("_Outline", 0);
             if (count < 0)
@@ -127,19 +128,20 @@ public class scriptBreedingArena : MonoBehaviour
                 GetComponent<AudioSource>().volume = global.GetComponent<scriptJukebox>().GetAudioLimit();
                 GetComponent<AudioSource>().clip = sndThunder;
                 GetComponent<AudioSource>().Play();
-                // Starting at 0.6s, the child appears once count2 drops to 0.52–0.4, about 0.08s
+                // Starting at 0.6s, the child appears once count2 drops below 0.52, about 0.08s
                 // after the strike, and the lightning is removed below 0.1.
                 count2 = 0.6f;
                 triggered = false;
             }
         }
-        if (count2 <0.52f && count2 >0.4f){
+        if (count2 <0.52f && lightningHold != null){
             child.SetActive(true);
             child.gameObject.SetActive(true);
         }
-        // count2 is then set to 0, so this runs only once per strike.
-        if (count2 < 0.1f && count2 > 0) {
+        // lightningHold is then cleared, so this runs only once per strike.
+        if (count2 < 0.1f && lightningHold != null) {
             Destroy(lightningHold.gameObject);
+            lightningHold = null;
             count2 = 0;
             triggered = false;
         }
