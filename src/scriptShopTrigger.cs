@@ -15,6 +15,7 @@ public class scriptShopTrigger : MonoBehaviour
     /// </summary>
     private float timer;
     private bool asked;
+    private bool fading;
 
     public bool initDialogue;
 
@@ -45,6 +46,7 @@ public class scriptShopTrigger : MonoBehaviour
                 global.GetComponent<scriptScreenEffects>().FadeToBlack();
 
                 timer = 1;
+                fading = true;
 
             }
             if (!global.GetComponent<scriptEventBools>().GetValue("flagGotBackpack"))
@@ -59,10 +61,10 @@ public class scriptShopTrigger : MonoBehaviour
         }
 
 
-        // The window is 0.1 seconds wide and covers several frames, so Halt, ToggleShopMenu and
-        // FadeFromBlack can run more than once.
-        if (timer < .1 && timer > 0)
+        // Runs once, in the first frame after the fade's timer falls below 0.1.
+        if (fading && timer < .1)
         {
+            fading = false;
             player.GetComponent<scriptOWPlayer>().Halt();
 
             global.GetComponent<scriptUIHandler>().ToggleShopMenu(true, itemList);
