@@ -31,6 +31,7 @@ public class scriptFusionGenerator : MonoBehaviour
     private GameObject player;
     private bool trig = false;
     private bool asked = false;
+    private bool fading = false;
     private bool selectOpen = false;
     private bool leaving = false;
     private bool retrieving = false;
@@ -1158,7 +1159,7 @@ public class scriptFusionGenerator : MonoBehaviour
                             // The menu opens once timer falls below 0.1, about 0.9 s after the
                             // fade starts, which gives the fade time to finish.
                             timer = 1f;
-
+                            fading = true;
                             
                         }
                         else
@@ -1174,10 +1175,10 @@ public class scriptFusionGenerator : MonoBehaviour
             }
         }
 
-            // asked is set on the first frame inside the window. The window spans a few frames, so
-            // the toggle and FadeFromBlack may repeat.
-            if (timer < .1 && timer > 0f)
+            // Runs once, in the first frame after the fade's timer falls below 0.1.
+            if (fading && timer < .1)
             {
+                fading = false;
                 if (breeding)
                 {
                     global.GetComponent<scriptUIHandler>().ToggleMerylMenu(true);
