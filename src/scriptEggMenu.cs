@@ -19,6 +19,7 @@ public class scriptEggMenu : MonoBehaviour
 
     float delayCount = 1f;
     float fadeTimer = -1;
+    bool fading;
     float animCount;
 
     int chosenEgg;
@@ -156,10 +157,11 @@ public class scriptEggMenu : MonoBehaviour
             Animate();
             animCount = animSpeed;
         }
-        // Fires in frames where fadeTimer is between 0 and 0.1, near the end of the 0.5 second
-        // fade. Toggle's own delay allows only one switch per fade.
-        if(fadeTimer < 0.1 && fadeTimer > 0)
+        // Fires once, in the first frame after fadeTimer falls below 0.1, near the end of the
+        // 0.5 second fade.
+        if(fading && fadeTimer < 0.1)
         {
+            fading = false;
             Toggle();
             global.GetComponent<scriptScreenEffects>().FadeFromBlack();
         }
@@ -184,12 +186,14 @@ public class scriptEggMenu : MonoBehaviour
             {
                 global.GetComponent<scriptScreenEffects>().FadeToBlack();
                 fadeTimer = 0.5f;
+                fading = true;
                 delayCount = 0.1f;
             }
             if(global.GetComponent<scriptInputManager>().OnButtonDown("cancel") && view == 1)
             {
                 global.GetComponent<scriptScreenEffects>().FadeToBlack();
                 fadeTimer = 0.5f;
+                fading = true;
                 delayCount = 0.1f;
             }
         }
