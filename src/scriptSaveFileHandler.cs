@@ -1240,16 +1240,16 @@ public class scriptSaveFileHandler : MonoBehaviour {
 
 		}
 		Debug.Log ("party loaded");
-		int[] snackBar = new int[] {
+		int[] breedingSlots = new int[] {
 			int.Parse(r.ReadLine()),int.Parse(r.ReadLine()),int.Parse(r.ReadLine())
 		};
-		global.GetComponent<scriptMonsters> ().SetBreedingMonsters (snackBar);
+		global.GetComponent<scriptMonsters> ().SetBreedingMonsters (breedingSlots);
 		r.ReadLine ();
 
-		int[] snackBar2 = new int[] {
+		int[] fusionSlots = new int[] {
 			int.Parse(r.ReadLine()),int.Parse(r.ReadLine()),int.Parse(r.ReadLine())
 		};
-		global.GetComponent<scriptMonsters> ().SetFusionMonsters (snackBar2);
+		global.GetComponent<scriptMonsters> ().SetFusionMonsters (fusionSlots);
 		r.ReadLine ();
 
 		string feggs = r.ReadLine ();
