@@ -3,8 +3,9 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// J6-J8 and J34 through the host-built scene after a new game, then the rules the battle rests
-/// on. Random is seeded before each fight so the rolls repeat.
+/// Wild battles, taming, tamer battles and the debug keys through the host-built scene after a new
+/// game, then the rules the battle rests on. Random is seeded before each fight so the rolls
+/// repeat.
 /// </summary>
 public class BattleJobsTests
 {
@@ -87,7 +88,7 @@ public class BattleJobsTests
     }
 
     [Fact]
-    public void J6WildMonsterFromAnEncounterAreaFightsBothWaysAndIsBeaten()
+    public void WildMonsterFromAnEncounterAreaFightsBothWaysAndIsBeaten()
     {
         Host host = Afield();
         int lead = Monsters.GetPartyMonsters()[0];
@@ -119,7 +120,7 @@ public class BattleJobsTests
     }
 
     [Fact]
-    public void J7PactOfferTamesTheMonsterIntoThePartyAndTheCaughtGrid()
+    public void PactOfferTamesTheMonsterIntoThePartyAndTheCaughtGrid()
     {
         Host host = Afield();
         scriptInventory inventory = Global.GetComponent<scriptInventory>();
@@ -139,7 +140,7 @@ public class BattleJobsTests
     }
 
     [Fact]
-    public void J8BeatenTamerSetsItsFlagAndLeavesAndASpawnedTamerPaysThroughItsMarker()
+    public void BeatenTamerSetsItsFlagAndLeavesAndASpawnedTamerPaysThroughItsMarker()
     {
         Host host = Afield();
         scriptEventBools flags = Flags;
@@ -220,7 +221,7 @@ public class BattleJobsTests
     }
 
     [Fact]
-    public void J34DebugOverlayGivesItemsF11FreesTheCameraAndF2EndsTheBattle()
+    public void DebugOverlayGivesItemsF11FreesTheCameraAndF2EndsTheBattle()
     {
         Host host = Afield();
         scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();

@@ -4,9 +4,9 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// J13-J18 after a new game, with the lounge, the breed kid and the gene editor placed into the
-/// running scene as the scene held them and the farm, arenas and incubator the host builds; then
-/// the rules the jobs rest on.
+/// The farm, breeding, eggs, fusion, transformation and the gene editor after a new game, with the
+/// lounge, the breed kid and the gene editor placed into the running scene as the scene held them
+/// and the farm, arenas and incubator the host builds; then the rules the jobs rest on.
 /// </summary>
 public class BreedingJobsTests
 {

@@ -9,7 +9,7 @@ using Xunit.Abstractions;
 using static Game;
 
 /// <summary>
-/// J29: the story scenes, each placed into the running game as the level held it (a trigger on the
+/// The story scenes, each placed into the running game as the level held it (a trigger on the
 /// player's layer with its inspector values, text keys and actors), walked into and answered with
 /// accept until it is gone.
 /// </summary>

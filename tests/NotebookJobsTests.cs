@@ -5,7 +5,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// J19-J21 through the host-built scene: the notebook, the cards and their random dungeon, and the
+/// Through the host-built scene: the notebook, the cards and their random dungeon, and the
 /// island builder; then the rules they rest on.
 /// </summary>
 public class NotebookJobsTests

@@ -10,11 +10,12 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// J30-J33 with three processes: the relay (`--server`) and a second game run as child processes
-/// of the test, the test's in-process host being the first game; then the rules the jobs rest on.
-/// One relay serves the class. The battle's second game continues a save made past Dad's lesson
-/// (before it every battle is his tutorial); the net egg's other player is an earlier game of the
-/// test process, as a child game cannot reach the lounge, a level object the test places.
+/// The relay, online battle, trade and net egg with three processes: the relay (`--server`) and a
+/// second game run as child processes of the test, the test's in-process host being the first game;
+/// then the rules the jobs rest on. One relay serves the class. The battle's second game continues
+/// a save made past Dad's lesson (before it every battle is his tutorial); the net egg's other
+/// player is an earlier game of the test process, as a child game cannot reach the lounge, a level
+/// object the test places.
 /// </summary>
 public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
 {

@@ -3,8 +3,9 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// J4, J5, J22, J27 and J28 after a new game, with the level object each needs placed into the
-/// running scene as the scene held it; then the rules they rest on.
+/// Walking, talking, the fly map, the world systems and the spawns after a new game, with the level
+/// object each needs placed into the running scene as the scene held it; then the rules they rest
+/// on.
 /// </summary>
 public class OverworldJobsTests
 {

@@ -3,7 +3,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// J9-J12 through the host-built scene after a new game: the party and monster info, the items
+/// Through the host-built scene after a new game: the party and monster info, the items
 /// menu, the shop and the healers (a healer, a camp fire, a bed and the camp kit), then the rules
 /// they rest on.
 /// </summary>

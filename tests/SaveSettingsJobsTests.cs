@@ -5,7 +5,7 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// J23-J26 through the host-built start scene: save, continue, settings and tutorial, bug report;
+/// Through the host-built start scene: save, continue, settings and tutorial, bug report;
 /// then the rule they rest on: a changed game loads back equal.
 /// </summary>
 public class SaveSettingsJobsTests

@@ -3,7 +3,8 @@ using Xunit;
 using static Game;
 
 /// <summary>
-/// J1-J3 through the host-built start scene, driven by the commands a player types.
+/// Boot, new game and quit through the host-built start scene, driven by the commands a player
+/// types.
 /// </summary>
 public class StartJobsTests
 {
