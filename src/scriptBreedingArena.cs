@@ -142,7 +142,6 @@ public class scriptBreedingArena : MonoBehaviour
         if (count2 < 0.1f && lightningHold != null) {
             Destroy(lightningHold.gameObject);
             lightningHold = null;
-            count2 = 0;
             triggered = false;
         }
     }

@@ -81,8 +81,8 @@ public class scriptFusionArena : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // count2 runs down every frame. While idle it is negative, so neither window below can
-        // fire until the thunder sets it to 0.6.
+        // count2 runs down every frame; the windows below fire only while the thunder's bolt
+        // exists.
         count2 -= Time.deltaTime;
         if (triggered)
         {
@@ -124,13 +124,12 @@ public class scriptFusionArena : MonoBehaviour
             child.gameObject.SetActive(true);
         }
 
-        // Only reachable after lightningHold has been spawned. Clearing lightningHold ends the window so
-        // that Destroy runs once.
+        // Only reachable after lightningHold has been spawned. Clearing it ends the window, so
+        // Destroy runs once.
         if(count2 < .1f && lightningHold != null)
         {
             Destroy(lightningHold.gameObject);
             lightningHold = null;
-            count2 = 0.0f;
             triggered = false;
         }
     }
