@@ -181,8 +181,11 @@ public class classPushable : MonoBehaviour
         {
             Debug.Log("HIT REDIRECT");
             Debug.Log(other.gameObject.GetComponent<scriptPushRedirect>().redirection.ToString());
-            // Detach first, because Push ignores calls while childed.
+            // Detach first, because Push ignores calls while childed. The pusher is kept so that
+            // Push releases it.
+            GameObject p = pusher;
             ParentTo(null);
+            pusher = p;
             Push(other.gameObject.GetComponent<scriptPushRedirect>().redirection, false);
 
             if (other.gameObject.GetComponent<scriptPushRedirect>().captureCamera)
@@ -201,7 +204,7 @@ public class classPushable : MonoBehaviour
 
         if (other.gameObject.tag == "PushStop")
         {
-            Push(new Vector3(Mathf.RoundToInt(transform.position.x) + 0.5f, Mathf.RoundToInt(transform.position.y) + 0.5f, transform.position.z), false);
+            Push(new Vector3(Mathf.RoundToInt(transform.position.x) + 0.5f, Mathf.RoundToInt(transform.position.y) + 0.5f, transform.position.z) - transform.position, false);
         }
 
         if (other.gameObject.tag == "PushHop")

@@ -385,6 +385,37 @@ public class OverworldJobsTests
     }
 
     [Fact]
+    public void ARedirectedRockLetsThePlayerGoAndStopsOnTheTileOfItsStop()
+    {
+        Host host = NewGame("Ash");
+        Vector3 start = Player.transform.position;
+        GameObject rock = Level("rock", "pushRock", start + Vector3.right * 2);
+        Box(rock, 1.8f, true);
+        classPushable pushable = rock.AddComponent<classPushable>();
+        rock.SetActive(true);
+        GameObject turn = Level("redirect", "PushRedirect", start + Vector3.right * 4);
+        Box(turn, 0.2f, true);
+        turn.AddComponent<scriptPushRedirect>().redirection = new Vector3(0, 4, 0);
+        turn.SetActive(true);
+        GameObject stop = Level("stop", "PushStop", start + new Vector3(3, 2, 0));
+        Box(stop, 0.2f, true);
+        stop.SetActive(true);
+
+        // The rock the player carries is sent on by the redirect, which lets the player go.
+        bool carried = false;
+        for (int i = 0; i < 120 && (!carried || pushable.childed); i++)
+        {
+            host.Run("hold right 1");
+            carried |= pushable.childed;
+        }
+        Assert.True(carried && !pushable.childed);
+        Assert.Null(Player.GetComponent<scriptOWPlayer>().pushing);
+        Assert.Equal(4, Player.GetComponent<scriptOWPlayer>().GetSpeed());
+        host.Run("wait 180");
+        Assert.True(Vector3.Distance(stop.transform.position, rock.transform.position) < 1.5f);
+    }
+
+    [Fact]
     public void AThunderStompBreaksOnlyTheSwitchUnderfoot()
     {
         Host host = NewGame("Ash");
