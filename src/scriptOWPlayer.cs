@@ -2269,10 +2269,6 @@ public class scriptOWPlayer : MonoBehaviour
 									}
 								}
 								this.destinationTimer = 1f;
-								if (this.pushing != null)
-								{
-									this.pushing.GetComponent<classPushable>().Push(Vector3.right, true);
-								}
 							}
 							if (this.pushing)
 							{
@@ -2835,28 +2831,28 @@ public class scriptOWPlayer : MonoBehaviour
 				{
 				case 0:
 					vector3 = Vector3.up * 2f;
-					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(vector3, false) == 2)
+					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(base.transform.position + vector3, false) == 2)
 					{
 						flag5 = true;
 					}
 					break;
 				case 1:
 					vector3 = Vector3.right * 2f;
-					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(vector3, false) == 2)
+					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(base.transform.position + vector3, false) == 2)
 					{
 						flag5 = true;
 					}
 					break;
 				case 2:
 					vector3 = Vector3.down * 2f;
-					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(vector3, false) == 2)
+					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(base.transform.position + vector3, false) == 2)
 					{
 						flag5 = true;
 					}
 					break;
 				case 3:
 					vector3 = Vector3.left * 2f;
-					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(vector3, false) == 2)
+					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(base.transform.position + vector3, false) == 2)
 					{
 						flag5 = true;
 					}
@@ -2879,28 +2875,28 @@ public class scriptOWPlayer : MonoBehaviour
 				{
 				case 0:
 					vector4 = Vector3.up * 3f;
-					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(vector4, false) == 0)
+					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(base.transform.position + vector4, false) == 0)
 					{
 						flag6 = true;
 					}
 					break;
 				case 1:
 					vector4 = Vector3.right * 2f;
-					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(vector4, false) == 0)
+					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(base.transform.position + vector4, false) == 0)
 					{
 						flag6 = true;
 					}
 					break;
 				case 2:
 					vector4 = Vector3.down * 2f;
-					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(vector4, false) == 0)
+					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(base.transform.position + vector4, false) == 0)
 					{
 						flag6 = true;
 					}
 					break;
 				case 3:
 					vector4 = Vector3.left * 2f;
-					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(vector4, false) == 0)
+					if (this.worldLoader.GetComponent<scriptWorldLoader>().IsPositionOpen(base.transform.position + vector4, false) == 0)
 					{
 						flag6 = true;
 					}

@@ -55,6 +55,17 @@ public class OverworldJobsTests
         return door;
     }
 
+    /// <summary>The object layer of the player's slate, cleared, with the tile at a position marked as filled.</summary>
+    static void Fill(Vector3 at)
+    {
+        scriptWorldLoader world = World;
+        int tileX = Mathf.FloorToInt(at.x) % world.slateWidth, tileY = Mathf.FloorToInt(at.y) % world.slateHeight;
+        world.curSlatePixelsObj = new Color32[world.slateWidth * world.pixelTileWidth * world.slateHeight * world.pixelTileHeight];
+        for (int y = 0; y < world.pixelTileHeight; y++)
+            for (int x = 0; x < world.pixelTileWidth; x++)
+                world.curSlatePixelsObj[(tileY * world.pixelTileHeight + y) * world.slateWidth * world.pixelTileWidth + tileX * world.pixelTileWidth + x] = new Color32(0, 0, 0, 255);
+    }
+
     /// <summary>Accept until the text box closes; returns what the screen showed.</summary>
     static string Talk(Host host)
     {
@@ -258,13 +269,7 @@ public class OverworldJobsTests
     {
         Host host = NewGame("Ash");
         Vector3 start = Player.transform.position;
-        // The object layer of the player's slate marks the tile to the left as filled.
-        scriptWorldLoader world = World;
-        int tileX = Mathf.FloorToInt(start.x - 1) % world.slateWidth, tileY = Mathf.FloorToInt(start.y) % world.slateHeight;
-        world.curSlatePixelsObj = new Color32[world.slateWidth * world.pixelTileWidth * world.slateHeight * world.pixelTileHeight];
-        for (int y = 0; y < world.pixelTileHeight; y++)
-            for (int x = 0; x < world.pixelTileWidth; x++)
-                world.curSlatePixelsObj[(tileY * world.pixelTileHeight + y) * world.slateWidth * world.pixelTileWidth + tileX * world.pixelTileWidth + x] = new Color32(0, 0, 0, 255);
+        Fill(start + Vector3.left);
         host.Run("hold left 30");
         Assert.Equal(start, Player.transform.position);
 
@@ -382,6 +387,34 @@ public class OverworldJobsTests
         host.Run("wait 20");
         host.Run("accept");
         Assert.True(guard.activeSelf);
+    }
+
+    [Fact]
+    public void AMountedPlayerBoardsTheWaterAheadAndLandsOnTheGroundAhead()
+    {
+        Host host = NewGame("Ash");
+        scriptOWPlayer hero = Player.GetComponent<scriptOWPlayer>();
+        Monsters.AddMonster(Monsters.GenerateEnemy(6, 5, string.Empty), true);
+        Monsters.party = new[] { Monsters.party[1], Monsters.party[0] };
+        GameObject lake = Level("lake", "EncounterArea", Player.transform.position);
+        lake.AddComponent<scriptEncounterArea>().showBanner = false;
+        hero.waterEA = lake;
+        hero.mounted = true;
+        // Facing right, two tiles on is water (a filled tile) and the ground beyond it is open.
+        host.Run("hold right 10");
+        host.Run("wait 20");
+        Vector3 start = Player.transform.position;
+        Fill(start + Vector3.right * 2);
+        host.Run("accept");
+        host.Run("wait 60");
+        Assert.True(hero.waterMounted);
+        Assert.Equal(start + Vector3.right * 2, Player.transform.position);
+        // The float's end lets the monster follow again; the rider mounts it again.
+        hero.mounted = true;
+        host.Run("accept");
+        host.Run("wait 60");
+        Assert.False(hero.waterMounted);
+        Assert.Equal(start + Vector3.right * 4, Player.transform.position);
     }
 
     [Fact]
