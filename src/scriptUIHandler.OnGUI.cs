@@ -2254,7 +2254,7 @@ public partial class scriptUIHandler : MonoBehaviour
 		int tempEnd = startValue + 7;
 		if(tempEnd > itemList.Length){ tempEnd = itemList.Length; }
 		
-		if(menuCount > 3){ startValue = menuCount - 3; }
+		if(menuCount > 3){ startValue = menuCount - 3; } else { startValue = 0; }
 		
 		for(int i1 = startValue; i1 < tempEnd; i1++){
 			if(menuCount != i1){

@@ -431,7 +431,7 @@ public partial class scriptUIHandler : MonoBehaviour
 						}
 
 						//cursor move down
-						if (@global.GetComponent<scriptInputManager>().OnButtonDown("down") && showOWMenu == true && menuCount < 5 && showOWMenuOpts.Length >= (menuCount + 5))
+						if (@global.GetComponent<scriptInputManager>().OnButtonDown("down") && showOWMenu == true && menuCount < 5 && showOWMenuOpts.Length > (menuCount + 5))
 						{
 							menuCount += 5;
 							menuDelayCount = 0.1f;
@@ -544,8 +544,7 @@ public partial class scriptUIHandler : MonoBehaviour
 					//move cursor right
 					if (monSubMenu == false)
 					{
-						// The right limit is partyAttr.Length, not Length - 1.
-						if (@global.GetComponent<scriptInputManager>().OnButtonDown("right") && menuDelayCount < 0 && menuCount < partyAttr.Length && cutsceneMode == false)
+						if (@global.GetComponent<scriptInputManager>().OnButtonDown("right") && menuDelayCount < 0 && menuCount < partyAttr.Length - 1 && cutsceneMode == false)
 						{
 							@global.GetComponent<scriptJukebox>().PlaySFX("sfxSwitch0");
 							menuCount++;
@@ -4295,9 +4294,9 @@ public partial class scriptUIHandler : MonoBehaviour
 								Debug.Log("got here");
 
 								@global.GetComponent<scriptJukebox>().PlaySFX("sfxSwitch1");
-								// The message moves on when the current page is the last one or
-								// one before it. Otherwise only the page changes.
-								if (textBox.GetComponent<TextMeshPro>().pageToDisplay > textBox.GetComponent<TextMeshPro>().textInfo.pageCount - 2)
+								// The message moves on from its last page. Otherwise only the page
+								// changes.
+								if (textBox.GetComponent<TextMeshPro>().pageToDisplay >= textBox.GetComponent<TextMeshPro>().textInfo.pageCount)
 								{
 									messageIndex++;
 									textBox.GetComponent<TextMeshPro>().pageToDisplay = 1;

@@ -349,6 +349,27 @@ public class PartyItemsJobsTests
     }
 
     [Fact]
+    public void TheFieldMenuAndThePackKeepTheCursorOnAShownEntry()
+    {
+        Host host = NewGame("Ash");
+        // Nine entries before the notebook and the backpack: down from the fifth has no entry below.
+        Press(host, "enter", 60);
+        for (int i = 0; i < 4; i++) Press(host, "right", 10);
+        Assert.DoesNotContain("Exception", Press(host, "down", 10));
+        Assert.DoesNotContain("Exception", Press(host, "cancel", 60));
+
+        // Down past the fourth row scrolls the pack; back up at the top, its first rows show again.
+        Flags.SetValue("flagGotBackpack", true);
+        foreach (int item in new[] { 1, 2, 9, 13, 18, 19, 26 }) Inventory.GiveItem(item, 1);
+        OpenMenu(host, 2);
+        string first = Private<string[]>(Global.GetComponent<scriptUIHandler>(), "itemList")[0];
+        Press(host, "down", 30, 5);
+        Assert.DoesNotContain(first, Host.Screen());
+        Press(host, "up", 30, 5);
+        Assert.Contains(first, Host.Screen());
+    }
+
+    [Fact]
     public void HealItemsStopAtMaxHpAndHealthTonicKeepsTheRatio()
     {
         NewGame("Ash");
