@@ -63,6 +63,8 @@ public class script01CutSceneFirstRoom : MonoBehaviour{
             player.GetComponent<scriptOWPlayer>().Halt();
             if (global.GetComponent<scriptUIHandler>().MessageComplete()){
                 player.GetComponent<scriptOWPlayer>().Free();
+                // Refresh reads this flag, so the scene only plays once.
+                global.GetComponent<scriptEventBools>().SetValue("flag01CutSceneFirstRoom", true);
                 Destroy(gameObject);
                 // Destroy is deferred to the end of the frame, so gameObject is still readable
                 // here.

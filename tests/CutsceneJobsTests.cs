@@ -409,7 +409,7 @@ public class CutsceneJobsTests
     static readonly object[][] scenes =
     {
         // The opening and the first towns: the phase machines, in the order the story plays them.
-        new object[] { typeof(script01CutSceneFirstRoom), null, null },
+        new object[] { typeof(script01CutSceneFirstRoom), null, "flag01CutSceneFirstRoom" },
         new object[] { typeof(script02CutSceneRockSmash), null, "flagFedPunkins", "destructibles", Sensors(3, -1, true), "conversation", Keys("?029002") },
         new object[] { typeof(script03CutSceneTamePrimigon), null, "flagCanLeave", "battleScreen", T, "conversation", Keys("?029003"), "flagPrimigot", false,
             "pacts", (Action)(() => Global.GetComponent<scriptInventory>().GiveItem(0, 5)) },
