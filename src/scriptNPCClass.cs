@@ -667,30 +667,31 @@ public class scriptNPCClass : classObject {
         }
         if (v == "Aux1")
         {
-            // The aux array replaces the buffer itself. FixedUpdate indexes it with animCount 0-3,
-            // so it needs at least four sprites.
-            animBuffer = aux1;
+            // A copy of the aux array replaces the buffer, so later per-slot writes leave the aux
+            // frames as they are. FixedUpdate indexes it with animCount 0-3, so it needs at least
+            // four sprites.
+            animBuffer = (Sprite[])aux1.Clone();
             GetComponent<SpriteRenderer>().sprite = aux1[0];
         }
         if (v == "Aux2")
         {
-            animBuffer = aux2;
+            animBuffer = (Sprite[])aux2.Clone();
             GetComponent<SpriteRenderer>().sprite = aux2[0];
         }
 		if(v == "Aux3"){
-			animBuffer = aux3;
+			animBuffer = (Sprite[])aux3.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux3[0];
 		}
 		if(v == "Aux4"){
-			animBuffer = aux4;
+			animBuffer = (Sprite[])aux4.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux4[0];
 		}
 		if(v == "Aux5"){
-			animBuffer = aux5;
+			animBuffer = (Sprite[])aux5.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux5[0];
 		}
 		if(v == "Aux6"){
-			animBuffer = aux6;
+			animBuffer = (Sprite[])aux6.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux6[0];
 		}
 	}

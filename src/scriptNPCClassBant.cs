@@ -107,34 +107,34 @@ public class scriptNPCClassBant : scriptNPCClass {
 			animBuffer[2] = animations[0];		
 			animBuffer[3] = animations[0];			
 		}
-		// This assigns the array itself, not a copy. Later per-slot writes by the other animations
-		// therefore overwrite the aux array's frames.
+		// The buffer becomes a copy of the aux array, so later per-slot writes by the other
+		// animations leave the aux frames as they are.
 		if (v == "Aux1" ){
-			animBuffer = aux1;
+			animBuffer = (Sprite[])aux1.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux1[0];
 		}
 		if (v == "Aux2"){
-			animBuffer = aux2;
+			animBuffer = (Sprite[])aux2.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux2[0];
 
 		}
 		if (v == "Aux3"){
-			animBuffer = aux3;
+			animBuffer = (Sprite[])aux3.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux3[0];
 
 		}
 		if (v == "Aux4"){
-			animBuffer = aux4;
+			animBuffer = (Sprite[])aux4.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux4[0];
 
 		}
 		if (v == "Aux5"){
-			animBuffer = aux5;
+			animBuffer = (Sprite[])aux5.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux5[0];
 
 		}
 		if (v == "Aux6"){
-			animBuffer = aux6;
+			animBuffer = (Sprite[])aux6.Clone();
 			GetComponent<SpriteRenderer>().sprite = aux6[0];
 
 		}

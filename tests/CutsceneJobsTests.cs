@@ -577,6 +577,22 @@ public class CutsceneJobsTests
     }
 
     [Fact]
+    public void AnAuxAnimationKeepsItsFramesOnceAnotherPlays()
+    {
+        Boot();
+        foreach (Type type in new[] { typeof(scriptNPCClass), typeof(scriptNPCClassBant) })
+        {
+            scriptNPCClass npc = (scriptNPCClass)Actor(null, "actor", type).GetComponent(type);
+            npc.aux1 = new Sprite[4];
+            for (int i = 0; i < 4; i++) npc.aux1[i] = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f), 16);
+            Sprite[] frames = (Sprite[])npc.aux1.Clone();
+            npc.SetAnim("Aux1");
+            npc.SetAnim("faceDown");
+            Assert.Equal(frames, npc.aux1);
+        }
+    }
+
+    [Fact]
     public void StepMachineShowsTheMessageWalksTheStrangerOffAndSetsTheFlag()
     {
         Host host = NewGame("Ash");
