@@ -46,7 +46,7 @@ public class scriptSaveFileHandler : MonoBehaviour {
 			code = 0;
 			break;
 
-		case "android:":			
+		case "android":			
 			path = GetSaveDir ();
 			w = new StreamWriter (File.Create (path + "monstercrown.ini"), System.Text.Encoding.UTF8);
 			w.Write (vals);
@@ -89,7 +89,7 @@ public class scriptSaveFileHandler : MonoBehaviour {
 				r.Dispose ();
 				break;
 
-			case "android:":			
+			case "android":			
 				path = GetSaveDir ();
 				Debug.Log ("Loading Save:" + path + "monstercrown.ini");
 				r = new StreamReader (File.OpenRead (path + "monstercrown.ini"), System.Text.Encoding.UTF8);
