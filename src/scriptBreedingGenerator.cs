@@ -444,9 +444,8 @@ public class scriptBreedingGenerator : MonoBehaviour
             domChosen = true;
         }
 
-        // Waits on GetPartySelect, not MessageComplete, to learn the dom/sub answer, so this
-        // depends on scriptUIHandler keeping the earlier selection until its Reset.
-        if (domChosen == true && global.GetComponent<scriptUIHandler>().GetPartySelect() != -1)
+        // Waits until the dom/sub question is answered.
+        if (domChosen == true && global.GetComponent<scriptUIHandler>().MessageComplete())
         {
             domChosen = false;
             string tempReply = global.GetComponent<scriptUIHandler>().GetChoiceReport();

@@ -416,6 +416,34 @@ public class BreedingJobsTests
     }
 
     [Fact]
+    public void TheDaycareTakesAPartyMonsterIntoTheSlotTheAnswerNames()
+    {
+        Host host = NewGame("Ash");
+        scriptMonsters monsters = Monsters;
+        monsters.AddMonster(monsters.GenerateEnemy(7, 5, string.Empty), true);
+        int lead = monsters.GetPartyMonsters()[0];
+        GameObject daycare = PlaceEvent("daycare", new Vector3(0, -1, 0));
+        scriptBreedingGenerator breeder = daycare.AddComponent<scriptBreedingGenerator>();
+        breeder.followMonsterA = Pen("followMonsterA");
+        breeder.followMonsterB = Pen("followMonsterB");
+        breeder.followMonsterC = Pen("followMonsterC");
+        breeder.msg0 = new[] { "What brings you here?" };
+        breeder.choice0 = new[] { "Leave one|Collect|Nothing" };
+        breeder.msg1 = new[] { "Which pen?" };
+        breeder.choice1 = new[] { "Dominant|Submissive|Other" };
+        daycare.SetActive(true);
+
+        Press(host, "hold down 10", 20);
+        // The question, Leave one, the lead's Select, then the pen question.
+        Press(host, "accept", 60, 6);
+        Press(host, "down");
+        Press(host, "accept", 60);
+        Assert.Equal(new[] { -1, lead, -1 }, monsters.GetBreedingMonsters());
+        Assert.DoesNotContain(lead, monsters.GetPartyMonsters());
+        Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());
+    }
+
+    [Fact]
     public void EggTimerCountsInPlayTime()
     {
         Host host = NewGame("Ash");
