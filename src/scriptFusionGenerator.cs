@@ -292,11 +292,11 @@ public class scriptFusionGenerator : MonoBehaviour
                 global.GetComponent<scriptMonsters>().SetFusionMonsters(monsList);
             }
 
-            if (fusionMode == 9)
+            //Grab the net egg
+            if (fusionMode == 9 && GrabNetEgg())
             {
-                //Grab the net egg
-                GrabNetEgg();
                 //set up like forefusion, use dad as net egg
+                global.GetComponent<scriptMonsters>().AddMonsterExtract(currentNetEgg, false);
                 dex = GenerateOffspring(global.GetComponent<scriptMonsters>().list.Length - 1, monsList[1], chromo, name, fusionMode);
                 //Now destroy the fake dad
                 global.GetComponent<scriptMonsters>().RemoveFromList(global.GetComponent<scriptMonsters>().list.Length - 1);
@@ -1001,32 +1001,32 @@ public class scriptFusionGenerator : MonoBehaviour
                         double baseSpecAtt = 0;
                         double baseSpecDef = 0;
                         //Only inherit the parent's "depending" stat
-                        if (chromosome[17] == 0)
+                        if (chromosome[17] == 1)
                         {
                             baseHealth = double.Parse(momDex[17]);
                         }
 
-                        if (chromosome[18] == 0)
+                        if (chromosome[18] == 1)
                         {
                             basePower = double.Parse(momDex[18]);
                         }
 
-                        if (chromosome[19] == 0)
+                        if (chromosome[19] == 1)
                         {
                             baseSpeed = double.Parse(momDex[19]);
                         }
 
-                        if (chromosome[20] == 0)
+                        if (chromosome[20] == 1)
                         {
                             baseDef = double.Parse(momDex[20]);
                         }
 
-                        if (chromosome[21] == 0)
+                        if (chromosome[21] == 1)
                         {
                             baseSpecAtt = double.Parse(momDex[21]);
                         }
 
-                        if (chromosome[22] == 0)
+                        if (chromosome[22] == 1)
                         {
                             baseSpecDef = double.Parse(momDex[22]);
                         }

@@ -413,6 +413,14 @@ public class BreedingJobsTests
         int kid = monsters.GetBreedingMonsters()[2];
         Assert.Equal("007b", monsters.sprites[kid]);
         Assert.Equal("Kid", monsters.InstanceToName(kid));
+
+        // A tardigen first parent gives way to the second: the child keeps its base stats.
+        int tardigen = monsters.list.Length;
+        monsters.AddMonster(monsters.GenerateEnemy(0, 6, string.Empty), true);
+        monsters.SetFusionMonsters(new[] { tardigen, first + 1, -1 });
+        generator.MixMonsters("tempname", -1, 0);
+        string[] child = monsters.GetMonsterExtract(monsters.GetFusionMonsters()[2]);
+        for (int i = 17; i < 23; i++) Assert.Equal(float.Parse(mom[i]), float.Parse(child[i]));
     }
 
     [Fact]
