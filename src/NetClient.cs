@@ -1389,9 +1389,9 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 
 				battleScreen.GetComponent<scriptBattle>().NetUpdateEnemyMove(bS.playerMoveId);
 				battleScreen.GetComponent<scriptBattle>().enemySwitch = bS.playerSwitch;
-				battleScreen.GetComponent<scriptBattle>().enemyDilla = battleScreen.GetComponent<scriptBattle>().playerDilla;
-				battleScreen.GetComponent<scriptBattle>().enemyDillaUsed = battleScreen.GetComponent<scriptBattle>().playerDillaUsed;
-				battleScreen.GetComponent<scriptBattle>().enemyDillaOn = battleScreen.GetComponent<scriptBattle>().playerDillaOn;
+				battleScreen.GetComponent<scriptBattle>().enemyDilla = bS.playerDilla;
+				battleScreen.GetComponent<scriptBattle>().enemyDillaUsed = bS.playerDillaUsed;
+				battleScreen.GetComponent<scriptBattle>().enemyDillaOn = bS.playerDillaOn;
 				NetThanks thanks = new NetThanks();
 				thanks.destinationId = connectedTamerId;
 				client.Send(msgThanks, thanks);
@@ -1440,9 +1440,9 @@ GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tradeMenuBG[1].text
 				{
 					battleScreen.GetComponent<scriptBattle>().SetEnemyNetSync(bS.selectedMonster);
 				}
-				battleScreen.GetComponent<scriptBattle>().enemyDilla = battleScreen.GetComponent<scriptBattle>().playerDilla;
-				battleScreen.GetComponent<scriptBattle>().enemyDillaUsed = battleScreen.GetComponent<scriptBattle>().playerDillaUsed;
-				battleScreen.GetComponent<scriptBattle>().enemyDillaOn = battleScreen.GetComponent<scriptBattle>().playerDillaOn;
+				battleScreen.GetComponent<scriptBattle>().enemyDilla = bS.playerDilla;
+				battleScreen.GetComponent<scriptBattle>().enemyDillaUsed = bS.playerDillaUsed;
+				battleScreen.GetComponent<scriptBattle>().enemyDillaOn = bS.playerDillaOn;
 			}
 			if (battleScreen.GetComponent<scriptBattle>().netPhase == 3)
 			{

@@ -329,7 +329,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
             // Each turn both pick Move 12 and wait for the other's sync; Misty's second hit ends it.
             hostLog.Clear();
             string seen = "";
-            bool commanded = false;
+            bool commanded = false, mistysDilla = false;
             int mistyWaits = 0, turns = 0;
             for (int i = 0; i < 6000 && !(Battle == null && seen.Contains("SAVE: Complete")); i++)
             {
@@ -342,10 +342,13 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
                 {
                     // The foe is Misty's monster as her pre-battle sync sent it.
                     Assert.Equal("Primigot|1500|30", Battle.enemies[0, 13] + "|" + Battle.enemies[0, 2] + "|" + Battle.enemies[0, 5]);
+                    // Ash's own Dilla is spent; the foe's comes from Misty's sync.
+                    Battle.playerDilla = false;
                     foreach (string c in new[] { "wait 70", "left", "wait 2", "accept" }) host.Run(c);
                     turns++;
                 }
                 commanded = Battle != null && Battle.menuState == 2;
+                mistysDilla |= Battle != null && Battle.enemyDilla;
                 if (shown.Contains("What will you do?") && --mistyWaits < 0)
                 {
                     foreach (string c in new[] { "wait 70", "left", "wait 2", "accept" }) misty.Send(c);
@@ -356,6 +359,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Relay>, IDisposable
                 if (shown.Contains("You are the winner!")) misty.Send("accept");
             }
             Assert.Equal(2, turns);
+            Assert.True(mistysDilla);
             // Ash lost: it told the relay, gave up its prize and saved, healed.
             Assert.Contains("NET: Sending Battle Loss", hostLog.ToString());
             Assert.Contains("SAVE: Complete", hostLog.ToString());
