@@ -375,6 +375,12 @@ public class scriptBreedingGenerator : MonoBehaviour
             selectOpen = false;
             domSelect = true;
             global.GetComponent<scriptUIHandler>().Reset();
+            // Backing out of the party list (-9) ends the visit.
+            if (selectedPartyMon == -9)
+            {
+                Reset();
+                GameObject.FindGameObjectWithTag("Player").GetComponent<scriptOWPlayer>().Free();
+            }
         }
 
         if (retrieving && !selectOpen)

@@ -442,6 +442,10 @@ public class BreedingJobsTests
         daycare.SetActive(true);
 
         Press(host, "hold down 10", 20);
+        // Backing out of the party list ends the visit.
+        Press(host, "accept", 60, 3);
+        Press(host, "cancel", 60);
+        Assert.True(Player.GetComponent<scriptOWPlayer>().GetCanMove());
         // The question, Leave one, the lead's Select, then the pen question.
         Press(host, "accept", 60, 6);
         Press(host, "down");
