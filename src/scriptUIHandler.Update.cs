@@ -3597,7 +3597,7 @@ public partial class scriptUIHandler : MonoBehaviour
 						}
                         else
                         {
-							if (menuCount < 1)
+							if (subMenuCount < monInfoSubMenuAttacks.Length - 1)
 							{
 								subMenuCount++;
 							}
