@@ -1524,6 +1524,8 @@ public class scriptSaveFileHandler : MonoBehaviour {
 				slots [i] = int.Parse (cardList [i * 2]);
 				holos [i] = int.Parse (cardList [i * 2 + 1]);
 			}
+			global.GetComponent<scriptUIHandler> ().cardCollection = slots;
+			global.GetComponent<scriptUIHandler> ().cardHolo = holos;
 
 			Debug.Log ("DATA:" + packets[2]);
 			string[] islands = packets [2].Split ("-" [0]);

@@ -54,6 +54,18 @@ public class SaveSettingsJobsTests
         Vector3 before = Player.transform.position;
         host.Run("hold down 40");
         Assert.NotEqual(before, Player.transform.position);
+
+        // F1 on the save list takes the legacy loader, which restores the card collection too.
+        scriptUIHandler ui = Global.GetComponent<scriptUIHandler>();
+        ui.cardCollection = new[] { 3 };
+        ui.cardHolo = new[] { 1 };
+        Global.GetComponent<scriptSaveFileHandler>().LegacySave();
+        host = Restart(out menu);
+        host.Run("key F1");
+        host.Run("wait 350");
+        ui = Global.GetComponent<scriptUIHandler>();
+        Assert.Equal(new[] { 3 }, ui.cardCollection);
+        Assert.Equal(new[] { 1 }, ui.cardHolo);
     }
 
     [Fact]
